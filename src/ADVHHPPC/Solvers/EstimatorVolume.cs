@@ -1,0 +1,148 @@
+using System;
+
+namespace FenveVo.Solvers
+{
+	/// <summary>
+	/// Summary description for EstimatorVolume.
+	/// </summary>
+	public class EstimatorVolume:EstimatorBaseControl
+	{
+		public QuantityType qtVolume = App.QuantityTypes["Volume"];
+		public QuantityType qtCost = App.QuantityTypes["Currency"];
+		public QuantityType qtMass = App.QuantityTypes["Mass"];
+		public QuantityType qtNumber = App.QuantityTypes["Number"];
+		const int fiTotalVolume = 0;
+		public const int fiUnitVolume = 1;
+		public const int fiUnitCost = 2;
+		public const int fiUnitMass = 3;
+		const int fiTotalUnits = 4;
+		const int fiTotalCost = 5;
+		const int fiTotalMass = 6;
+		const int fiNumberOfValues = 7;
+		const int fiMin = 8;
+		const int fiMax = 9;
+		const int fiRange = 10;
+		const int fiAverage = 11;
+		public EstimatorVolume(string unitName, string unitNamePlural):base()
+		{
+			SchematicFiles = new String[1];
+			SchematicFiles[0] = "Estimator" + unitName;
+			InitFields(12);
+			cntSettingFields = 3;
+			InitField(fiTotalVolume, "Total Volume", "", qtVolume, false);
+			InitField(fiUnitVolume, unitName + " Volume", "", qtVolume, false);
+			InitField(fiUnitCost, unitName + " Cost", "", qtCost, false);
+			InitField(fiUnitMass, unitName + " Mass (weight)", "", qtMass, false);
+			InitField(fiTotalUnits, "Total " + unitNamePlural, "", qtNumber, true);
+			InitField(fiTotalCost, "Total Cost", "", qtCost, true);
+			InitField(fiTotalMass, "Total Mass (weight)", "", qtMass, true);
+			InitField(fiNumberOfValues, "# of measurements", "", qtNumber, true);
+			InitField(fiMin, "Min Volume", "", qtVolume, true);
+			InitField(fiMax, "Max Volume", "", qtVolume, true);
+			InitField(fiRange, "Volume Range", "", qtVolume, true);
+			InitField(fiAverage, "Average Volume", "", qtVolume, true);
+		}
+
+
+		#region Measurement Event Methods
+		protected override bool UserFieldValueIsValid(SolverField field, DimensionalValue newVal)
+		{
+			// must be greater than 0
+			if (!ValidateFieldBound(field, newVal, 0, CheckOperator.GT))
+				return false;
+			return true;
+		}
+
+		protected override void UserSetFieldValue(object sender, SolverFieldEventArgs e)
+		{
+			UpdateCalculatedValues();
+		}
+		
+		public void UpdateUsingDVList()
+		{
+			Fields[fiTotalVolume].SetCalculatedValue(0);
+			UpdateCalculatedValues();
+		}
+
+		// after each individual value list is updated, put stats here 
+		protected override void UpdateCalculatedValues()
+		{
+			// perform calculations using the calculated values
+			try
+			{
+				double sumMeasure = 1.0;
+				double dblSX = 0.0;
+				double dblMax = Double.MinValue;
+				double dblMin = double.MaxValue;
+				double averageX = 0.0;
+				double numberyValues = 0.0;
+				if (!Fields[0].UserSet)
+				{
+					sumMeasure = lstMeasurements.Items.Count;
+					if (sumMeasure == 0.0)
+						return;
+
+					foreach(DimensionalValue dv in lstMeasurements.Items)
+					{
+						numberyValues += 1.0;
+						dblSX += dv.SIValue;
+						// max/min
+						if (dv.SIValue > dblMax)
+							dblMax = dv.SIValue;
+						if (dv.SIValue < dblMin)
+							dblMin = dv.SIValue;
+					}
+					Fields[0].SetCalculatedValue(dblSX);
+					if (Fields[0].LastUnitDefinition != null)
+						Fields[0].DimensionalValue.UnitDefinition = Fields[0].LastUnitDefinition;
+				}
+				else
+				{
+					dblSX = Fields[0].DimensionalValue.SIValue;
+					dblMin = dblSX;
+					dblMax = dblSX;
+					sumMeasure = 1;
+				}
+
+				Fields[fiNumberOfValues].SetCalculatedValue(sumMeasure);
+				Fields[fiMax].SetCalculatedValue(dblMax);
+				Fields[fiMin].SetCalculatedValue(dblMin);
+				Fields[fiRange].SetCalculatedValue(dblMax - dblMin);
+				averageX = dblSX / sumMeasure;
+				Fields[fiAverage].SetCalculatedValue(averageX);
+				// recalculate the values based on the various settings
+				if (Fields[fiUnitVolume].UserSet)
+				{
+					double dblUnitVolume = Fields[fiUnitVolume].DimensionalValue.SIValue;
+					if (dblUnitVolume == 0)
+						dblUnitVolume = 1;
+					double dblTotalUnits = dblSX / dblUnitVolume;
+					Fields[fiTotalUnits].SetCalculatedValue(dblTotalUnits);
+					if (Fields[fiUnitCost].UserSet)
+					{
+						double dblUnitCost = Fields[fiUnitCost].DimensionalValue.SIValue;
+						Fields[fiTotalCost].SetCalculatedValue(dblTotalUnits * dblUnitCost);
+					}
+
+					if (Fields[fiUnitMass].UserSet)
+					{
+						double dblUnitMass = Fields[fiUnitMass].DimensionalValue.SIValue;
+						Fields[fiTotalMass].SetCalculatedValue(dblTotalUnits * dblUnitMass);
+					}
+				}
+
+				lstData.Refresh();
+			}
+			catch
+			{
+				// may throw errors due to missing inputs
+			}
+		}
+
+		#endregion
+
+		public override void ResetDefaults()
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using FenveVo.Controls;
+using System.Windows.Forms;
+using FenveVo.Enums;
+
+namespace FenveVo.Forms
+{
+	public class dummySchematic{}
+}

@@ -1,0 +1,7 @@
+namespace FenveVo.Forms
+{
+	public class DummyDefaultDecimalDisplayClass
+	{
+		public DummyDefaultDecimalDisplayClass() { }
+	}
+}

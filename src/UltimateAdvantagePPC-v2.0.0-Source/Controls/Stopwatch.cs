@@ -1,0 +1,173 @@
+using System;
+using System.IO;
+using System.Drawing;
+using System.Windows.Forms;
+
+using FenveVo.Enums;
+
+namespace FenveVo.Controls {
+	/// <summary>
+	/// Summary description for ucStopwatch.
+	/// </summary>
+	public class Stopwatch : System.Windows.Forms.Control
+	{
+		public DateTime	StartDateTime;
+		public DateTime	StopDateTime;
+		private TimeSpan	elapsedTime;
+		private TimeSpan 	displayTime;
+
+		private event EventHandler dg;
+		public event EventHandler ConvertValue { add { dg += value; } remove { dg -= value; } }
+		
+		CalcImageKeypad keyPad;
+		DimensionalValueListBox lstLaps;
+		System.Windows.Forms.Timer timer;
+
+		Graphics graphics;
+		Rectangle timeRectangle;
+
+		//===============================================================================
+		// Constructor
+		//===============================================================================
+		public Stopwatch(Rectangle bounds, String label) {
+			InitializeComponent();
+			Bounds = bounds;
+			Text = label;
+		}
+
+		//===============================================================================
+		// InitializeComponent
+		//===============================================================================
+		private void InitializeComponent() {
+			const int numberOfButtonsPerRow = 3;
+			string[] buttonFilenames = { "Stopwatch-Start.gif", "Stopwatch-Lap.gif", "Stopwatch-Stop.gif",
+				"Stopwatch-Reset.gif" };
+			ControlKeyCodes[] buttonKeyCodes = {
+				ControlKeyCodes.StopwatchStart1, ControlKeyCodes.StopwatchLap1, ControlKeyCodes.StopwatchCancel1,
+				ControlKeyCodes.Reset1 };
+
+			keyPad = new CalcImageKeypad(numberOfButtonsPerRow, 0, buttonFilenames, buttonKeyCodes, 3);
+			
+			keyPad.Left = Width - keyPad.Width - 1;
+			keyPad.TouchChar += new EventHandler(keyPad_TouchChar);
+			Controls.Add(keyPad);
+
+			lstLaps = new DimensionalValueListBox();
+			lstLaps.BackColor = Color.White;
+			lstLaps.Font = new Font("Tahoma", 9F, FontStyle.Regular);
+			lstLaps.KeyCode = ControlKeyCodes.Array2;
+			lstLaps.ConvertValue += new EventHandler(lstLaps_ConvertValue);
+			Controls.Add(lstLaps);
+		}
+
+		//--------------------------------------------------------------------------------
+		// OnResize
+		//---------------------------------------------------------------------------
+		protected override void OnResize(EventArgs e) {
+			if( keyPad != null ) {
+				keyPad.Left = Width - keyPad.Width - 1;
+				timeRectangle.Width = keyPad.Left - 4;
+				
+				lstLaps.Width = Width - 8;
+			}
+			
+			base.OnResize (e);
+		}
+
+		//--------------------------------------------------------------------------------
+		// KillTimer
+		//--------------------------------------------------------------------------------
+		private void KillTimer() {
+			if( timer != null ) {
+				timer.Dispose();
+				timer = null;
+				if( graphics != null ) {
+					graphics.Dispose();
+				}
+			}
+		}
+
+		//--------------------------------------------------------------------------------
+		// timer_Tick
+		//--------------------------------------------------------------------------------
+		private void timer_Tick(object sender, EventArgs e) {
+			displayTime = (elapsedTime + (DateTime.Now - StartDateTime));
+			
+			graphics.FillRectangle(App.Brushes.White, timeRectangle);
+			graphics.DrawString(
+				((int)displayTime.TotalHours).ToString() + ":" +
+				displayTime.Minutes.ToString() + ":" + displayTime.Seconds.ToString(),
+				App.Fonts.Bold11, App.Brushes.Black, (RectangleF)timeRectangle);
+		}
+
+		//--------------------------------------------------------------------------------
+		// OnPaint
+		//--------------------------------------------------------------------------------
+		protected override void OnPaint(PaintEventArgs e) {
+			// Draw background
+			e.Graphics.FillRectangle(App.Brushes.CaptionBlue, 1, 1, Width - 2, 13);
+			e.Graphics.FillRectangle(App.Brushes.White, 1, 15, Width - 2, Height - 16);
+			e.Graphics.DrawString(Text, App.Fonts.Regular8, App.Brushes.White, 4, 0);
+			
+			e.Graphics.DrawString("Lap Times", App.Fonts.Regular8, App.Brushes.Black, 4, 45);
+
+			// Draw time
+			if( timer == null ) {
+				e.Graphics.DrawString(
+					((int)elapsedTime.TotalHours).ToString() + ":" +
+					elapsedTime.Minutes.ToString() + ":" + elapsedTime.Seconds.ToString() + App.NumberDecimalSeparator +
+					elapsedTime.Milliseconds.ToString("000"),
+					App.Fonts.Bold11, App.Brushes.Black, 4, 20);
+			} else {
+				e.Graphics.DrawString(
+					((int)displayTime.TotalHours).ToString() + ":" +
+					displayTime.Minutes.ToString() + ":" + displayTime.Seconds.ToString(),
+					App.Fonts.Bold11, App.Brushes.Black, 4, 20);
+			}
+
+			// Draw border for list
+			e.Graphics.FillRectangle(App.Brushes.Black, lstLaps.Left - 1, lstLaps.Top - 1, lstLaps.Width + 2, lstLaps.Height + 2);
+
+			// Call base OnPaint
+			base.OnPaint (e);
+		}
+
+		//--------------------------------------------------------------------------------
+		// Dispose
+		//--------------------------------------------------------------------------------
+		protected override void Dispose( bool disposing ) {
+			KillTimer();
+
+			base.Dispose (disposing);
+		}
+
+		//--------------------------------------------------------------------------------
+		// lstLaps_ConvertValue
+		//--------------------------------------------------------------------------------
+		private void lstLaps_ConvertValue(object sender, EventArgs e) {
+			if( dg != null ) {
+				dg(sender, e);
+			}
+		}
+
+		//--------------------------------------------------------------------------------
+		// UpdateFormats
+		//----------------------------------------------------------------------------
+		public void UpdateFormats() {
+			lstLaps.UpdateFormats();
+			lstLaps.Refresh();
+		}
+
+		public void FormatAndSave(StreamWriter sw) {
+			try {
+				if( lstLaps.Items.Count > 0 ) {
+					for( int i = 1; i <= lstLaps.Items.Count; i++ ) {
+						try {
+							sw.WriteLine("  " + i.ToString() + ": " + DrawValue.CleanupDisplayText((DimensionalValue)lstLaps.Items[i - 1]));
+						} catch {}
+					}
+				}
+			} catch {}
+		}
+	}
+}
