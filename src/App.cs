@@ -33,6 +33,7 @@ namespace FenveVo {
       public string GetName() { return Name; }
       public string GetValue() { return Value; }
       public string GetUnits() { return Units; }
+      public Controls.References.ReferenceDetail[] GetReferenceDetails() { return null; }
     }
   }
 

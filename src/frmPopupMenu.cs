@@ -1,7 +1,4 @@
 using System.Windows.Forms;
-using AdvantageUtilities;
-using AdvantageUtilities.Enums;
-using FenveVo.Helpers;
 
 namespace FenveVo.Forms
 {

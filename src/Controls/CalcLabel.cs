@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using FenveVo.Solvers;
+using Advantage = FenveVo;
 
 namespace FenveVo.Controls
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using FenveVo.Elements;
+using static FenveVo.Elements;
 
 #pragma warning disable 1591
 

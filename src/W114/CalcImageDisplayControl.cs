@@ -3,5 +3,4 @@ using FenveVo.Enums;
 
 namespace FenveVo.Controls
 {
-	public delegate void CalcImageDisplayEventHandler(object sender, CalcImageDisplayEventArgs e);
 }

@@ -529,5 +529,18 @@ namespace FenveVo.Enums
 		Evaluate,
 		Register
 	}
+
+	public enum QuestionActions
+	{
+		Yes,
+		No,
+		Cancel
+	}
+
+	public enum TimersTabs
+	{
+		Stopwatch,
+		Countdown
+	}
 	#endregion
 }

@@ -124,7 +124,7 @@ namespace FenveVo.Controls
 		private void SetDefaultTabOrder() {
 		    this.tabTypes = new MainTabTypes[] {
 				//Answer FIRST TAB
-				MainTabTypes.Answer,
+				MainTabTypes.Keypad,
 				MainTabTypes.Solver,
 				MainTabTypes.Estimator,
 				MainTabTypes.Statistics,

@@ -1,6 +1,6 @@
 using System;
 using FenveVo.Enums;
-using FenveVo.Controls.References;
+using static FenveVo.Controls.References;
 
 namespace FenveVo
 {
@@ -22,35 +22,35 @@ namespace FenveVo
 			new Element[]{
 			//fill remaining width with null elements
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.Transition, ElementStates.Solid,	false,0,0,"",0f,0f,0f)
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f)
 		};
 
 
@@ -118,6 +118,11 @@ namespace FenveVo
 			public string GetUnits()
 			{
 				return "gram/mol";
+			}
+
+			public ReferenceDetail[] GetReferenceDetails()
+			{
+				return null;
 			}
 		}
 		#endregion

@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using FenveVo.Enums;
+using Advantage = FenveVo;
 
 namespace FenveVo.Solvers
 {

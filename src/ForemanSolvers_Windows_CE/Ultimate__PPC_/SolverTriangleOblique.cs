@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using FenveVo.Enums;
+using Advantage = FenveVo;
 
 namespace FenveVo.Solvers
 {

@@ -34,7 +34,7 @@ namespace FenveVo.Controls
 			RefreshItems();
 		}
 
-		protected override void OnDrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e) {
+		protected override void OnDrawItem(object sender, DrawItemEventArgs e) {
 			if( e.Index > -1 ) {
 				if( e.Index != SelectedIndex || (e.State & DrawItemState.Selected) == 0 ) {
 					e.Graphics.FillRectangle(new SolidBrush(BackColor), e.Bounds);

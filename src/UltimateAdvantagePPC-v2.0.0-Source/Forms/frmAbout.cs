@@ -48,7 +48,7 @@ namespace FenveVo.Forms
 						"Registration Error");
 				}
 
-				if( (!result) || (App.RegistrationType == RegistrationState.Unregistered) ) {
+				if( (!result) || (App.RegistrationType == Enums.RegistrationType.Demo) ) {
 					text = "Evaluation period ends in " + App.EvaluationDaysRemaining.ToString() + ((App.EvaluationDaysRemaining == 1)? " day." : " days.");
 					textBrush = new SolidBrush(Color.Blue);
 					sz = e.Graphics.MeasureString(text, this.Font);

@@ -3,7 +3,6 @@ using System.Drawing;
 
 using Enums = FenveVo.Enums;
 
-using Interfaces = FenveVo.Interfaces;
 
 namespace FenveVo.Solvers
 {

@@ -4,7 +4,6 @@ using System.Collections;
 
 using Enums = FenveVo.Enums;
 
-using Interfaces = FenveVo.Interfaces;
 
 namespace FenveVo.Solvers
 {
@@ -92,7 +91,7 @@ namespace FenveVo.Solvers
 
 		protected override bool UserFieldValueIsValid(SolverField field, DimensionalValue newVal) {
 			int fi = field.SolverIndex;
-			if (!ValidateFieldBound(field, newVal, 0.0, fi == fiJacks ? CheckOperator.GTE : CheckOperator.GT)) {
+			if (!ValidateFieldBound(field, newVal, 0.0, fi == fiJacks ? CheckOperator.GE : CheckOperator.GT)) {
 				return false;
 			}
 			switch(fi) {

@@ -270,7 +270,7 @@ namespace FenveVo.Forms
 			}
 
 
-			if(!registrationIsValid || App.RegistrationType == FenveVo.Enums.RegistrationType.NotRegistered)
+			if(!registrationIsValid || App.RegistrationType == FenveVo.Enums.RegistrationType.Demo)
 			{
 				calcRegister				= new FenveVo.Controls.CalcRegister();
 				calcRegister.ButtonClick	+= new System.EventHandler(RegisterButtonClicked);
@@ -1300,7 +1300,7 @@ namespace FenveVo.Forms
 			solverKeypad.LostFocus += new System.EventHandler(this.GeneralLostFocus);
 			this.Controls.Add(solverKeypad);
 			solverControl					= new FenveVo.Controls.SolverSet(solverKeypad,
-				FenveVo.Enums.SolverSetTypes.CalixtaFlavor, 
+				FenveVo.Enums.SolverSetTypes.Solvers, 
 				App.Settings.DefaultSolver, 
 				FenveVo.Enums.Solvers.Circle,
 				FenveVo.Enums.Solvers.CircleFall,
@@ -4227,7 +4227,7 @@ namespace FenveVo.Forms
 		#region ADL Updates
 		private void frmMain_GotFocus(object sender, System.EventArgs e)
 		{
-			if(App.RegistrationType == FenveVo.Enums.RegistrationType.NotRegistered &&
+			if(App.RegistrationType == FenveVo.Enums.RegistrationType.Demo &&
 				System.DateTime.Now - App.LastDemoRegistrationCheckDate 
 				> new TimeSpan(24,0,0))
 			{
@@ -5046,7 +5046,7 @@ namespace FenveVo.Forms
 			financialKeypad.LostFocus += new System.EventHandler(GeneralLostFocus);
 			this.Controls.Add(financialKeypad);
 			financialControl			= new FenveVo.Controls.SolverSet(financialKeypad,
-				FenveVo.Enums.SolverSetTypes.Financialator, 
+				FenveVo.Enums.SolverSetTypes.Financial, 
 				App.Settings.DefaultFinancial, 
 				FenveVo.Enums.Solvers.TipCalculator,
 				FenveVo.Enums.Solvers.FinInvestFutureVal,

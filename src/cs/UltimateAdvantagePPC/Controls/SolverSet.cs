@@ -4,6 +4,7 @@ using System.Drawing;
 
 using FenveVo.Enums;
 using FenveVo.Solvers;
+using Advantage = FenveVo;
 
 namespace FenveVo.Controls
 {

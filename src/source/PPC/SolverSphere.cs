@@ -1,0 +1,8 @@
+namespace FenveVo.Solvers
+{
+	public class SolverSphere : SolverBaseControl
+	{
+		protected override void UserSetFieldValue(object sender, SolverFieldEventArgs e) { }
+		protected override bool UserFieldValueIsValid(SolverField field, DimensionalValue newVal) { return true; }
+	}
+}
