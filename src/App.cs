@@ -33,7 +33,17 @@ namespace FenveVo {
       public string GetName() { return Name; }
       public string GetValue() { return Value; }
       public string GetUnits() { return Units; }
-      public Controls.References.ReferenceDetail[] GetReferenceDetails() { return null; }
+      public Controls.References.ReferenceDetail[] GetReferenceDetails() {
+        string uncertainty = Uncertainty.ToString();
+
+        // The value and its uncertainty (the ones with a value can be recalled)
+        return new Controls.References.ReferenceDetail[] {
+          new Controls.References.ReferenceDetail(Name, "Name:", Name, false, "", "", this, ""),
+          new Controls.References.ReferenceDetail(Name, "Value:", FormatValue(Value, Units), true, Value, Units, this, ""),
+          new Controls.References.ReferenceDetail(Name + " uncertainty", "Uncertainty:", Uncertainty > 0 ? FormatValue(uncertainty, Units) : "(exact)", Uncertainty > 0, uncertainty, Units, this, ""),
+          new Controls.References.ReferenceDetail(Name, "Group:", Enums.Names.GetName(Group), false, "", "", this, "")
+        };
+      }
     }
   }
 
@@ -342,6 +352,49 @@ namespace FenveVo {
       }
 
       return symbol;
+    }
+
+    /// <summary>
+    /// Returns the unit of a unit string such as "ft^2^", "m/s", "J·s" or "mol⁻¹".  A compound unit is found in the quantity
+    /// type of its dimensions by its factor, or added to it.
+    /// </summary>
+    public static UnitDefinition GetUnitDefinition(string s) {
+      if (App.UnitDefinitions.Contains(s)) return App.UnitDefinitions[s];
+
+      // "·" separates like " ", superscripts become ^power^
+      string superscripts = "⁻⁰¹²³⁴⁵⁶⁷⁸⁹";
+      string t = "";
+      bool inPower = false;
+      foreach (char c in s) {
+        int k = superscripts.IndexOf(c);
+        if ((k >= 0) != inPower) {
+          t += "^";
+          inPower = !inPower;
+        }
+        t += k >= 0 ? "-0123456789"[k] : (c == '·' ? ' ' : c);
+      }
+      if (inPower) t += "^";
+      if (App.UnitDefinitions.Contains(t)) return App.UnitDefinitions[t];
+
+      float[] dims = new float[10];
+      double factor = 1;
+      foreach (UnitPart part in ParseUnitString(t)) {
+        float power = part.IsInNumerator ? part.Power : -part.Power;
+        for (int i = 0; i < 10; i++) {
+          dims[i] += part.UnitDefinition.QuantityType.Dimensions[i] * power;
+        }
+        factor *= Math.Pow(part.UnitDefinition.Factor, power);
+      }
+
+      // a built-in unit of the same size is taken, else the string becomes a unit of its quantity type
+      QuantityType qt = GetQuantityTypeByDimensions(dims);
+      if (App.UnitDefinitions.Contains(t)) return App.UnitDefinitions[t];
+      if (qt.IsBuiltIn) {
+        foreach (UnitDefinition ud in qt.UnitDefinitions) {
+          if (Math.Abs(ud.Factor / factor - 1) < 1E-9) return ud;
+        }
+      }
+      return qt.UnitDefinitions.CreateUnitDefinition(qt, t, factor);
     }
 
     private class UnitPart

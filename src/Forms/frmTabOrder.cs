@@ -19,6 +19,43 @@ namespace FenveVo.Forms
 		private Button btnDown;
 		private Rectangle itemBoxRec;
 
+		public frmTabOrder(MainTabTypes[] tabs)
+		{
+			// work on a copy: the caller reads its own order after the dialog closes
+			TabArray = (MainTabTypes[])tabs.Clone();
+			selectedIndex = 0;
+			this.Text = App.Title;
+			this.FormBorderStyle = FormBorderStyle.FixedDialog;
+			this.MaximizeBox = false;
+			this.MinimizeBox = false;
+			this.ClientSize = new Size(240, 295);
+			itemBoxRec = new Rectangle(6, 20, 140, TabArray.Length * itemHeight);
+
+			btnUp = new Button();
+			btnUp.Bounds = new Rectangle(152, 20, 80, 22);
+			btnUp.Font = App.Fonts.Bold8;
+			btnUp.Text = "Move Up";
+			btnUp.Click += new EventHandler(btnUp_Click);
+			this.Controls.Add(btnUp);
+
+			btnDown = new Button();
+			btnDown.Bounds = new Rectangle(152, 48, 80, 22);
+			btnDown.Font = App.Fonts.Bold8;
+			btnDown.Text = "Move Down";
+			btnDown.Click += new EventHandler(btnDown_Click);
+			this.Controls.Add(btnDown);
+
+			Button btnOK = new Button();
+			btnOK.Bounds = new Rectangle(152, 264, 80, 22);
+			btnOK.Font = App.Fonts.Bold8;
+			btnOK.Text = "OK";
+			btnOK.DialogResult = DialogResult.OK;
+			this.Controls.Add(btnOK);
+			this.AcceptButton = btnOK;
+
+			EnableButtons();
+		}
+
 		private void btnUp_Click(object sender, EventArgs e)
 		{
 			// Swap items in list with item one position up

@@ -714,6 +714,13 @@ namespace FenveVo
             dialog.ShowDialog();
             return dialog.ButtonIndex;
         }
+        /// <summary>
+        /// The button at index (int)Yes, (int)No, (int)Cancel answers Yes, No, Cancel.
+        /// </summary>
+        public static QuestionActions QuestionDialog(string question, string caption, QuestionActions defaultButton, QuestionActions cancelButton, string[] buttonText)
+        {
+            return (QuestionActions)QuestionDialog(question, caption, (int)defaultButton, (int)cancelButton, buttonText);
+        }
         public static UnitDefinition QuestionDialog(string question, string caption, UnitDefinitionsCollection unitDefinitions)
         {
             string[] buttonText = new string[unitDefinitions.Count + 1];

@@ -160,6 +160,77 @@ namespace FenveVo
         public string DefaultCurrencyCode = RegionInfo.CurrentRegion.ISOCurrencySymbol;
         public DateTime LastExchangeRateUpdateDate = DateTime.MinValue;
         /// <summary>
+        /// reads the property values that SaveSettings wrote, line for line; values missing from
+        /// an older (shorter) file keep their defaults
+        /// </summary>
+        public void ReadSettings(string settingsFile)
+        {
+            if (!File.Exists(settingsFile))
+                return;
+
+            StreamReader sr = new StreamReader(settingsFile);
+            try
+            {
+                ReadLine(sr);
+                UnitSystem = (Enums.UnitSystems)int.Parse(ReadLine(sr));
+                PrecisionMethod = (Enums.DisplayPrecisionMethods)int.Parse(ReadLine(sr));
+                PrecisionDecimalPlaces = int.Parse(ReadLine(sr));
+                PrecisionDecimalThreshold = int.Parse(ReadLine(sr));
+                PrecisionSigFigs = int.Parse(ReadLine(sr));
+                PrecisionSigFigThreshold = int.Parse(ReadLine(sr));
+                ReadLine(sr);
+                DisplayDegreesAsDecimal = bool.Parse(ReadLine(sr));
+                ReadLine(sr);
+                FractionDenominator = int.Parse(ReadLine(sr));
+                ResetUnitToDefaultOnClear = bool.Parse(ReadLine(sr));
+                MemoryStackSize = int.Parse(ReadLine(sr));
+                TapeStackSize = int.Parse(ReadLine(sr));
+                RPNMode = bool.Parse(ReadLine(sr));
+                DefaultSolver = (Enums.Solvers)int.Parse(ReadLine(sr));
+                ReadLine(sr);
+                ReadLine(sr);
+                UseLCD = bool.Parse(ReadLine(sr));
+                Keyclick = bool.Parse(ReadLine(sr));
+                for (int i = 0; i < quickPickCount; i++)
+                {
+                    quickPickQTs[i] = ReadLine(sr);
+                    quickPickUnits[i] = ReadLine(sr);
+                }
+                RemoveZeroInches = bool.Parse(ReadLine(sr));
+                ShutDownOnHide = bool.Parse(ReadLine(sr));
+                Use16KeyEntryMode = bool.Parse(ReadLine(sr));
+                DisplayDegreesAsDecimal = bool.Parse(ReadLine(sr));
+                DisplayFeetInchesAsDecimal = bool.Parse(ReadLine(sr));
+                DisplayHoursMinsSecsAsDecimal = bool.Parse(ReadLine(sr));
+                DisplayMillisecondsOnDegreesValues = bool.Parse(ReadLine(sr));
+                DisplayMillisecondsOnTimeValues = bool.Parse(ReadLine(sr));
+                DisplayNumbersAsDecimal = bool.Parse(ReadLine(sr));
+                DisplayOtherUnitsAsDecimal = bool.Parse(ReadLine(sr));
+                ConfirmClears = bool.Parse(ReadLine(sr));
+                StatisticsStackSize = int.Parse(ReadLine(sr));
+                OtherFractionDenominator = int.Parse(ReadLine(sr));
+                DefaultCurrencyCode = ReadLine(sr);
+                string[] date = ReadLine(sr).Split(',');
+                LastExchangeRateUpdateDate = new DateTime(int.Parse(date[0]), int.Parse(date[1]), int.Parse(date[2]));
+                DefaultEstimator = (Enums.Solvers)int.Parse(ReadLine(sr));
+                DefaultFinancial = (Enums.Solvers)int.Parse(ReadLine(sr));
+            }
+            catch
+            {
+            }
+            sr.Close();
+        }
+        /// <summary>
+        /// the next line of the settings file; the end of the file ends the reading
+        /// </summary>
+        private static string ReadLine(StreamReader sr)
+        {
+            string line = sr.ReadLine();
+            if (line == null)
+                throw new EndOfStreamException();
+            return line;
+        }
+        /// <summary>
         /// writes all property values from the settings object to the given settings file
         /// </summary>
         public void SaveSettings(string settingsFile)

@@ -37,6 +37,79 @@ namespace FenveVo.Forms
 		private int totalHeight;
 		private int lastButtonIndex;
 
+		public frmQuestionDialog(string question, string caption, int defaultIndex, int cancelIndex, bool unitButtonLayout, string[] buttons)
+		{
+			this.question = question;
+			this.caption = caption;
+			this.defaultButtonIndex = defaultIndex;
+			this.cancelButtonIndex = cancelIndex;
+			this.unitButtonLayout = unitButtonLayout;
+			this.ButtonIndex = cancelIndex;
+			this.lastButtonIndex = -1;
+			this.Text = caption;
+			this.FormBorderStyle = FormBorderStyle.None;
+			this.StartPosition = FormStartPosition.CenterParent;
+			this.ShowInTaskbar = false;
+			this.ClientSize = new Size(240, 280);
+			this.KeyPreview = true;
+			this.KeyDown += new KeyEventHandler(frmQuestionDialog_KeyDown);
+
+			// unit symbols: a grid of small buttons; answers: a column of wide buttons
+			int columns = unitButtonLayout ? 3 : 1;
+			int buttonHeight = unitButtonLayout ? 20 : 22;
+			int spacing = unitButtonLayout ? 4 : 6;
+			int buttonWidth = 0;
+			Bitmap scratch = new Bitmap(1, 1);
+			Graphics g = Graphics.FromImage(scratch);
+			dialogButtons = new DialogButton[buttons.Length];
+			// lay out without a scroll bar; if the buttons do not fit, again beside one
+			for(int pass = 0; pass < 2; pass++)
+			{
+				clientWidth = useScroll ? this.Width - scrollbarWidth : this.Width;
+				buttonWidth = unitButtonLayout ? (clientWidth - 20 - (columns - 1) * spacing) / columns : clientWidth - 40;
+				int top = 25 + (int)DrawText.DrawString(g, question, App.Fonts.Regular9, App.Brushes.White,
+					new Rectangle(10, 25, clientWidth - 20, this.Height - 10), ContentAlignment.TopLeft, true, true) + 12;
+				int left = (clientWidth - columns * buttonWidth - (columns - 1) * spacing) / 2;
+				for(int i = 0; i < buttons.Length; i++)
+				{
+					dialogButtons[i].Index = i;
+					dialogButtons[i].Text = buttons[i];
+					dialogButtons[i].Bounds = new Rectangle(left + (i % columns) * (buttonWidth + spacing),
+						top + (i / columns) * (buttonHeight + spacing), buttonWidth, buttonHeight);
+				}
+				totalHeight = dialogButtons[buttons.Length - 1].Bounds.Bottom + 10;
+				if(useScroll || totalHeight <= 280)
+					break;
+				useScroll = true;
+			}
+			g.Dispose();
+			scratch.Dispose();
+			if(totalHeight < 280)
+				totalHeight = 280;
+
+			buttonImage = App.DrawUtilities.GetButtonImage(buttonWidth, buttonHeight, App.Brushes.TabBackground, App.Brushes.White, false);
+			buttonImagePressed = App.DrawUtilities.GetButtonImage(buttonWidth, buttonHeight, App.Brushes.TabHighlightPressed, App.Brushes.White, false);
+			buttonImageDefault = new Bitmap(buttonWidth - 2, buttonHeight - 2);
+			g = Graphics.FromImage(buttonImageDefault);
+			g.FillRectangle(App.Brushes.Transparent, 0, 0, buttonImageDefault.Width, buttonImageDefault.Height);
+			g.DrawRectangle(new Pen(Color.Black), 1, 1, buttonImageDefault.Width - 3, buttonImageDefault.Height - 3);
+			g.Dispose();
+
+			if(useScroll)
+			{
+				vScroll = new VScrollBar();
+				vScroll.Bounds = new Rectangle(clientWidth - 1, 18, scrollbarWidth, 260);
+				vScroll.Minimum = 0;
+				vScroll.Maximum = 100;
+				vScroll.LargeChange = 24;
+				vScroll.SmallChange = 4;
+				vScroll.ValueChanged += new EventHandler(vScroll_ValueChanged);
+				this.Controls.Add(vScroll);
+			}
+
+			DrawImage();
+		}
+
 		protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
 		{
 			App.DrawUtilities.DrawFrameWithCaption(e.Graphics, caption, 0, 0, this.Width, this.Height, 16, true);

@@ -121,6 +121,17 @@ namespace FenveVo.Controls
 
 		#region Private Methods
 
+		// Returns the index of the item at y (items are stacked every itemHeight pixels)
+		// and keeps its rectangle in pressedRect, or -1 when y is off the list.
+		private int GetItemPressed(int y)
+		{
+			if(y < 0 || y >= kpImage.Height)
+				return -1;
+			int item = y / itemHeight;
+			pressedRect = new Rectangle(0, item * itemHeight, imageWidth, itemHeight);
+			return item;
+		}
+
 		private void DrawKeypadImages(SolverField[] sFields)
 		{
 			DrawListButtons kp = null;

@@ -39,23 +39,17 @@ namespace FenveVo.Controls {
 		// InitializeComponent
 		//===============================================================================
 		private void InitializeComponent() {
-			const int numberOfButtonsPerRow = 3;
-			string[] buttonFilenames = { "Stopwatch-Start.gif", "Stopwatch-Lap.gif", "Stopwatch-Stop.gif",
-				"Stopwatch-Reset.gif" };
-			ControlKeyCodes[] buttonKeyCodes = {
-				ControlKeyCodes.StopwatchStart1, ControlKeyCodes.StopwatchLap1, ControlKeyCodes.StopwatchCancel1,
-				ControlKeyCodes.Reset1 };
-
-			keyPad = new CalcImageKeypad(numberOfButtonsPerRow, 0, buttonFilenames, buttonKeyCodes, 3);
+			keyPad = new CalcImageKeypad(this, KeypadIndex.Stopwatch, new Rectangle(0, 15, 84, 36));
 			
 			keyPad.Left = Width - keyPad.Width - 1;
-			keyPad.TouchChar += new EventHandler(keyPad_TouchChar);
+			keyPad.KeypadKeyPressed += new ImageKeypadEventHandler(keyPad_KeypadKeyPressed);
 			Controls.Add(keyPad);
+			timeRectangle = new Rectangle(4, 20, 0, 20);
 
 			lstLaps = new DimensionalValueListBox();
 			lstLaps.BackColor = Color.White;
 			lstLaps.Font = new Font("Tahoma", 9F, FontStyle.Regular);
-			lstLaps.KeyCode = ControlKeyCodes.Array2;
+			lstLaps.Bounds = new Rectangle(4, 60, 0, 56);
 			lstLaps.ConvertValue += new EventHandler(lstLaps_ConvertValue);
 			Controls.Add(lstLaps);
 		}
@@ -84,6 +78,47 @@ namespace FenveVo.Controls {
 				if( graphics != null ) {
 					graphics.Dispose();
 				}
+			}
+		}
+
+		//--------------------------------------------------------------------------------
+		// keyPad_KeypadKeyPressed
+		//--------------------------------------------------------------------------------
+		private void keyPad_KeypadKeyPressed(object sender, ImageKeypadEventArgs e) {
+			App.KeyClick();
+
+			switch( e.KeyCommand ) {
+				case KeyCommands.KeyTimerStart:
+					if( timer == null ) {
+						StartDateTime = DateTime.Now;
+						graphics = CreateGraphics();
+						timer = new System.Windows.Forms.Timer();
+						timer.Tick += new EventHandler(timer_Tick);
+						timer.Enabled = true;
+					}
+					break;
+				case KeyCommands.KeyTimerLap:
+					if( timer != null ) {
+						lstLaps.Items.Add(new DimensionalValue((elapsedTime + (DateTime.Now - StartDateTime)).TotalSeconds,
+							App.UnitDefinitions["hr"], false));
+						lstLaps.Refresh();
+					}
+					break;
+				case KeyCommands.KeyTimerStop:
+					if( timer != null ) {
+						StopDateTime = DateTime.Now;
+						elapsedTime += StopDateTime - StartDateTime;
+						KillTimer();
+						Invalidate();
+					}
+					break;
+				case KeyCommands.KeyTimerReset:
+					KillTimer();
+					elapsedTime = TimeSpan.Zero;
+					lstLaps.Items.Clear();
+					lstLaps.Refresh();
+					Invalidate();
+					break;
 			}
 		}
 

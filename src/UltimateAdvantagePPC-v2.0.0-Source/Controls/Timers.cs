@@ -96,6 +96,7 @@ namespace FenveVo.Controls
 						scrollBar.Maximum = countdownTimer1.Height * 2 - Height + tabs.Bottom + 50;
 					}
 					scrollBar.Visible = true;
+					scrollBar_ValueChanged(scrollBar, EventArgs.Empty);
 				}
 				scrollBar.Left = Width - scrollbarWidth;
 			} else {

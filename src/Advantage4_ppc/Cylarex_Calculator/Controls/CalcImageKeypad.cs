@@ -801,6 +801,32 @@ namespace FenveVo.Controls
             }
         }
 
+        // This method finds the key under the given point, saves
+        // its rectangle in pressedRect for the pressed drawing and
+        // returns its command.  Columns may overlap (the mini keypad
+        // toggle), so every column holding x is searched.
+        private KeyCommands GetKeyPressed(int x, int y)
+        {
+            for(int i = 0; i < columns.Length; i++)
+            {
+                KeypadColumn column = columns[i];
+                if(x < column.left || x >= column.right)
+                    continue;
+
+                for(int j = 0; j < column.Buttons.Length; j++)
+                {
+                    KeypadButton button = column.Buttons[j];
+                    if(y >= button.top && y < button.bottom)
+                    {
+                        pressedRect = new Rectangle(column.left, button.top, 
+                            column.right - column.left, button.bottom - button.top);
+                        return button.keyID;
+                    }
+                }
+            }
+            return KeyCommands.KeyNone;
+        }
+
         #region Mouse Event overrides
         // This override will catch the mouse down event that will setup this
         // keypad as the current keypad and will catch the key press that may

@@ -982,7 +982,7 @@ namespace FenveVo.Forms
 									FenveVo.Enums.KeypadIndex.Timers, 
 									GetTabsTop(), 0);
 								timersKeypad.Text			= "Timers";
-								timersKeypad.KeypadKeyPressed += new FenveVo.Controls.ImageKeypadEventHandler(this.statisticsKeypad_KeypadKeyPressed);
+								timersKeypad.KeypadKeyPressed += new FenveVo.Controls.ImageKeypadEventHandler(this.HandleKeyToggleKeypadPressed);
 								timersKeypad.GotFocus += new System.EventHandler(this.GeneralGotFocus);
 								timersKeypad.LostFocus += new System.EventHandler(this.GeneralLostFocus);
 								this.Controls.Add(timersKeypad);

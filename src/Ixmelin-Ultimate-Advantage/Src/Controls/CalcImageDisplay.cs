@@ -158,6 +158,10 @@ namespace FenveVo.Controls
 		/// Bitmap used to redraw regions that were pressed.
 		/// </summary>
 		private Image pressedImage;
+		/// <summary>
+		/// Units (lower case symbol) the checkbox part of the images was last drawn for.
+		/// </summary>
+		private string checkboxUnits = null;
 
 		/// <summary>
 		/// Indicates that one of the tap-active regions was pressed.
@@ -192,6 +196,156 @@ namespace FenveVo.Controls
 			xDV = new DimensionalValue();
 			DrawGraphicsFromMainDisplay();
 			InitRegions();
+		}
+
+		/// <summary>
+		/// Draws the two images of the main display (240 x 59, the width of the form): the normal
+		/// one and the pressed one, from which pressed buttons and checked checkboxes are copied.
+		/// The layout is the one InitRegions sets: stack button at the left, Y line above the
+		/// X line, FIS/DEC checkboxes, unit drop down and convert button at the right.
+		/// </summary>
+		private void DrawGraphicsFromMainDisplay()
+		{
+			displayImage = new Bitmap( 240, 59);
+			pressedImage = new Bitmap( 240, 59);
+
+			Graphics graphics = Graphics.FromImage( displayImage);
+			DrawDisplayImage( graphics, App.Brushes.TabBackground);
+			graphics.Dispose();
+
+			graphics = Graphics.FromImage( pressedImage);
+			DrawDisplayImage( graphics, App.Brushes.TabHighlightPressed);
+			graphics.Dispose();
+		}
+
+		/// <summary>
+		/// Draws the static parts of one display image, its buttons filled with the given brush.
+		/// </summary>
+		/// <param name="graphics"></param>
+		/// <param name="buttonBrush"></param>
+		private void DrawDisplayImage( Graphics graphics, SolidBrush buttonBrush)
+		{
+			// frame and value background
+			graphics.FillRectangle( App.Brushes.Black, 0, 0, 240, 59);
+			graphics.FillRectangle( App.Brushes.DDBackground, 1, 1, 238, 57);
+			// line between the Y and the X value
+			graphics.FillRectangle( App.Brushes.Gray193, 19, 19, 154, 1);
+
+			// stack button with the Y and X indicators
+			graphics.FillRectangle( App.Brushes.Black, 2, 2, 15, 55);
+			graphics.FillRectangle( buttonBrush, 3, 3, 13, 53);
+			DrawText.DrawString( graphics, "Y", App.Fonts.Bold8, App.Brushes.Black,
+				new Rectangle( 2, 2, 15, 17), FenveVo.Enums.ContentAlignment.MiddleCenter, false, false);
+			DrawText.DrawString( graphics, "X", App.Fonts.Bold8, App.Brushes.Black,
+				new Rectangle( 2, 20, 15, 22), FenveVo.Enums.ContentAlignment.MiddleCenter, false, false);
+			graphics.FillPolygon( App.Brushes.Black, new Point[] { new Point( 6, 47), new Point( 13, 47), new Point( 9, 51)});
+
+			// unit drop down
+			graphics.FillRectangle( App.Brushes.Black, 175, 20, 63, 18);
+			graphics.FillRectangle( buttonBrush, 176, 21, 61, 16);
+			graphics.FillPolygon( App.Brushes.Black, new Point[] { new Point( 227, 27), new Point( 234, 27), new Point( 230, 31)});
+
+			// convert button
+			graphics.FillRectangle( App.Brushes.Black, 175, 39, 63, 18);
+			graphics.FillRectangle( buttonBrush, 176, 40, 61, 16);
+			DrawText.DrawString( graphics, "Convert", App.Fonts.Bold8, App.Brushes.Black,
+				new Rectangle( 175, 39, 63, 18), FenveVo.Enums.ContentAlignment.MiddleCenter, false, false);
+		}
+
+		/// <summary>
+		/// Sets the tap sensitive regions of the display and the rectangles the values are drawn in.
+		/// </summary>
+		private void InitRegions()
+		{
+			stackRectangle			= new Rectangle( 2, 2, 15, 55);
+			yValueRectangle			= new Rectangle( 19, 2, 152, 17);
+			xValueRectangle			= new Rectangle( 19, 20, 154, 37);
+			// remainder: bottom left of the X line, clear of the right aligned X value
+			remValueRectangle		= new Rectangle( 21, 41, 100, 16);
+			fisCheckRectangle		= new Rectangle( 173, 2, 33, 17);
+			decCheckRectangle		= new Rectangle( 206, 2, 33, 17);
+			uDropDownRectangle		= new Rectangle( 175, 20, 63, 18);
+			uValueRectangle			= new Rectangle( 177, 21, 46, 16);
+			convertButtonRectangle	= new Rectangle( 175, 39, 63, 18);
+		}
+
+		/// <summary>
+		/// Redraws the FIS and DEC checkboxes of both images (unchecked in the normal image, checked in
+		/// the pressed one) for the units of the X value: the FIS box names the non-decimal form of the
+		/// units (FIS feet-inch-sixteenths, HMS, DMS or FRC fraction) and is greyed for number bases,
+		/// which are always shown as they are.
+		/// </summary>
+		public void UpdateCheckboxPartOfImage()
+		{
+			string units = "";
+			if( xDV != null && xDV.UnitDefinition != null)
+			{
+				units = xDV.UnitDefinition.Symbol.ToLower();
+			}
+			if( units == checkboxUnits)
+			{
+				return;
+			}
+			checkboxUnits = units;
+
+			string fisLabel = "FRC";
+			SolidBrush fisBrush = App.Brushes.Black;
+			switch( units)
+			{
+				case "ft":
+				case "in":
+					fisLabel = "FIS";
+					break;
+				case "hr":
+				case "min":
+				case "s":
+					fisLabel = "HMS";
+					break;
+				case "deg":
+					fisLabel = "DMS";
+					break;
+				case "bin":
+				case "oct":
+				case "hex":
+					fisBrush = App.Brushes.Gray159;
+					break;
+			}
+
+			Graphics graphics = Graphics.FromImage( displayImage);
+			DrawCheckbox( graphics, fisCheckRectangle, fisLabel, fisBrush, false);
+			DrawCheckbox( graphics, decCheckRectangle, "DEC", App.Brushes.Black, false);
+			graphics.Dispose();
+
+			graphics = Graphics.FromImage( pressedImage);
+			DrawCheckbox( graphics, fisCheckRectangle, fisLabel, fisBrush, true);
+			DrawCheckbox( graphics, decCheckRectangle, "DEC", App.Brushes.Black, true);
+			graphics.Dispose();
+		}
+
+		/// <summary>
+		/// Draws a checkbox with its label into the given rectangle of an image.
+		/// </summary>
+		/// <param name="graphics"></param>
+		/// <param name="rect"></param>
+		/// <param name="label"></param>
+		/// <param name="labelBrush"></param>
+		/// <param name="check"></param>
+		private void DrawCheckbox( Graphics graphics, Rectangle rect, string label, SolidBrush labelBrush, bool check)
+		{
+			graphics.FillRectangle( App.Brushes.DDBackground, rect);
+			Rectangle box = new Rectangle( rect.Left + 2, rect.Top + (rect.Height - 9) / 2, 9, 9);
+			graphics.FillRectangle( App.Brushes.Black, box);
+			graphics.FillRectangle( App.Brushes.White, box.Left + 1, box.Top + 1, 7, 7);
+			if( check)
+			{
+				Pen checkPen = new Pen( Color.Blue, 2);
+				graphics.DrawLines( checkPen, new Point[] { new Point( box.Left + 2, box.Top + 4),
+					new Point( box.Left + 4, box.Top + 6), new Point( box.Left + 8, box.Top + 1)});
+				checkPen.Dispose();
+			}
+			DrawText.DrawString( graphics, label, App.Fonts.Bold7, labelBrush,
+				new Rectangle( rect.Left + 11, rect.Top, rect.Width - 11, rect.Height),
+				FenveVo.Enums.ContentAlignment.MiddleLeft, false, false);
 		}
 
 		/// <summary>

@@ -29,6 +29,64 @@ namespace FenveVo.Controls
 		private MouseRegions lastMouseRegion;
 		private byte[] elementNumericList;
 
+		public References()
+		{
+			constants = new Constants();
+
+			// Tabs: Elements, Constants, Recent
+			tabs = new CalcImageTabs(this, TabTypes.References, 0, 0, 3, 57, true, 0);
+			tabs.MouseDown += new MouseEventHandler(tabs_MouseDown);
+			Controls.Add(tabs);
+
+			// The group dropdown and the Details and Recall buttons under the tabs
+			recDropdown = new Rectangle(0, tabs.Bottom + 1, 135, 17);
+			recDetails = new Rectangle(recDropdown.Right + 3, recDropdown.Top, 49, recDropdown.Height);
+			recRecall = new Rectangle(recDetails.Right + 2, recDropdown.Top, 49, recDropdown.Height);
+			DrawImages();
+
+			// The lists and the periodic table below them (OnResize sizes them)
+			lstElements = new ReferenceValueListBox();
+			lstElements.Location = new Point(0, recDropdown.Bottom + 1);
+			Controls.Add(lstElements);
+
+			lstConstants = new ReferenceValueListBox();
+			lstConstants.Location = new Point(0, recDropdown.Bottom + 1);
+			Controls.Add(lstConstants);
+
+			lstRecent = new ReferenceValueListBox();
+			lstRecent.Location = new Point(0, recDropdown.Bottom + 1);
+			Controls.Add(lstRecent);
+
+			periodicTable = new PeriodicTable(Elements.Items);
+			periodicTable.Location = new Point(0, recDropdown.Bottom + 1);
+			Controls.Add(periodicTable);
+
+			// The dropdown lists of the groups
+			cboConstantGroups = new SuperscriptListBox();
+			cboConstantGroups.ShowBorder = true;
+			cboConstantGroups.Visible = false;
+			cboConstantGroups.SelectedIndexChanged += new EventHandler(cboConstantGroups_SelectedIndexChanged);
+			cboConstantGroups.LostFocus += new EventHandler(DropdownList_LostFocus);
+			cboConstantGroups.KeyDown += new KeyEventHandler(DropDownList_KeyDown);
+			Controls.Add(cboConstantGroups);
+
+			cboElementGroups = new SuperscriptListBox();
+			cboElementGroups.ShowBorder = true;
+			cboElementGroups.Visible = false;
+			cboElementGroups.SelectedIndexChanged += new EventHandler(cboElementGroups_SelectedIndexChanged);
+			cboElementGroups.LostFocus += new EventHandler(DropdownList_LostFocus);
+			cboElementGroups.KeyDown += new KeyEventHandler(DropDownList_KeyDown);
+			Controls.Add(cboElementGroups);
+
+			BackColor = Color.White;
+
+			LoadConstantGroups();
+			LoadElementGroups();
+
+			selectedTab = tabs.SelectedTab;
+			UpdateTabs();
+		}
+
 		public void Recall()
 		{
 			switch (tabs.SelectedTab)
