@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using FenveVo;
+using FenveVo.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the program once, as a user does: App.Main on its own UI thread, in a fresh evaluation
+/// (its own registry folder), then Evaluate on the registration panel. Tests run their steps on that thread.
+/// </summary>
+static class TestApp
+{
+	static Thread ui;
+	public static bool RegisterPanelShown;
+	public static frmMain Main { get { return App.MainForm; } }
+
+	public static void Start()
+	{
+		if (ui != null)
+			return;
+		Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "ua-registry-" + Guid.NewGuid().ToString("N")));
+		// the program keeps its data files beside itself: start without them
+		string prefix = Path.GetFileName(App.ApplicationSettingsPath) + "\\";
+		foreach (string f in Directory.GetFiles(Path.GetDirectoryName(App.ApplicationSettingsPath), prefix + "*"))
+			File.Delete(f);
+		ui = new Thread(() => typeof(App).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+		ui.IsBackground = true;
+		ui.SetApartmentState(ApartmentState.STA);
+		ui.Start();
+		while (App.MainForm == null || !App.MainForm.IsHandleCreated)
+			Thread.Sleep(50);
+		Run(() => {
+			Control panel = (Control)Field(Main, "calcRegister");
+			RegisterPanelShown = panel != null && panel.Visible;
+			ButtonOf(panel, "Evaluate").PerformClick();
+		});
+	}
+
+	public static void Run(Action a) { Main.Invoke(a); }
+	public static T Run<T>(Func<T> f) { return (T)Main.Invoke(f); }
+
+	/// <summary>Runs an action that opens a modal box, closes the box and returns its text.</summary>
+	public static string RunExpectingBox(Action a)
+	{
+		IAsyncResult done = Main.BeginInvoke(a);
+		for (int i = 0; i < 200 && !done.IsCompleted; i++) {
+			string text = Run(() => {
+				foreach (Form f in Application.OpenForms) {
+					FieldInfo fi = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+					if (fi != null) {
+						f.DialogResult = DialogResult.OK;
+						return (string)fi.GetValue(f);
+					}
+				}
+				return null;
+			});
+			if (text != null) {
+				Main.EndInvoke(done);
+				return text;
+			}
+			Thread.Sleep(50);
+		}
+		Main.EndInvoke(done);
+		return null;
+	}
+
+	public static object Field(object o, string name)
+	{
+		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+	}
+
+	public static object Call(object o, string name, params object[] args)
+	{
+		return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(o, args);
+	}
+
+	public static Button ButtonOf(Control parent, string text)
+	{
+		foreach (Control c in parent.Controls)
+			if (c is Button && c.Text == text)
+				return (Button)c;
+		return null;
+	}
+}
