@@ -63,6 +63,8 @@ namespace FenveVo.Forms
 			Closing += new System.ComponentModel.CancelEventHandler(form_Closing);
 
 			Closing += new System.ComponentModel.CancelEventHandler(frmOptionsEntry_Closing);
+			KeyPreview = true;
+			KeyDown += new KeyEventHandler(frmOptionsEntry_KeyDown);
 			LoadSettings();
 			this.Text = App.Title;
 			App.PopCursor();

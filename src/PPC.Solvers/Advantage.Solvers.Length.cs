@@ -147,7 +147,7 @@ namespace FenveVo.Solvers
 
                         if(this.SolverType == Enums.Solvers.EstimatorStuds)
                         {
-                            dbUnits = Math.Ceiling(dbUnits) + 1;// + 1 extra at end
+                            dbUnits = Math.Ceiling(dbUnits - 1e-9) + 1;// + 1 extra at end
                         }
 
 						this.Fields[fiTotalUnits].SetCalculatedValue(dbUnits);

@@ -985,8 +985,8 @@ namespace FenveVo
         {
             string filepath = ApplicationSettingsPath + @"\Rates";
             //if the rates file does not exist, then attempt to read current rates from web.
-            if (!File.Exists(filepath))
-                GetExchangeRatesFromWeb();
+            if (!File.Exists(filepath) && GetExchangeRatesFromWeb())
+                QuantityTypes.LoadCurrencies();
 
             if (File.Exists(filepath))
             {

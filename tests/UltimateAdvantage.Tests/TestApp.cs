@@ -16,7 +16,7 @@ using Xunit;
 static class TestApp
 {
 	static Thread ui;
-	public static bool RegisterPanelShown;
+	public static bool RegisterPanelShown, CalculatorShown;
 	public static frmMain Main { get { return App.MainForm; } }
 
 	public static void Start()
@@ -38,6 +38,8 @@ static class TestApp
 			Control panel = (Control)Field(Main, "calcRegister");
 			RegisterPanelShown = panel != null && panel.Visible;
 			ButtonOf(panel, "Evaluate").PerformClick();
+			CalculatorShown = Field(Main, "calcRegister") == null && Main.Visible
+				&& ((Control)Field(Main, "displayMain")).Visible && ((Control)Field(Main, "mainKeypad")).Visible;
 		});
 	}
 
@@ -67,6 +69,44 @@ static class TestApp
 		}
 		Main.EndInvoke(done);
 		return null;
+	}
+
+	/// <summary>Runs an action that opens a modal form T, runs check on that form (UI thread), then closes it.</summary>
+	public static void RunWithForm<T>(Action a, Action<T> check) where T : Form
+	{
+		IAsyncResult done = Main.BeginInvoke(a);
+		T form = null;
+		for (int i = 0; i < 200 && form == null && !done.IsCompleted; i++) {
+			Thread.Sleep(50);
+			form = Run(() => { foreach (Form f in Application.OpenForms) if (f is T && f.Visible) return (T)f; return null; });
+		}
+		Assert.NotNull(form);
+		try { Run(() => check(form)); }
+		finally { Run(() => { if (form.Visible) form.Close(); }); Main.EndInvoke(done); }
+	}
+
+	/// <summary>Runs an action that opens question dialogs one after another, presses the given buttons in turn
+	/// (dialogs past them are closed unanswered) and returns the dialogs' captions, each followed by '|'.</summary>
+	public static string RunAnswering(Action a, params int[] buttons)
+	{
+		string captions = "";
+		int k = 0;
+		IAsyncResult done = Main.BeginInvoke(a);
+		for (int i = 0; i < 200 && !done.IsCompleted; i++) {
+			Thread.Sleep(50);
+			Run(() => {
+				foreach (Form f in Application.OpenForms)
+					if (f is frmQuestionDialog && f.Visible) {
+						captions += f.Text + "|";
+						if (k < buttons.Length)
+							((frmQuestionDialog)f).ButtonIndex = buttons[k++];
+						f.Close();
+						return;
+					}
+			});
+		}
+		Main.EndInvoke(done);
+		return captions;
 	}
 
 	public static object Field(object o, string name)

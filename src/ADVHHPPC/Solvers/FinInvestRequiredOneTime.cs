@@ -39,7 +39,7 @@ namespace FenveVo.Solvers
                 if (Fields[fiInterest].DimensionalValue.SIValue == 0 && Fields[fiPeriods].DimensionalValue.SIValue == 0)
                     Fields[fiInitial].SetCalculatedValue(Fields[fiFuture].DimensionalValue.SIValue);
                 else if (Fields[fiInterest].DimensionalValue.SIValue == 0)
-                    Fields[fiInitial].SetCalculatedValue(Fields[fiFuture].DimensionalValue.SIValue / Fields[fiPeriods].DimensionalValue.SIValue);
+                    Fields[fiInitial].SetCalculatedValue(Fields[fiFuture].DimensionalValue.SIValue);
                 else if (Fields[fiPeriods].DimensionalValue.SIValue == 0)
                     Fields[fiInitial].SetCalculatedValue(Fields[fiFuture].DimensionalValue.SIValue);
                 else

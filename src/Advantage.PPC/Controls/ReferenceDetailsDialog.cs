@@ -44,6 +44,8 @@ namespace FenveVo.Forms
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.ClientSize = new Size(240, 295);
 			this.Text = "Reference Details";
+			this.KeyPreview = true;
+			this.KeyDown += new KeyEventHandler(frmReferenceDetails_KeyDown);
 			details = referenceDetails;
 			rclBtn = recallButton;
 			rclBtnPressed = recallButtonPressed;

@@ -20,6 +20,8 @@ namespace FenveVo.Forms
 		{
 			App.PushCursor();
 			this.Closing += new System.ComponentModel.CancelEventHandler(frmQuickPickUnits_Closing);
+			this.KeyPreview = true;
+			this.KeyDown += new KeyEventHandler(frmQuickPickUnits_KeyDown);
 			this.quantitiesListBox = new SuperscriptListBox();
 			this.unitsListBox = new SuperscriptListBox();
 			this.unitsListBox.ShowBorder = true;

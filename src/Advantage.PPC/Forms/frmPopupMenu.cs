@@ -33,6 +33,7 @@ namespace FenveVo.Forms
 		public frmPopupMenu()
 		{
 			FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+			StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			menuItems = new ArrayList();
 		}
 
@@ -50,7 +51,7 @@ namespace FenveVo.Forms
 
 		protected override void OnLostFocus(EventArgs e)
 		{
-			if(!loading)
+			if(!loading && !closing)
 				Close();
 			base.OnLostFocus (e);
 		}

@@ -20,8 +20,37 @@ namespace FenveVo
 
 		public static Element[] Items =
 			new Element[]{
-			// dummy (readers of the numeric order start at 1)
-			new Elements.Element("","",0,0f,0f,"",ElementGroups.PeriodicTable, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			//fill remaining width with null elements
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
+			new Elements.Element(
+			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
 			new Elements.Element("Actinium","Ac",89,-227,0f,"s",ElementGroups.ActinideSeries, ElementStates.Solid,	false,6,2,"[Rn] 6d^1^ 7s^2^",3471f,1323f,10.07f),
 			new Elements.Element("Aluminum","Al",13,26.9815384,0.0000003f,"",ElementGroups.OtherMetals, ElementStates.Solid,	false,2,12,"[Ne] 3s^2^ 3p^1^",2743f,933.47f,2.70f),
 			new Elements.Element("Americium","Am",95,-243,0f,"s",ElementGroups.ActinideSeries, ElementStates.Solid,	true,8,8,"[Rn] 5f^7^ 7s^2^",2880f,1449f,13.67f),
@@ -139,38 +168,7 @@ namespace FenveVo
 			new Elements.Element("Ytterbium","Yb",70,173.045,0.010f,"g",ElementGroups.LanthanideSeries, ElementStates.Solid,	false,7,15,"[Xe] 4f^14^ 6s^2^",1469f,1097f,6.90f),
 			new Elements.Element("Yttrium","Y",39,88.905838,0.000002f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,4,2,"[Kr] 4d^1^ 5s^2^",3203f,1799f,4.472f),
 			new Elements.Element("Zinc","Zn",30,65.38,0.02f,"r",ElementGroups.TransitionMetals, ElementStates.Solid,	false,3,11,"[Ar] 3d^10^ 4s^2^",1180f,692.68f,7.14f),
-			new Elements.Element("Zirconium","Zr",40,91.222,0.003f,"g",ElementGroups.TransitionMetals, ElementStates.Solid,	false,4,3,"[Kr] 4d^2^ 5s^2^",4650f,2128f,6.52f),
-			//fill remaining width with null elements
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f),
-			new Elements.Element(
-			"","",0,0f,0f,"",ElementGroups.TransitionMetals, ElementStates.Solid,	false,0,0,"",0f,0f,0f)
+			new Elements.Element("Zirconium","Zr",40,91.222,0.003f,"g",ElementGroups.TransitionMetals, ElementStates.Solid,	false,4,3,"[Kr] 4d^2^ 5s^2^",4650f,2128f,6.52f)
 		};
 
 
@@ -271,7 +269,7 @@ namespace FenveVo
 					new ReferenceDetail(this.Name + " symbol", "Symbol:", this.Symbol, false, "", "", this, ""),
 					new ReferenceDetail(this.Name + " atomic number", "Number:", this.AtomicNumber.ToString(), true, this.AtomicNumber.ToString(), "DEC", this, ""),
 					new ReferenceDetail(this.Name + " atomic weight", "Weight:", weight + " " + GetUnits(), true, weight, GetUnits(), this, notes),
-					new ReferenceDetail(this.Name + " weight uncertainty", "Uncertainty:", this.AtomicWeightUncertainty > 0 ? uncertainty + " " + GetUnits() : "None given", this.AtomicWeightUncertainty > 0, uncertainty, GetUnits(), this, ""),
+					new ReferenceDetail(this.Name + " weight uncertainty", "Uncertainty:", this.AtomicWeightUncertainty > 0 ? Constants.FormatValue(uncertainty, GetUnits()) : "None given", this.AtomicWeightUncertainty > 0, uncertainty, GetUnits(), this, ""),
 					new ReferenceDetail(this.Name + " group", "Group:", Names.GetName(this.ElementGroup), false, "", "", this, ""),
 					new ReferenceDetail(this.Name + " state", "State:", Names.GetName(this.ElementState), false, "", "", this, ""),
 					new ReferenceDetail(this.Name + " synthetic", "Synthetic:", this.IsSynthetic ? "Yes" : "No", false, "", "", this, ""),

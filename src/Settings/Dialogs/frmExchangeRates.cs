@@ -78,7 +78,7 @@ namespace FenveVo.Forms
             this.cboCurrency.DropDownStyle = ComboBoxStyle.DropDownList;
 
             // add the list of currencies
-            for (int i = 0; i < rates.Rows.Count; i++)
+            for (int i = 0; rates != null && i < rates.Rows.Count; i++)
             {
                 this.cboCurrency.Items.Add(App.FormatCurrencySymbolWithCode(rates.Rows[i][1].ToString()) + "  -  " + rates.Rows[i][0].ToString());
                 if(rates.Rows[i][1].ToString() == App.Settings.DefaultCurrencyCode)

@@ -505,7 +505,7 @@ namespace FenveVo.Controls
 
 				if(dv.UnitDefinition.QuantityType != dvValue.UnitDefinition.QuantityType)
 				{
-					switch (App.QuestionDialog("Value cannot be added because its units are incompatible with the values currently in the list.", "Statistics Store Error", 0, 1, new string[] {"Clear Current List and Add", "Change Current Value Units","Cancel"}))
+					switch (App.QuestionDialog("Value cannot be added because its units are incompatible with the values currently in the list.", "Statistics Store Error", 0, 2, new string[] {"Clear Current List and Add", "Change Current Value Units","Cancel"}))
 					{
 						case 0://Clear Current List and Add
 							lstData.Items.Clear();

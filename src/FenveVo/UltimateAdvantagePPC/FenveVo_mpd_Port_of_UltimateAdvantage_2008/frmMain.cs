@@ -2110,7 +2110,7 @@ namespace FenveVo.Forms
 			bool returnVal				= true;
 			if(dvX.UnitDefinition.QuantityType != App.QuantityTypes["Angle"])
 			{
-				FenveVo.Enums.QuestionActions answer	= App.QuestionDialog("Command requires an angle.", "Angle Required", FenveVo.Enums.QuestionActions.Yes, FenveVo.Enums.QuestionActions.No, new string[] {"Change X to deg", "Change X to rad", "Cancel"}) ;
+				FenveVo.Enums.QuestionActions answer	= App.QuestionDialog("Command requires an angle.", "Angle Required", FenveVo.Enums.QuestionActions.Yes, FenveVo.Enums.QuestionActions.Cancel, new string[] {"Change X to deg", "Change X to rad", "Cancel"}) ;
 				switch(answer)
 				{
 					case FenveVo.Enums.QuestionActions.Yes:
@@ -3967,8 +3967,9 @@ namespace FenveVo.Forms
 		{
 			if(System.IO.File.Exists(tapeDataFile))
 			{
-				// temporary reverse top/bottom switch
-				App.Settings.AppendToTopOfTape	= !App.Settings.AppendToTopOfTape;
+				// the file holds the tape from top to bottom: append each row at the bottom
+				bool appendToTopOfTape			= App.Settings.AppendToTopOfTape;
+				App.Settings.AppendToTopOfTape	= false;
 				string buf;
 				System.IO.StreamReader reader		= new System.IO.StreamReader(tapeDataFile);
 				for(int c = 0; c < App.Settings.TapeStackSize; c++)
@@ -4030,7 +4031,7 @@ namespace FenveVo.Forms
 					}
 				}
 				reader.Close();
-				App.Settings.AppendToTopOfTape	= !App.Settings.AppendToTopOfTape;
+				App.Settings.AppendToTopOfTape	= appendToTopOfTape;
 			}
 		}
 
@@ -4177,7 +4178,7 @@ namespace FenveVo.Forms
 			{
 				try
 				{
-					if(c < App.maxCalcStackSize)
+					if(c <= App.maxCalcStackSize)
 					{
 						DimensionalValue dvX	= (DimensionalValue)App.stackValues[c-1];
 						if(dvX != null)
@@ -4355,14 +4356,14 @@ namespace FenveVo.Forms
 			// handle closing on cntrl-Q
 			if(e.Control)
 			{
-				if(e.KeyValue == 81)
+				if(e.KeyCode == System.Windows.Forms.Keys.Q)
 				{
 					this.Close();
 				}
 			}
 			else
 			{
-				ProcessKey(e.KeyValue, e.Shift);
+				ProcessKey((int)e.KeyCode, e.Shift);
 			}
 		}
 
@@ -4743,6 +4744,12 @@ namespace FenveVo.Forms
 							memoryDVList.SelectedIndex	= 9;
 						}
 						break;
+				}
+				// a digit picks the slot: store, add, subtract or recall it
+				if(dialogType == FenveVo.Enums.PanelDialogType.Memory && 
+					((KeyData >= 48 && KeyData <= 57) || (KeyData >= 96 && KeyData <= 105)))
+				{
+					MemoryValueClicked();
 				}
 			}
 		}

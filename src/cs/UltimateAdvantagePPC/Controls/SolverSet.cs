@@ -388,7 +388,7 @@ namespace FenveVo.Controls
 						SolverField field = this.selectedSolver.ActiveField;
 						if (field != null)
 						{
-							if (field.DimensionalValue != null)
+							if (field.DimensionalValue != null && field.DimensionalValue.UnitDefinition != null)
 							{
 								switch (SolverSetType)
 								{

@@ -296,7 +296,9 @@ namespace FenveVo.Controls
 				case ElementGroups.AllAlpha:
 					for (int i = 0; i < elements.Length; i++)
 					{
-						lstElements.Items.Add(elements[i]);
+						// Skip the null elements
+						if (elements[i].AtomicNumber > 0)
+							lstElements.Items.Add(elements[i]);
 					}
 					break;
 				case ElementGroups.AllNumeric:
@@ -314,8 +316,8 @@ namespace FenveVo.Controls
 							elementNumericList[elements[i].AtomicNumber] = checked((byte)i);
 					}
 
-					// Add the items to the list box in the numeric order
-					for (int i = 0; i < elementNumericList.Length; i++)
+					// Add the items to the list box in the numeric order (number 0 is the null elements)
+					for (int i = 1; i < elementNumericList.Length; i++)
 					{
 						if (elementNumericList[i] < 255)
 							lstElements.Items.Add(elements[elementNumericList[i]]);
@@ -333,7 +335,7 @@ namespace FenveVo.Controls
 				case ElementGroups.Other:
 					for (int i = 0; i < elements.Length; i++)
 					{
-						if (elements[i].ElementGroup == selectedElementGroup)
+						if (elements[i].ElementGroup == selectedElementGroup && elements[i].AtomicNumber > 0)
 						{
 							lstElements.Items.Add(elements[i]);
 						}
