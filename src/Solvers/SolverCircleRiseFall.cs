@@ -50,7 +50,10 @@ namespace FenveVo.Solvers
 		protected override bool UserFieldValueIsValid(SolverField field,DimensionalValue newVal)
 		{
 			int solverIndex = field.SolverIndex;
-			if (!ValidateFieldBound(field,newVal,0,(solverIndex==fiMembers)?CheckOperator.LE:CheckOperator.LT)) 
+			RiseFallMember member = FindMember(field);
+			if (member!=null)
+				return UserMemberFieldValueIsValid(member,field,newVal);
+			if (!ValidateFieldBound(field,newVal,0,(solverIndex==fiMembers)?CheckOperator.GE:CheckOperator.GT)) 
 				return false;
 			bool ok = false;
 			switch ( solverIndex )
@@ -105,6 +108,8 @@ namespace FenveVo.Solvers
 		protected override void UserSetFieldValue(object sender,SolverFieldEventArgs e)
 		{
 			int solverIndex = e.SolverField.SolverIndex;
+			if (e.Member==null)
+				e.Member = FindMember(e.SolverField);
 			if (e.Member==null)	// main field was set
 			{
 				if (solverIndex==fiMembers)
@@ -199,7 +204,20 @@ namespace FenveVo.Solvers
 				e.Member.SpecifiedField = solverIndex;
 			}
 			RecalculateMembers();
+			// the list shows the members' fields as they are now
+			for ( int i=fiMembers+1; i<Fields.Length && i<lstData.Items.Count; i++ )
+				if (Fields[i].DimensionalValue!=null)
+					lstData.Items[i] = Fields[i].DimensionalValue;
 			lstData.Refresh();
+		}
+
+		// the member that holds a field tapped in the list, or null for the solver's own fields
+		private RiseFallMember FindMember(SolverField field)
+		{
+			foreach ( RiseFallMember member in members )
+				if (Array.IndexOf(member.Fields,field)>=0)
+					return member;
+			return null;
 		}
 
 		private void RecalculateMembers()
@@ -257,14 +275,14 @@ namespace FenveVo.Solvers
 				else if (member.Fields[fiMH].UserSet && SpecifiedFields[0]!=-1 && SpecifiedFields[1]!=-1)
 				{
 					if (riseMode)
-						member.Fields[fiMH].SetCalculatedValue(
+						member.Fields[fiMX].SetCalculatedValue(
 							SqrtASqrMinusBSqr(Fields[fiR].DimensionalValue.SIValue,Fields[fiI].DimensionalValue.SIValue) 
-							- SqrtASqrMinusBSqr(Fields[fiR].DimensionalValue.SIValue, member.Fields[fiMH].DimensionalValue.SIValue-Fields[fiI].DimensionalValue.SIValue));
+							- SqrtASqrMinusBSqr(Fields[fiR].DimensionalValue.SIValue, member.Fields[fiMH].DimensionalValue.SIValue+Fields[fiI].DimensionalValue.SIValue));
 					else
-						member.Fields[fiMH].SetCalculatedValue(
+						member.Fields[fiMX].SetCalculatedValue(
 							Fields[fiA].DimensionalValue.SIValue 
 							- SqrtASqrMinusBSqr(Fields[fiR].DimensionalValue.SIValue,Fields[fiI].DimensionalValue.SIValue) 
-							- SqrtASqrMinusBSqr(Fields[fiR].DimensionalValue.SIValue, member.Fields[fiMH].DimensionalValue.SIValue-Fields[fiI].DimensionalValue.SIValue) );
+							+ SqrtASqrMinusBSqr(Fields[fiR].DimensionalValue.SIValue, member.Fields[fiMH].DimensionalValue.SIValue+Fields[fiI].DimensionalValue.SIValue) );
 					if (prevM!=double.MaxValue)
 						member.Fields[fiMS].SetCalculatedValue(member.Fields[fiMX].DimensionalValue.SIValue-prevM);
 				}

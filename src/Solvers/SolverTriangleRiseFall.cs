@@ -74,6 +74,9 @@ namespace FenveVo.Solvers
         {
             int sIndex = field.SolverIndex;
 
+            RiseFallMember member = FindMember(field);
+            if (member != null)
+                return UserMemberFieldValueIsValid(member, field, newVal);
 
             if (!ValidateFieldBound(field, newVal, 0, sIndex == fiMembers ? CheckOperator.GE : CheckOperator.GT))
                 return false;
@@ -114,6 +117,8 @@ namespace FenveVo.Solvers
         protected override void UserSetFieldValue(object sender, SolverFieldEventArgs e)
         {
             int sIndex = e.SolverField.SolverIndex;
+            if (e.Member == null)
+                e.Member = FindMember(e.SolverField);
 
             if (e.Member == null)
             {
@@ -252,8 +257,21 @@ namespace FenveVo.Solvers
             }
 
             this.RecalculateMembers();
+            // the list shows the members' fields as they are now
+            for (int i = fiMembers + 1; i < Fields.Length && i < lstData.Items.Count; i++)
+                if (Fields[i].DimensionalValue != null)
+                    lstData.Items[i] = Fields[i].DimensionalValue;
             this.lstData.Refresh();
 
+        }
+
+        // the member that holds a field tapped in the list, or null for the solver's own fields
+        private RiseFallMember FindMember(SolverField field)
+        {
+            foreach (RiseFallMember member in members)
+                if (Array.IndexOf(member.Fields, field) >= 0)
+                    return member;
+            return null;
         }
 
         private void RecalculateMembers()

@@ -109,6 +109,30 @@ static class TestApp
 		return captions;
 	}
 
+	/// <summary>Runs an action that shows a context menu (Show waits until it closes), closes the menu
+	/// got by menu() and returns its items' texts, each followed by '|'.</summary>
+	public static string RunWithMenu(Action a, Func<Menu> menu)
+	{
+		FieldInfo wnd = typeof(Menu).GetField("Wnd", BindingFlags.NonPublic | BindingFlags.Instance);	// Mono's popup window
+		string texts = null;
+		IAsyncResult done = Main.BeginInvoke(a);
+		for (int i = 0; i < 200 && !done.IsCompleted; i++) {
+			Thread.Sleep(50);
+			Run(() => {
+				Menu m = menu();
+				Control w = m == null ? null : (Control)wnd.GetValue(m);
+				if (w != null && w.Visible) {
+					texts = "";
+					foreach (MenuItem mi in m.MenuItems)
+						texts += mi.Text + "|";
+					w.Hide();
+				}
+			});
+		}
+		Main.EndInvoke(done);
+		return texts;
+	}
+
 	public static object Field(object o, string name)
 	{
 		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);

@@ -481,7 +481,7 @@ namespace FenveVo.Solvers
 			{
 				if (!ActiveField.ReadOnly)
 				{
-					if (ActiveField.DimensionalValue != null)
+					if (ActiveField.DimensionalValue != null && ActiveField.DimensionalValue.UnitDefinition != null)
 					{
 						if (this.FixField != this.ActiveField)
 						{

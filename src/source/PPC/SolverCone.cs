@@ -324,8 +324,9 @@ namespace FenveVo.Solvers
 		private double Find_a_From_Volume_and_L(double Volume, double L)
 		{
 			//Solves equation Volume = PI*(L*Sin(a))^3 / (3*Tan(a))
+			//the volume grows with a up to the largest cone of side L, at Tan(a) = Sqrt(2): search below it
 			const double tol = 1e-12;
-			double a1 = 1e-10, a2 = Math.PI, result1, result2;
+			double a1 = 1e-10, a2 = Math.Atan(Math.Sqrt(2)), result1, result2;
 
 			result1 = Function_for_a_From_Volume_and_L(Volume, L, a1);
 			result2 = Function_for_a_From_Volume_and_L(Volume, L, a2);

@@ -91,6 +91,10 @@ namespace FenveVo.Solvers
 
 		protected override bool UserFieldValueIsValid(SolverField field, DimensionalValue newVal) {
 			int fi = field.SolverIndex;
+			RiseFallMember member = FindMember(field);
+			if (member != null) {
+				return UserMemberFieldValueIsValid(member, field, newVal);
+			}
 			if (!ValidateFieldBound(field, newVal, 0.0, fi == fiJacks ? CheckOperator.GE : CheckOperator.GT)) {
 				return false;
 			}
@@ -131,6 +135,9 @@ namespace FenveVo.Solvers
 
 		protected override void UserSetFieldValue(object sender, SolverFieldEventArgs e) {
 			int SolverIndex = e.SolverField.SolverIndex;
+			if (e.Member == null) {
+				e.Member = FindMember(e.SolverField);
+			}
 			if (e.Member == null) {
 				switch(SolverIndex) {
 					case fiJacks :
@@ -258,7 +265,23 @@ namespace FenveVo.Solvers
 			}
 
 			RecalculateMembers();
+			// the list shows the jacks' fields as they are now
+			for (int i = fiJacks + 1; i < Fields.Length && i < lstData.Items.Count; i++) {
+				if (Fields[i].DimensionalValue != null) {
+					lstData.Items[i] = Fields[i].DimensionalValue;
+				}
+			}
 			lstData.Refresh();
+		}
+
+		// the jack that holds a field tapped in the list, or null for the solver's own fields
+		private RiseFallMember FindMember(SolverField field) {
+			foreach (RiseFallMember memb in members) {
+				if (Array.IndexOf(memb.Fields, field) >= 0) {
+					return memb;
+				}
+			}
+			return null;
 		}
 
 		private void RecalculateMembers() {

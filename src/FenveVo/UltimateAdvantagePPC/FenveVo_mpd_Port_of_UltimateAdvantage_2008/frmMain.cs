@@ -3664,6 +3664,12 @@ namespace FenveVo.Forms
 			switch(dialogType)
 			{
 				case FenveVo.Enums.PanelDialogType.SolverFields:
+					// the Solver tab was never opened: create its solvers (its keypad stays on that tab)
+					if(solverControl == null)
+					{
+						InitSolverControls();
+						solverKeypad.Visible		= false;
+					}
 					memoryPanel.Parent				= this;
 					qtutOutterPanel.Parent			= this;
 					dialogKeypad.Text				= solverControl.SelectedSolver.Name;
