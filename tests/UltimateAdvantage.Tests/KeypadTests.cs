@@ -104,22 +104,27 @@ public class KeypadTests
 	public void FeetInchesEnteredWith16Keys()
 	{
 		Clear();
-		TestApp.Run(() => {
-			bool ftDecimal = App.Settings.DisplayFeetInchesAsDecimal, use16 = App.Settings.Use16KeyEntryMode;
-			try {
-				App.Settings.DisplayFeetInchesAsDecimal = false;
+		DecimalDisplay("rbFeetOther");		// feet and inches shown as feet, inches and a fraction
+		try {
+			TestApp.Run(() => {
 				App.Settings.Use16KeyEntryMode = true;
 				K(KeyCommands.KeyUnits5);	// ft
 				Assert.True(((CalcImageKeypad)TestApp.Field(M, "mainKeypad")).Use16Keys);
 				K(KeyCommands.Key5, KeyCommands.Key11, KeyCommands.Key3, KeyCommands.KeyEqual);	// 5 ft 11 3/16 in
 				Assert.Equal("5' 11-3/16\"", XText);
 				Assert.Equal(5 + (11 + 3 / 16d) / 12, X.CurrentValue, 12);
-			}
-			finally {
-				App.Settings.DisplayFeetInchesAsDecimal = ftDecimal;
-				App.Settings.Use16KeyEntryMode = use16;
-			}
-		});
+			});
+		}
+		finally {
+			DecimalDisplay("rbFeetDecimal");
+		}
+	}
+
+	/// <summary>Picks a choice of the Default Decimal Display dialog.</summary>
+	static void DecimalDisplay(string choice)
+	{
+		TestApp.RunWithForm<frmDefaultDecimalDisplay>(() => TestApp.Call(M, "ShowDefaultDecimalDisplayDialog"),
+			f => ((RadioButton)TestApp.Field(f, choice)).Checked = true);
 	}
 
 	[Fact]
@@ -294,19 +299,6 @@ public class KeypadTests
 		DisplayClick(() => {
 			K(KeyCommands.KeyClearC); Type("2.5"); Units("Time", "hr"); K(KeyCommands.KeyEqual);
 		}, "2:30:0 H:M:S");
-		// the Default Decimal Display settings give new values their form
-		TestApp.RunWithForm<frmDefaultDecimalDisplay>(() => TestApp.Call(M, "ShowDefaultDecimalDisplayDialog"),
-			f => ((RadioButton)TestApp.Field(f, "rbFeetOther")).Checked = true);
-		try {
-			TestApp.Run(() => {
-				K(KeyCommands.KeyClearC, KeyCommands.KeyUnits16); Type("5.27"); K(KeyCommands.KeyEqual, KeyCommands.KeyUnits5);
-				Assert.False(X.DisplayAsDecimal);
-			});
-		}
-		finally {
-			TestApp.RunWithForm<frmDefaultDecimalDisplay>(() => TestApp.Call(M, "ShowDefaultDecimalDisplayDialog"),
-				f => ((RadioButton)TestApp.Field(f, "rbFeetDecimal")).Checked = true);
-		}
 	}
 
 	/// <summary>Runs the entry, then taps the display's FIS box and checks X's text.</summary>

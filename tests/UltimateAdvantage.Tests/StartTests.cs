@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using Xunit;
 
 public class StartTests
@@ -8,5 +9,27 @@ public class StartTests
 		TestApp.Start();
 		Assert.True(TestApp.RegisterPanelShown);
 		Assert.True(TestApp.CalculatorShown);
+	}
+}
+
+public class MainTabsTests
+{
+	[Fact]
+	public void TabPopupClosedWithEscapeLeavesTheProgramRunning()
+	{
+		TestApp.Start();
+		TestApp.Run(() => {
+			Control tabs = (Control)TestApp.Field(TestApp.Main, "tabs");
+			int arrow = (byte)TestApp.Field(tabs, "visibleTabCount") * 29 + 5;
+			TestApp.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, arrow, 5, 0));
+			Form popup = (Form)TestApp.Field(tabs, "popupMenuForm");
+			Application.DoEvents();
+			Assert.True(popup.Visible);
+			Assert.Equal(tabs.RectangleToScreen(tabs.ClientRectangle).Top - popup.Height, popup.Top);
+			TestApp.Call(popup, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+			Application.DoEvents();
+			Assert.False(popup.Visible);
+		});
+		Assert.True(TestApp.Run(() => TestApp.Main.Visible));
 	}
 }
