@@ -13,12 +13,7 @@ public class ReferencesTests
 	// The Reference main tab, on its own tab 0 (elements), 1 (constants) or 2 (recent), as the user taps them
 	static References Open(int tab)
 	{
-		object mainTabs = TestApp.Field(TestApp.Main, "tabs");
-		mainTabs.GetType().GetProperty("SelectedTab").SetValue(mainTabs, MainTabTypes.Reference, null);
-		References r = (References)TestApp.Field(TestApp.Main, "referencesControl");
-		((CalcImageTabs)TestApp.Field(r, "tabs")).SelectedTab = tab;
-		TestApp.Call(r, "tabs_MouseDown", null, null);
-		return r;
+		return TestApp.OpenTab<References>(MainTabTypes.Reference, "referencesControl", tab);
 	}
 
 	// Picks a group in the dropdown of the elements or of the constants and returns the list shown

@@ -44,6 +44,17 @@ static class TestApp
 	}
 
 	public static void Run(Action a) { Main.Invoke(a); }
+
+	/// <summary>Opens a main tab and its control's own tab, as the user taps them.</summary>
+	public static T OpenTab<T>(FenveVo.Enums.MainTabTypes mainTab, string controlField, int tab) where T : Control
+	{
+		object mainTabs = Field(Main, "tabs");
+		mainTabs.GetType().GetProperty("SelectedTab").SetValue(mainTabs, mainTab, null);
+		T c = (T)Field(Main, controlField);
+		((FenveVo.Controls.CalcImageTabs)Field(c, "tabs")).SelectedTab = tab;
+		Call(c, "tabs_MouseDown", null, null);
+		return c;
+	}
 	public static T Run<T>(Func<T> f) { return (T)Main.Invoke(f); }
 
 	/// <summary>Runs an action that opens a modal box, closes the box and returns its text.</summary>

@@ -11,12 +11,7 @@ public class TimersTests
 	// The Timers main tab, on its own tab 0 (stopwatches) or 1 (countdown), as the user taps them
 	static Timers Open(int tab)
 	{
-		object mainTabs = TestApp.Field(TestApp.Main, "tabs");
-		mainTabs.GetType().GetProperty("SelectedTab").SetValue(mainTabs, MainTabTypes.Timers, null);
-		Timers t = (Timers)TestApp.Field(TestApp.Main, "timersControl");
-		((CalcImageTabs)TestApp.Field(t, "tabs")).SelectedTab = tab;
-		TestApp.Call(t, "tabs_MouseDown", null, null);
-		return t;
+		return TestApp.OpenTab<Timers>(MainTabTypes.Timers, "timersControl", tab);
 	}
 
 	// A key of the keypad of a stopwatch or countdown timer (or the Timers keypad itself)
