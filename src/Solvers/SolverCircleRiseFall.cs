@@ -50,7 +50,7 @@ namespace FenveVo.Solvers
 		protected override bool UserFieldValueIsValid(SolverField field,DimensionalValue newVal)
 		{
 			int solverIndex = field.SolverIndex;
-			RiseFallMember member = FindMember(field);
+			RiseFallMember member = RiseFallMember.Find(members, field);
 			if (member!=null)
 				return UserMemberFieldValueIsValid(member,field,newVal);
 			if (!ValidateFieldBound(field,newVal,0,(solverIndex==fiMembers)?CheckOperator.GE:CheckOperator.GT)) 
@@ -109,7 +109,7 @@ namespace FenveVo.Solvers
 		{
 			int solverIndex = e.SolverField.SolverIndex;
 			if (e.Member==null)
-				e.Member = FindMember(e.SolverField);
+				e.Member = RiseFallMember.Find(members, e.SolverField);
 			if (e.Member==null)	// main field was set
 			{
 				if (solverIndex==fiMembers)
@@ -209,15 +209,6 @@ namespace FenveVo.Solvers
 				if (Fields[i].DimensionalValue!=null)
 					lstData.Items[i] = Fields[i].DimensionalValue;
 			lstData.Refresh();
-		}
-
-		// the member that holds a field tapped in the list, or null for the solver's own fields
-		private RiseFallMember FindMember(SolverField field)
-		{
-			foreach ( RiseFallMember member in members )
-				if (Array.IndexOf(member.Fields,field)>=0)
-					return member;
-			return null;
 		}
 
 		private void RecalculateMembers()

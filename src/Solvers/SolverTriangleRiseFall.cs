@@ -74,7 +74,7 @@ namespace FenveVo.Solvers
         {
             int sIndex = field.SolverIndex;
 
-            RiseFallMember member = FindMember(field);
+            RiseFallMember member = RiseFallMember.Find(members, field);
             if (member != null)
                 return UserMemberFieldValueIsValid(member, field, newVal);
 
@@ -118,7 +118,7 @@ namespace FenveVo.Solvers
         {
             int sIndex = e.SolverField.SolverIndex;
             if (e.Member == null)
-                e.Member = FindMember(e.SolverField);
+                e.Member = RiseFallMember.Find(members, e.SolverField);
 
             if (e.Member == null)
             {
@@ -265,14 +265,6 @@ namespace FenveVo.Solvers
 
         }
 
-        // the member that holds a field tapped in the list, or null for the solver's own fields
-        private RiseFallMember FindMember(SolverField field)
-        {
-            foreach (RiseFallMember member in members)
-                if (Array.IndexOf(member.Fields, field) >= 0)
-                    return member;
-            return null;
-        }
 
         private void RecalculateMembers()
         {

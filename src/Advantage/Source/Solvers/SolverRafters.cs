@@ -91,7 +91,7 @@ namespace FenveVo.Solvers
 
 		protected override bool UserFieldValueIsValid(SolverField field, DimensionalValue newVal) {
 			int fi = field.SolverIndex;
-			RiseFallMember member = FindMember(field);
+			RiseFallMember member = RiseFallMember.Find(members, field);
 			if (member != null) {
 				return UserMemberFieldValueIsValid(member, field, newVal);
 			}
@@ -136,7 +136,7 @@ namespace FenveVo.Solvers
 		protected override void UserSetFieldValue(object sender, SolverFieldEventArgs e) {
 			int SolverIndex = e.SolverField.SolverIndex;
 			if (e.Member == null) {
-				e.Member = FindMember(e.SolverField);
+				e.Member = RiseFallMember.Find(members, e.SolverField);
 			}
 			if (e.Member == null) {
 				switch(SolverIndex) {
@@ -272,16 +272,6 @@ namespace FenveVo.Solvers
 				}
 			}
 			lstData.Refresh();
-		}
-
-		// the jack that holds a field tapped in the list, or null for the solver's own fields
-		private RiseFallMember FindMember(SolverField field) {
-			foreach (RiseFallMember memb in members) {
-				if (Array.IndexOf(memb.Fields, field) >= 0) {
-					return memb;
-				}
-			}
-			return null;
 		}
 
 		private void RecalculateMembers() {

@@ -108,5 +108,16 @@ namespace FenveVo.Solvers
 				}
 			}
 		}
+
+		/// <summary>
+		/// The member of members that holds a field tapped in a solver's list, or null for the solver's own fields.
+		/// </summary>
+		public static RiseFallMember Find(System.Collections.ArrayList members, SolverField field)
+		{
+			foreach (RiseFallMember member in members)
+				if (System.Array.IndexOf(member.Fields, field) >= 0)
+					return member;
+			return null;
+		}
 	}
 }
