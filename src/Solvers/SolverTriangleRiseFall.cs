@@ -265,7 +265,6 @@ namespace FenveVo.Solvers
 
         }
 
-
         private void RecalculateMembers()
         {
             for (int i = 0; i < members.Count; i++)
