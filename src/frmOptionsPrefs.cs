@@ -64,6 +64,8 @@ namespace FenveVo.Forms
 			Controls.Add(lblConfirmClear);
 
 			Closing += new System.ComponentModel.CancelEventHandler(frmOptionsPreferences_Closing);
+			KeyPreview = true;
+			KeyDown += new KeyEventHandler(frmOptionsPreferences_KeyDown);
 			LoadSettings();
 			this.Text = App.Title;
 			App.PopCursor();

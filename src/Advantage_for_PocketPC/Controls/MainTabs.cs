@@ -238,7 +238,7 @@ namespace FenveVo.Controls
 		}
 		private void popupMenuForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			if(!popupMenuForm.Canceled && this.popupMenuForm.SelectedIndex > 0)
+			if(!popupMenuForm.Canceled && this.popupMenuForm.SelectedIndex >= 0)
 			{
 				int index = this.visibleTabCount + popupMenuForm.SelectedIndex - 1;
 				MainTabTypes tempTabType = this.tabTypes[index];

@@ -33,6 +33,8 @@ namespace FenveVo.Forms
             App.PushCursor();
             LoadControls();
             this.Closing += new CancelEventHandler(frmDefaultDecimalDisplay_Closing);
+            this.KeyPreview = true;
+            this.KeyDown += new KeyEventHandler(frmDefaultDecimalDisplay_KeyDown);
             LoadSettings();
             this.Text = App.Title;
             App.PopCursor();

@@ -33,6 +33,11 @@ namespace FenveVo.Forms
 			this.ClientSize = new System.Drawing.Size(240, 295);
 
 			rates = App.LoadExchangeRateList();
+			if (rates == null)
+			{
+				rates = new DataTable("Rates");
+				rates.Columns.AddRange(new DataColumn[] { new DataColumn("Name"), new DataColumn("Symbol"), new DataColumn("Value") });
+			}
 			this.dataGrid = new System.Windows.Forms.DataGrid();
 			this.dataGrid.Bounds = new System.Drawing.Rectangle(3, 68, 234, 200);
 			this.dataGrid.ColumnHeadersVisible = false;

@@ -4320,7 +4320,7 @@ namespace FenveVo.Forms
 										dvEst				=
 											estimatorControl.SelectedEstimatorSolver.SelectedMeasurement;
 									}
-									dvEst.UnitDefinition					= selectedUnitDefinition;
+									if(dvEst != null) dvEst.UnitDefinition = selectedUnitDefinition;
 									estimatorControl.SelectedEstimatorSolver.Refresh();
 									break;
 								case FenveVo.Enums.UnitConvertTypes.Statistics:

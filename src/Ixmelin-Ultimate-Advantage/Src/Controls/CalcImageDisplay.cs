@@ -639,7 +639,7 @@ namespace FenveVo.Controls
 			int tabIndex = Parent.Controls.IndexOf(this);
 			if( Parent.Controls[tabIndex].Focused && lastRegionPressed != CalcImageDisplayRegions.None)
 			{
-				if( lastRegionPressed == GetRegion( e.X, e.Y))
+				if( e.Button == MouseButtons.Left && lastRegionPressed == GetRegion( e.X, e.Y))
 				{
 					CalcImageDisplayEventArgs args = new CalcImageDisplayEventArgs( lastRegionPressed,
 						lastRegionRectangle);
