@@ -293,6 +293,29 @@ public class FinancialEstimatorStatisticsTests
 	}
 
 	[Fact]
+	public void EstimatorConvertChangesTheSelectedMeasurementAndWithNoneSelectedNothing()
+	{
+		TestApp.Start();
+		TestApp.Run(() => {
+			EstimatorBaseControl s = Estimator(FenveVo.Enums.Solvers.EstimatorPaint);
+			X("700", "ft^2^");
+			Press("estimatorKeypad", KeyCommands.KeyStore);
+			SubTab(s, 1);
+			List(s, "lstData").SelectedIndex = 0;	// a tap on Total Area
+			TestApp.Call(s, "FieldValue_Click", null, EventArgs.Empty);
+			SubTab(s, 0);
+			DimensionalValue m = (DimensionalValue)List(s, "lstMeasurements").Items[0];
+			foreach (int selected in new[] { -1, 0 }) {
+				List(s, "lstMeasurements").SelectedIndex = selected;
+				Press("estimatorKeypad", KeyCommands.KeyConvertUnits);
+				PickUnit("m^2^");
+				TestApp.Call(M, "HidePanelDialog");
+				Assert.Equal(selected < 0 ? "ft^2^" : "m^2^", m.UnitDefinition.Symbol);
+			}
+		});
+	}
+
+	[Fact]
 	public void EstimatorMeasurementsAndSettingsAreKeptAcrossStarts()
 	{
 		TestApp.Start();

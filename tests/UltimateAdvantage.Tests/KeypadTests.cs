@@ -241,6 +241,22 @@ public class KeypadTests
 	}
 
 	[Fact]
+	public void RightClickOnTheDisplayIsNoTapButALeftTapTogglesEditing()
+	{
+		Clear();
+		TestApp.Run(() => {
+			Type("12"); K(KeyCommands.KeyAdd); Type("3"); K(KeyCommands.KeyEqual);
+			foreach (MouseButtons b in new[] { MouseButtons.Right, MouseButtons.Left }) {
+				Assert.False(X.Editable);
+				MouseEventArgs e = new MouseEventArgs(b, 1, 100, 40, 0);	// on X
+				TestApp.Call(App.MainDisplay, "OnMouseDown", e);
+				TestApp.Call(App.MainDisplay, "OnMouseUp", e);
+			}
+			Assert.True(X.Editable);
+		});
+	}
+
+	[Fact]
 	public void StackSwapRollDownAndMenu()
 	{
 		Clear();

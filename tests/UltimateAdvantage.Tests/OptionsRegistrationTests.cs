@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -91,12 +92,16 @@ public class OptionsRegistrationTests
 		});
 	}
 
-	static Form OpenExchangeRates(out IAsyncResult open)
+	/// <summary>Opens Currency Exchange Rates; box: the text of a box it shows as it opens (closed).</summary>
+	static Form OpenExchangeRates(out IAsyncResult open, out string box)
 	{
 		open = Main.BeginInvoke(Handler("handleExchangeRateClick"));
 		Form f = null;
-		for (int i = 0; i < 600 && f == null; i++, Thread.Sleep(50))
+		box = null;
+		for (int i = 0; i < 600 && f == null; i++, Thread.Sleep(50)) {
+			box = box ?? TestApp.CloseBox();
 			f = TestApp.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "frmExchangeRates"));
+		}
 		return f;
 	}
 
@@ -111,7 +116,7 @@ public class OptionsRegistrationTests
 		Bitmap tabBefore = App.Images.Financial;
 		IAsyncResult open;
 		// without a Rates file the dialog asks the service; the currency picked counts when it closes
-		Form f = OpenExchangeRates(out open);
+		Form f = OpenExchangeRates(out open, out _);
 		try {
 			TestApp.Run(() => {
 				Assert.Equal(18, ((System.Data.DataTable)((DataGrid)TestApp.Field(f, "dataGrid")).DataSource).Rows.Count);
@@ -127,7 +132,7 @@ public class OptionsRegistrationTests
 			Assert.NotSame(tabBefore, App.Images.Financial);
 			Assert.Same(App.Images.Financial, Names.GetMainTabBitmap(MainTabTypes.Financial));
 
-			f = OpenExchangeRates(out open);
+			f = OpenExchangeRates(out open, out _);
 			Assert.Equal("Exchange rate update is complete.", TestApp.RunExpectingBox(() => TestApp.ButtonOf(f, "Update").PerformClick()));
 		} finally {
 			TestApp.Run(() => { if (f.Visible) f.Close(); });
@@ -135,6 +140,64 @@ public class OptionsRegistrationTests
 			App.Settings.DefaultCurrencyCode = oldCode;
 			App.QuantityTypes.LoadCurrencies();
 			App.Images.DrawFinancialTabSymbol();
+		}
+	}
+
+	[Fact]
+	public void ExchangeRatesUpdateWithNoRatesAndTheServiceOutOfReachSaysSoAndStaysOpen()
+	{
+		TestApp.Start();
+		File.Delete(DataFile("Rates"));
+		IWebProxy proxy = WebRequest.DefaultWebProxy;
+		WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");	// nothing answers there
+		IAsyncResult open;
+		string box;
+		Form f = OpenExchangeRates(out open, out box);
+		try {
+			Assert.StartsWith("Unable to retrieve exchange rates from the web.", box);
+			Button update = TestApp.ButtonOf(f, "Update");
+			box = TestApp.RunExpectingBox(() => {
+				((Control)TestApp.Field(f, "dataGrid")).Focus();
+				update.Focus();	// as the tap on Update takes the focus from the grid
+				update.PerformClick();
+			});
+			Assert.StartsWith("Unable to retrieve exchange rates from the web.", box);
+			Assert.True(TestApp.Run(() => f.Visible && Main.Visible));
+		} finally {
+			WebRequest.DefaultWebProxy = proxy;
+			TestApp.Run(() => { if (f.Visible) f.Close(); });
+			Main.EndInvoke(open);
+		}
+	}
+
+	[Fact]
+	public void EscapeClosesPreferencesAndDefaultDecimalDisplayAndTheirSettingsAreSaved()
+	{
+		TestApp.Start();
+		CalculatorSettings s = App.Settings;
+		var old = Tuple.Create(s.PrecisionDecimalPlaces, s.DisplayNumbersAsDecimal);
+		// Escape on the focused control, that the form sees first (KeyPreview)
+		Action<Form, string> escape = (f, control) => {
+			Message m = Message.Create(((Control)TestApp.Field(f, control)).Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero);	// WM_KEYDOWN
+			TestApp.Call(TestApp.Field(f, control), "ProcessKeyMessage", m);
+			Assert.False(f.Visible);
+		};
+		try {
+			TestApp.RunWithForm<frmOptionsPreferences>(Handler("handlePreferencesClick"), f => {
+				((NumericUpDown)TestApp.Field(f, "dpNumberUD")).Value = 2;
+				escape(f, "dpNumberUD");
+			});
+			TestApp.RunWithForm<frmDefaultDecimalDisplay>(Handler("handleDefaultDecimalDisplayClick"), f => {
+				((RadioButton)TestApp.Field(f, "rbNumberOther")).Checked = true;
+				escape(f, "rbNumberOther");
+			});
+			CalculatorSettings next = new CalculatorSettings();
+			next.ReadSettings(DataFile("Settings"));
+			Assert.Equal(2, next.PrecisionDecimalPlaces);
+			Assert.False(next.DisplayNumbersAsDecimal);
+		} finally {
+			s.PrecisionDecimalPlaces = old.Item1; s.DisplayNumbersAsDecimal = old.Item2;
+			s.SaveSettings(DataFile("Settings"));
 		}
 	}
 

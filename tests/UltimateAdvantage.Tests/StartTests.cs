@@ -1,4 +1,6 @@
+using System.Reflection;
 using System.Windows.Forms;
+using FenveVo.Enums;
 using Xunit;
 
 public class StartTests
@@ -31,5 +33,25 @@ public class MainTabsTests
 			Assert.False(popup.Visible);
 		});
 		Assert.True(TestApp.Run(() => TestApp.Main.Visible));
+	}
+
+	[Fact]
+	public void TabPopupsFirstItemShowsItsTab()
+	{
+		TestApp.Start();
+		TestApp.Run(() => {
+			Control tabs = (Control)TestApp.Field(TestApp.Main, "tabs");
+			PropertyInfo selected = tabs.GetType().GetProperty("SelectedTab");
+			selected.SetValue(tabs, MainTabTypes.Keypad);
+			int last = (byte)TestApp.Field(tabs, "visibleTabCount") - 1;
+			MainTabTypes first = ((MainTabTypes[])TestApp.Field(tabs, "tabTypes"))[last];
+			TestApp.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (last + 1) * 29 + 5, 5, 0));
+			Form popup = (Form)TestApp.Field(tabs, "popupMenuForm");
+			Application.DoEvents();
+			TestApp.Call(popup, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 2, 0));
+			Application.DoEvents();
+			Assert.Equal(first, selected.GetValue(tabs));
+			selected.SetValue(tabs, MainTabTypes.Keypad);
+		});
 	}
 }

@@ -62,16 +62,7 @@ static class TestApp
 	{
 		IAsyncResult done = Main.BeginInvoke(a);
 		for (int i = 0; i < 200 && !done.IsCompleted; i++) {
-			string text = Run(() => {
-				foreach (Form f in Application.OpenForms) {
-					FieldInfo fi = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-					if (fi != null) {
-						f.DialogResult = DialogResult.OK;
-						return (string)fi.GetValue(f);
-					}
-				}
-				return null;
-			});
+			string text = CloseBox();
 			if (text != null) {
 				Main.EndInvoke(done);
 				return text;
@@ -80,6 +71,21 @@ static class TestApp
 		}
 		Main.EndInvoke(done);
 		return null;
+	}
+
+	/// <summary>Closes the modal box that is open and returns its text (null: none is open).</summary>
+	public static string CloseBox()
+	{
+		return Run(() => {
+			foreach (Form f in Application.OpenForms) {
+				FieldInfo fi = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+				if (fi != null) {
+					f.DialogResult = DialogResult.OK;
+					return (string)fi.GetValue(f);
+				}
+			}
+			return null;
+		});
 	}
 
 	/// <summary>Runs an action that opens a modal form T, runs check on that form (UI thread), then closes it.</summary>
