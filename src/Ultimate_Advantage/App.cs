@@ -988,6 +988,10 @@ namespace FenveVo
             if (!File.Exists(filepath) && GetExchangeRatesFromWeb())
                 QuantityTypes.LoadCurrencies();
 
+            DataTable dt = new DataTable("Rates");
+            dt.Columns.Add("Name");
+            dt.Columns.Add("Symbol");
+            dt.Columns.Add("Value");
             if (File.Exists(filepath))
             {
                 StreamReader sr = new StreamReader(filepath);
@@ -995,18 +999,13 @@ namespace FenveVo
                 sr.Close();
                 string[] lines = file.Split(';');
                 char[] seps = { ',' };
-                DataTable dt = new DataTable("Rates");
-                dt.Columns.Add("Name");
-                dt.Columns.Add("Symbol");
-                dt.Columns.Add("Value");
                 for (int i = 1; i < lines.Length; i++)
                 {
                     string[] values = lines[i].Split(seps);
                     dt.Rows.Add(values);
                 }
-                return dt;
             }
-            return null;
+            return dt;
         }
 
         public static bool GetExchangeRatesFromWeb()

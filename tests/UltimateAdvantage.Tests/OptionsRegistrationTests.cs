@@ -177,9 +177,9 @@ public class OptionsRegistrationTests
 		CalculatorSettings s = App.Settings;
 		var old = Tuple.Create(s.PrecisionDecimalPlaces, s.DisplayNumbersAsDecimal);
 		// Escape on the focused control, that the form sees first (KeyPreview)
-		Action<Form, string> escape = (f, control) => {
-			Message m = Message.Create(((Control)TestApp.Field(f, control)).Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero);	// WM_KEYDOWN
-			TestApp.Call(TestApp.Field(f, control), "ProcessKeyMessage", m);
+		Action<Form, string> escape = (f, name) => {
+			Control control = (Control)TestApp.Field(f, name);
+			TestApp.Call(control, "ProcessKeyMessage", Message.Create(control.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero));	// WM_KEYDOWN
 			Assert.False(f.Visible);
 		};
 		try {

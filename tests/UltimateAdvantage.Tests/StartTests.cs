@@ -16,16 +16,22 @@ public class StartTests
 
 public class MainTabsTests
 {
+	/// <summary>A tap on the arrow at the right of the main tabs: the popup of the other tabs.</summary>
+	static Form OpenPopup(Control tabs)
+	{
+		int arrow = (byte)TestApp.Field(tabs, "visibleTabCount") * 29 + 5;
+		TestApp.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, arrow, 5, 0));
+		Application.DoEvents();
+		return (Form)TestApp.Field(tabs, "popupMenuForm");
+	}
+
 	[Fact]
 	public void TabPopupClosedWithEscapeLeavesTheProgramRunning()
 	{
 		TestApp.Start();
 		TestApp.Run(() => {
 			Control tabs = (Control)TestApp.Field(TestApp.Main, "tabs");
-			int arrow = (byte)TestApp.Field(tabs, "visibleTabCount") * 29 + 5;
-			TestApp.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, arrow, 5, 0));
-			Form popup = (Form)TestApp.Field(tabs, "popupMenuForm");
-			Application.DoEvents();
+			Form popup = OpenPopup(tabs);
 			Assert.True(popup.Visible);
 			Assert.Equal(tabs.RectangleToScreen(tabs.ClientRectangle).Top - popup.Height, popup.Top);
 			TestApp.Call(popup, "OnKeyDown", new KeyEventArgs(Keys.Escape));
@@ -45,10 +51,7 @@ public class MainTabsTests
 			selected.SetValue(tabs, MainTabTypes.Keypad);
 			int last = (byte)TestApp.Field(tabs, "visibleTabCount") - 1;
 			MainTabTypes first = ((MainTabTypes[])TestApp.Field(tabs, "tabTypes"))[last];
-			TestApp.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (last + 1) * 29 + 5, 5, 0));
-			Form popup = (Form)TestApp.Field(tabs, "popupMenuForm");
-			Application.DoEvents();
-			TestApp.Call(popup, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 2, 0));
+			TestApp.Call(OpenPopup(tabs), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 2, 0));
 			Application.DoEvents();
 			Assert.Equal(first, selected.GetValue(tabs));
 			selected.SetValue(tabs, MainTabTypes.Keypad);

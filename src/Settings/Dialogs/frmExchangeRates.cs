@@ -33,11 +33,6 @@ namespace FenveVo.Forms
 			this.ClientSize = new System.Drawing.Size(240, 295);
 
 			rates = App.LoadExchangeRateList();
-			if (rates == null)
-			{
-				rates = new DataTable("Rates");
-				rates.Columns.AddRange(new DataColumn[] { new DataColumn("Name"), new DataColumn("Symbol"), new DataColumn("Value") });
-			}
 			this.dataGrid = new System.Windows.Forms.DataGrid();
 			this.dataGrid.Bounds = new System.Drawing.Rectangle(3, 68, 234, 200);
 			this.dataGrid.ColumnHeadersVisible = false;
@@ -83,7 +78,7 @@ namespace FenveVo.Forms
             this.cboCurrency.DropDownStyle = ComboBoxStyle.DropDownList;
 
             // add the list of currencies
-            for (int i = 0; rates != null && i < rates.Rows.Count; i++)
+            for (int i = 0; i < rates.Rows.Count; i++)
             {
                 this.cboCurrency.Items.Add(App.FormatCurrencySymbolWithCode(rates.Rows[i][1].ToString()) + "  -  " + rates.Rows[i][0].ToString());
                 if(rates.Rows[i][1].ToString() == App.Settings.DefaultCurrencyCode)
