@@ -168,7 +168,7 @@ namespace FenveVo.Solvers
 									IncompatibleValues = (newVal.SIValue >= Fields[fiA].DimensionalValue.SIValue);
 									break;
 								case fiM:
-									IncompatibleValues = ((newVal.SIValue * pi) <= Fields[fiA].DimensionalValue.SIValue);
+									IncompatibleValues = ((newVal.SIValue * pi) >= Fields[fiA].DimensionalValue.SIValue);
 									break;
 							}
 							break;
@@ -179,7 +179,7 @@ namespace FenveVo.Solvers
 									IncompatibleValues = (newVal.SIValue / 2.0 <= Fields[fiM].DimensionalValue.SIValue);
 									break;
 								case fiA:
-									IncompatibleValues = (newVal.SIValue >= (Fields[fiM].DimensionalValue.SIValue * pi));
+									IncompatibleValues = (newVal.SIValue <= (Fields[fiM].DimensionalValue.SIValue * pi));
 									break;
 							}
 							break;
