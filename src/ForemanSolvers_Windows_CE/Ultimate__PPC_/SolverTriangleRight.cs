@@ -39,7 +39,7 @@ namespace FenveVo.Solvers
 		
 		protected override bool UserFieldValueIsValid(SolverField field, DimensionalValue newVal)
 		{
-			int index = field.SolverIndex;
+			int index = field.SolverIndex, other;
 			
 			if(index == fiA || index == fiB || index == fiC || index == fiArea)
 			{
@@ -50,8 +50,10 @@ namespace FenveVo.Solvers
 						//check for and remove previously specified dim's
 						if( ! CheckForAndRemoveSpecifiedField(field, Fields[fiArea], 0) ) return false;
 						
-						if( SpecifiedFields[0]==fiA && !ValidateFieldBound(field, newVal, Fields[fiA].DimensionalValue.SIValue, "the specified value of '" + Fields[fiA].Name + "'", CheckOperator.GT) ) return false;
-						if( SpecifiedFields[0]==fiB && !ValidateFieldBound(field, newVal, Fields[fiB].DimensionalValue.SIValue, "the specified value of '" + Fields[fiB].Name + "'", CheckOperator.GT) ) return false;
+						//the field that stays specified with this one
+						other = (index == SpecifiedFields[0]) ? SpecifiedFields[1] : SpecifiedFields[0];
+						if( other==fiA && !ValidateFieldBound(field, newVal, Fields[fiA].DimensionalValue.SIValue, "the specified value of '" + Fields[fiA].Name + "'", CheckOperator.GT) ) return false;
+						if( other==fiB && !ValidateFieldBound(field, newVal, Fields[fiB].DimensionalValue.SIValue, "the specified value of '" + Fields[fiB].Name + "'", CheckOperator.GT) ) return false;
 						break;
 						
 					case fiArea:
@@ -70,7 +72,8 @@ namespace FenveVo.Solvers
 						
 					case fiA:
 					case fiB:
-						if( SpecifiedFields[0]==fiC && !ValidateFieldBound(field, newVal, Fields[fiC].DimensionalValue.SIValue, "the specified value of '" + Fields[fiC].Name + "'", CheckOperator.LT) ) return false;	
+						other = (index == SpecifiedFields[0]) ? SpecifiedFields[1] : SpecifiedFields[0];
+						if( other==fiC && !ValidateFieldBound(field, newVal, Fields[fiC].DimensionalValue.SIValue, "the specified value of '" + Fields[fiC].Name + "'", CheckOperator.LT) ) return false;	
 						break;
 						
 				}	
@@ -78,7 +81,7 @@ namespace FenveVo.Solvers
 			else
 			{
 				if( !ValidateFieldBound(field, newVal, 0.0, CheckOperator.GT) ) return false;
-				if( !ValidateFieldBound(field, newVal, Math.PI/2, "90 degrees", CheckOperator.LT) ) return false;
+				if( (index == fia || index == fib) && !ValidateFieldBound(field, newVal, Math.PI/2, "90 degrees", CheckOperator.LT) ) return false;
 				
 				switch(index)
 				{
