@@ -47,7 +47,7 @@ namespace FenveVo.Solvers
 			switch(i)
 			{
 				case fia:
-					if(!ValidateFieldBound(field, newVal, 180 * Math.PI/180, "180 degrees", CheckOperator.LT))return false;
+					if(!ValidateFieldBound(field, newVal, 90 * Math.PI/180, "90 degrees", CheckOperator.LT))return false;
 					break;
 				case fiR:
 				case fiD:
@@ -86,12 +86,13 @@ namespace FenveVo.Solvers
 							break;
 						case fiL: 
 							if(i == fiH)bad = (newVal.SIValue >= Fields[fiL].DimensionalValue.SIValue);
+							if(i == fiConeArea)bad = (newVal.SIValue >= Math.PI*Math.Pow(Fields[fiL].DimensionalValue.SIValue, 2));
 							break;
 						case fiVolume:
 							bad = (i == fiConeArea);
 							break;
 						case fiConeArea: 
-							bad = (i == fiVolume); 
+							bad = (i == fiVolume) || (i == fiL && Math.PI*Math.Pow(newVal.SIValue, 2) <= Fields[fiConeArea].DimensionalValue.SIValue); 
 							break;
 					}
 					break;
