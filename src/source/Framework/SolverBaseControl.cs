@@ -269,12 +269,14 @@ namespace FenveVo.Solvers
 		
 		protected void PushSpecifiedField(int newIndex)
 		{
-			for (int i = this.SpecifiedFields.Length; i > 0 ; --i)
+			for (int i = this.SpecifiedFields.Length - 1; i > 0 ; --i)
 			{
 				//the new index is post-fixed when it is specified
-				this.Fields[this.SpecifiedFields[i]].UserSet = false;
+				if (i == this.SpecifiedFields.Length - 1 && this.SpecifiedFields[i] != -1)
+					this.Fields[this.SpecifiedFields[i]].UserSet = false;
 				this.SpecifiedFields[i] = this.SpecifiedFields[i - 1];
 			}
+			this.SpecifiedFields[0] = newIndex;
 		}
 
 		protected void RemoveSpecifiedField(int removeIndex)
@@ -511,6 +513,7 @@ namespace FenveVo.Solvers
 		{
 			Form frmScheme = new frmSchematic(this.Name,this.SchematicFiles);
 			frmScheme.ShowDialog();
+			frmScheme.Dispose();
 		}
 
 		public virtual void ClearItem()
