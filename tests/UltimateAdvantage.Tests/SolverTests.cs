@@ -125,6 +125,15 @@ public class SolverTests
 		Put(10, ".362344", Ft2);
 		Eq(2, 0, "ft");
 		Eq(60, 5, "deg");
+		// an arc length and a middle ordinate that fit, in either order
+		Press(KeyCommands.KeyClear);
+		Put(6, "2.094395", Ft);
+		Put(7, ".267949", Ft);
+		Eq(2, 0, "ft");
+		Press(KeyCommands.KeyClear);
+		Put(7, ".267949", Ft);
+		Put(6, "2.094395", Ft);
+		Eq(2, 0, "ft");
 	}
 
 	[Fact]
@@ -144,6 +153,7 @@ public class SolverTests
 		Put(5, "37.69911", Ft3);
 		Eq(3, 0, "ft");
 		Eq(4, 2, "ft");
+		Assert.Equal("'Angle with Vertical' must be  less than 90 degrees.", Try(4, "120", Deg));
 	}
 
 	[Fact]
@@ -194,6 +204,19 @@ public class SolverTests
 		Press(KeyCommands.KeyClear);
 		Put(0, "3", Ft);
 		Put(7, "6", Ft2);
+		Eq(4, 1, "ft");
+		// a tangent of a steep slope
+		Press(KeyCommands.KeyClear);
+		Put(5, "2", Num);
+		Put(0, "3", Ft);
+		Eq(6, 1, "ft");
+		// a run or a slope length re-entered is checked against the other
+		Press(KeyCommands.KeyClear);
+		Put(2, "5", Ft);
+		Put(0, "3", Ft);
+		Assert.Equal("'Run' must be  less than the specified value of 'Slope Length'.", Try(0, "6", Ft));
+		Put(2, "5", Ft);
+		Assert.Equal("'Slope Length' must be  greater than the specified value of 'Run'.", Try(2, "2", Ft));
 		Eq(4, 1, "ft");
 	}
 
