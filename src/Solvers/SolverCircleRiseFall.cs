@@ -50,6 +50,7 @@ namespace FenveVo.Solvers
 		protected override bool UserFieldValueIsValid(SolverField field,DimensionalValue newVal)
 		{
 			int solverIndex = field.SolverIndex;
+			int other = (SpecifiedFields[0]==solverIndex) ? SpecifiedFields[1] : SpecifiedFields[0];	// the specified field kept beside this one
 			RiseFallMember member = RiseFallMember.Find(members, field);
 			if (member!=null)
 				return UserMemberFieldValueIsValid(member,field,newVal);
@@ -59,7 +60,7 @@ namespace FenveVo.Solvers
 			switch ( solverIndex )
 			{
 				case fiR:
-					switch ( SpecifiedFields[0] )
+					switch ( other )
 					{
 						case fiM:	ok = Fields[fiM].DimensionalValue.SIValue >= newVal.SIValue;	break;
 						case fiI:	ok = Fields[fiI].DimensionalValue.SIValue >= newVal.SIValue;	break;
@@ -67,21 +68,21 @@ namespace FenveVo.Solvers
 					}
 					break;
 				case fiM:
-					switch ( SpecifiedFields[0] )
+					switch ( other )
 					{
 						case fiR:	ok = Fields[fiR].DimensionalValue.SIValue < newVal.SIValue;		break;
 						case fiA:	ok = Fields[fiA].DimensionalValue.SIValue < newVal.SIValue;		break;
 					}
 					break;
 				case fiI:
-					switch ( SpecifiedFields[0] )
+					switch ( other )
 					{
 						case fiR:	ok = Fields[fiR].DimensionalValue.SIValue <= newVal.SIValue;	break;
 						case fiA:	ok = Fields[fiA].DimensionalValue.SIValue < newVal.SIValue;		break;
 					}
 					break;
 				case fiA:
-					switch ( SpecifiedFields[0] )
+					switch ( other )
 					{
 						case fiM:									break;
 						case fiI:									break;
@@ -93,7 +94,7 @@ namespace FenveVo.Solvers
 						return false;
 					break;
 			}
-			if (ok && !PromptToClearIncompatibleField(field,Fields[SpecifiedFields[0]]))
+			if (ok && !PromptToClearIncompatibleField(field,Fields[other]))
 				return false;		
 			return true;
 		}
@@ -301,6 +302,8 @@ namespace FenveVo.Solvers
 			int numMembers = 0;
 			if (Fields[fiMembers].DimensionalValue!=null)
 				numMembers = (int)Fields[fiMembers].DimensionalValue.SIValue;
+			bool resetSpacing = members.Count>0 && numMembers>0 && numMembers!=members.Count && !IsFieldDVNull(Fields[fiSpacing]) &&
+				MessageBox.Show("Do you want to reset the spacing for existing members?","Reset Spacing",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2) == DialogResult.Yes;
 			if (numMembers>members.Count)
 			{
 				for ( int i=members.Count; i<numMembers; i++ )
@@ -310,7 +313,7 @@ namespace FenveVo.Solvers
 					member.Fields[fiMS].ValueSet += new SolverFieldValueSet(UserSetFieldValue);
 					member.Fields[fiMX].ValueSet += new SolverFieldValueSet(UserSetFieldValue);
 					member.Fields[fiMH].ValueSet += new SolverFieldValueSet(UserSetFieldValue);
-					if (Fields[fiSpacing].DimensionalValue!=null)
+					if (!IsFieldDVNull(Fields[fiSpacing]))
 						member.Fields[fiMS].SetFieldValue(Fields[fiSpacing].DimensionalValue,member);
 				}
 			}
@@ -345,7 +348,8 @@ namespace FenveVo.Solvers
 			while (lstData.Items.Count>fieldCount) 
 				lstData.Items.RemoveAt(lstData.Items.Count-1);
 			RecalculateMembers();
-			ResetMemberSpacing();
+			if (resetSpacing)
+				ResetMemberSpacing();
 			lstData.Refresh();
 			OnResize(new EventArgs());
 			App.PopCursor();

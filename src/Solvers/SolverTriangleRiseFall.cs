@@ -73,6 +73,7 @@ namespace FenveVo.Solvers
         protected override bool UserFieldValueIsValid(SolverField field, DimensionalValue newVal)
         {
             int sIndex = field.SolverIndex;
+            int other = SpecifiedFields[0] == sIndex ? SpecifiedFields[1] : SpecifiedFields[0];   // the specified field kept beside this one
 
             RiseFallMember member = RiseFallMember.Find(members, field);
             if (member != null)
@@ -85,13 +86,13 @@ namespace FenveVo.Solvers
             {
                 case fiA:
                 case fiB:
-                    if (SpecifiedFields[0] == fiC && !ValidateFieldBound(field, newVal, Fields[fiC].DimensionalValue.SIValue, "the specified value of '" + Fields[fiC].Name + "'", CheckOperator.LT))
+                    if (other == fiC && !ValidateFieldBound(field, newVal, Fields[fiC].DimensionalValue.SIValue, "the specified value of '" + Fields[fiC].Name + "'", CheckOperator.LT))
                         return false;
                     break;
                 case fiC:
-                    if (SpecifiedFields[0] == fiA && !ValidateFieldBound(field, newVal, Fields[fiA].DimensionalValue.SIValue, "the specified value of '" + Fields[fiA].Name + "'", CheckOperator.GT))
+                    if (other == fiA && !ValidateFieldBound(field, newVal, Fields[fiA].DimensionalValue.SIValue, "the specified value of '" + Fields[fiA].Name + "'", CheckOperator.GT))
                         return false;
-                    if (SpecifiedFields[0] == fiB && !ValidateFieldBound(field, newVal, Fields[fiB].DimensionalValue.SIValue, "the specified value of '" + Fields[fiB].Name + "'", CheckOperator.GT))
+                    if (other == fiB && !ValidateFieldBound(field, newVal, Fields[fiB].DimensionalValue.SIValue, "the specified value of '" + Fields[fiB].Name + "'", CheckOperator.GT))
                         return false;
                     break;
                 case fiMembers:
@@ -145,7 +146,7 @@ namespace FenveVo.Solvers
                     }
                     else
                     {
-                        if (sIndex == fia || sIndex == fib || sIndex == fiPitch)
+                        if (sIndex == fia || sIndex == fib || sIndex == fiPitch || sIndex == fiTan)
                         {
                             if (SpecifiedFields[0] == fia || SpecifiedFields[0] == fib || SpecifiedFields[0] == fiPitch || SpecifiedFields[0] == fiTan)
                             {
@@ -340,6 +341,7 @@ namespace FenveVo.Solvers
             int count = 0;
             if (Fields[fiMembers].DimensionalValue != null)
                 count = (int)Fields[fiMembers].DimensionalValue.SIValue;
+            bool resetSpacing = members.Count > 0 && count > 0 && count != members.Count && !IsFieldDVNull(Fields[fiSpacing]) && MessageBox.Show("Do you want to reset the spacing for existing members?", "Reset Spacing", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes;
             if (count > members.Count)
             {
                 for (int i = members.Count; i < count; i++)
@@ -349,7 +351,7 @@ namespace FenveVo.Solvers
                     member.Fields[fiMS].ValueSet += new SolverFieldValueSet(UserSetFieldValue);
                     member.Fields[fiMX].ValueSet += new SolverFieldValueSet(UserSetFieldValue);
                     member.Fields[fiMH].ValueSet += new SolverFieldValueSet(UserSetFieldValue);
-                    if (Fields[fiSpacing].DimensionalValue != null)
+                    if (!IsFieldDVNull(Fields[fiSpacing]))
                         member.Fields[fiMS].SetFieldValue(Fields[fiSpacing].DimensionalValue, member);
                 }
             }
@@ -387,7 +389,8 @@ namespace FenveVo.Solvers
                 lstData.Items.RemoveAt(lstData.Items.Count - 1);
 
             this.RecalculateMembers();
-            this.ResetMemberSpacing();
+            if (resetSpacing)
+                this.ResetMemberSpacing();
             this.lstData.Refresh();
             this.OnResize(new EventArgs());
 

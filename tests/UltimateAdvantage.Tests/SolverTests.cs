@@ -305,6 +305,21 @@ public class SolverTests
 		Eq(1.118, 8, "ft");
 		Eq(14.534, 11, "ft");
 		Eq(1.5, 18, "ft");
+		// a clear forgets the overhang; a new number of jacks keeps their spaces unless the user resets them
+		Press(KeyCommands.KeyClear);
+		Put(5, "13", Ft);
+		Put(3, "12", Ft);
+		Put(12, "45", Deg);
+		Assert.True(double.IsNaN(V(18, "ft")));
+		Put(20, "2", Ft);
+		Put(21, "2", Num);
+		Eq(0, 23, "ft");
+		Put(28, "8", Ft);
+		Assert.Equal("Do you want to reset the spacing for existing jacks?", Try(21, "3", Num));
+		Eq(0, 23, "ft");
+		Eq(8, 28, "ft");
+		// the run is kept below the rafter length given before it
+		Assert.Equal("'Building Run' must be  less than the specified value of 'Rafter Length'.", Try(3, "14", Ft));
 	}
 
 	[Fact]
@@ -354,6 +369,16 @@ public class SolverTests
 			Put(2, "3", Ft);
 			Eq(5, 0, "ft");
 			Eq(4, 3, "ft");
+			// a new number of members keeps their own values unless the user resets their spacing
+			Assert.Equal("Do you want to reset the spacing for existing members?", Try(5, "4", Num));
+			Eq(rise ? 1.821 : 2.179, 12, "ft");
+			// a half chord beyond the radius given before it; members without a spacing are not placed
+			Press(KeyCommands.KeyClear);
+			Put(0, "5", Ft);
+			Put(3, "4", Ft);
+			Assert.StartsWith("The specified value for 'Half Cord' is incompatible", Try(3, "6", Ft));
+			Put(5, "2", Num);
+			Assert.True(double.IsNaN(V(8, "ft")));
 		}
 	}
 
@@ -375,6 +400,19 @@ public class SolverTests
 			Put(16, "1", Ft);
 			Eq(rise ? 3 : 9, 15, "ft");
 			Eq(rise ? 6 : 12, 19, "ft");
+			// the tangent takes the place of the angle given before it
+			Put(4, "30", Deg);
+			Put(5, ".5", Num);
+			Eq(26.565, 4, "deg");
+			Eq(8, 0, "ft");
+			// a run is kept below the slope length given before it; members without a spacing are not placed
+			Press(KeyCommands.KeyClear);
+			Put(2, "5", Ft);
+			Put(0, "3", Ft);
+			Assert.Equal("'Run' must be  less than the specified value of 'Slope Length'.", Try(0, "6", Ft));
+			Eq(4, 1, "ft");
+			Put(8, "2", Num);
+			Assert.True(double.IsNaN(V(11, "ft")));
 		}
 	}
 

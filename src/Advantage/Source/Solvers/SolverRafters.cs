@@ -91,6 +91,7 @@ namespace FenveVo.Solvers
 
 		protected override bool UserFieldValueIsValid(SolverField field, DimensionalValue newVal) {
 			int fi = field.SolverIndex;
+			int other = SpecifiedFields[0] == fi ? SpecifiedFields[1] : SpecifiedFields[0];	// the specified field kept beside this one
 			RiseFallMember member = RiseFallMember.Find(members, field);
 			if (member != null) {
 				return UserMemberFieldValueIsValid(member, field, newVal);
@@ -100,11 +101,11 @@ namespace FenveVo.Solvers
 			}
 			switch(fi) {
 				case fiBL :
-					if (SpecifiedFields[0] == fiB) {
+					if (other == fiB) {
 						if (!ValidateFieldBound(field, newVal, Fields[fiB].DimensionalValue.SIValue, "the specified value of '" + Fields[fiB].Name + "'", CheckOperator.GT)) {
 							return false;
 						}
-					} else if (SpecifiedFields[0] == fiBR) {
+					} else if (other == fiBR) {
 						if (!ValidateFieldBound(field, newVal, Fields[fiBR].DimensionalValue.SIValue, "the specified value of '" + Fields[fiBR].Name + "'", CheckOperator.GT)) {
 							return false;
 						}
@@ -112,7 +113,7 @@ namespace FenveVo.Solvers
 					break;
 				case fiB :
 				case fiBR :
-					if (SpecifiedFields[0] == fiBL) {
+					if (other == fiBL) {
 						if (!ValidateFieldBound(field, newVal, Fields[fiBL].DimensionalValue.SIValue, "the specified value of '" + Fields[fiBL].Name + "'", CheckOperator.LT)) {
 							return false;
 						}
@@ -375,6 +376,9 @@ namespace FenveVo.Solvers
 			if (!IsFieldDVNull(Fields[fiJacks])) {
 				numMembs = (int)Fields[fiJacks].DimensionalValue.SIValue;
 			}
+			bool resetSpacing = members.Count > 0 && numMembs > 0 && numMembs != members.Count && !IsFieldDVNull(Fields[fiSpacing]) && 
+				MessageBox.Show("Do you want to reset the spacing for existing jacks?", "Reset Spacing", 
+				MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes;
 			if (numMembs > members.Count) {
 				for (int i = members.Count; i < numMembs; i++) {
 					memb = new RiseFallMember(i, true);
@@ -425,7 +429,9 @@ namespace FenveVo.Solvers
 			}
 
 			RecalculateMembers();
-			ResetMemberSpacing();
+			if (resetSpacing) {
+				ResetMemberSpacing();
+			}
 
 			lstData.Refresh();
 			OnResize(new EventArgs());
@@ -434,6 +440,9 @@ namespace FenveVo.Solvers
 
 		public override void Clear() {
 			base.Clear();
+			if (OverhangSpecifiedField != -1 && !Fields[OverhangSpecifiedField].UserSet) {
+				OverhangSpecifiedField = -1;
+			}
 			ResetForNumberOfMembers();
 		}
 

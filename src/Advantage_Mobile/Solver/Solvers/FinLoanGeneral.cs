@@ -64,6 +64,8 @@ namespace FenveVo.Solvers
 					{
 						if (termsFactor != 1)
 							Fields[fiPayment].SetCalculatedValue(Fields[fiLoan].DimensionalValue.SIValue * Fields[fiInterest].DimensionalValue.SIValue * termsFactor / (termsFactor - 1));
+						else if (Fields[fiPeriods].DimensionalValue.SIValue == 0)
+							Fields[fiPayment].SetCalculatedValue(Fields[fiLoan].DimensionalValue.SIValue);
 						else
 							Fields[fiPayment].SetCalculatedValue(Fields[fiLoan].DimensionalValue.SIValue / Fields[fiPeriods].DimensionalValue.SIValue);
 

@@ -84,7 +84,7 @@ namespace FenveVo.Solvers
 			for (int fieldIndex = 0; fieldIndex < 3; fieldIndex++)
 			{
 				field = Fields[fieldIndex];
-				if (field.DimensionalValue.UnitDefinition != null)
+				if (field.DimensionalValue != null && field.DimensionalValue.UnitDefinition != null)
 					field.LastUnitDefinition = field.DimensionalValue.UnitDefinition;
 				field.DimensionalValue = null;
 				field.UserSet = false;
