@@ -217,7 +217,7 @@ namespace FenveVo {
           result.fractionDenominator = a.fractionDenominator * b.fractionDenominator;
         }
       }
-      result.SetValueForCurrentUnits(Math.IEEERemainder(a.CurrentValue, b.CurrentValue), false);
+      result.SetValueForCurrentUnits(a.CurrentValue % b.CurrentValue, false);
       return result;
     }
 

@@ -730,7 +730,7 @@ namespace FenveVo
             buttonText[unitDefinitions.Count] = "Cancel";
             frmQuestionDialog dialog = new frmQuestionDialog(question, caption, 0, unitDefinitions.Count, true, buttonText);
             dialog.ShowDialog();
-            if (dialog.ButtonIndex < unitDefinitions.Count)
+            if (dialog.ButtonIndex >= 0 && dialog.ButtonIndex < unitDefinitions.Count)
                 return unitDefinitions[dialog.ButtonIndex];
             else
                 return null;

@@ -154,6 +154,9 @@ public class KeypadTests
 			K(KeyCommands.KeyClearC);
 			Type("1"); K(KeyCommands.KeyUnits5, KeyCommands.KeyAdd); Type("1"); K(KeyCommands.KeyUnits5, KeyCommands.KeyEqual);
 			Assert.Equal("2.0000 ft", XText);
+			K(KeyCommands.KeyClearC, KeyCommands.KeyUnits16);
+			Type("-1"); K(KeyCommands.KeyDivide); Type("0"); K(KeyCommands.KeyEqual);
+			Assert.True(X.SIValue < 0);
 		});
 	}
 
@@ -174,6 +177,8 @@ public class KeypadTests
 				Type("6"); K(KeyCommands.KeyMOD);
 				Assert.Equal(1, X.SIValue, 9);
 				Assert.Equal(1, App.stackValues.Count);
+				Type("5"); K(KeyCommands.KeyEnter); Type("3"); K(KeyCommands.KeyMOD);
+				Assert.Equal(2, X.SIValue, 9);
 			});
 		}
 		finally {

@@ -108,7 +108,9 @@ public class MemoryTapeTests
 			X.SetUnitsForCurrentValue(App.UnitDefinitions["ft"]);
 			Key(KeyCommands.KeyEqual);
 			Assert.Equal("7 ft|4 ft|3 ft", string.Join("|", new[] { Shown((DimensionalValue)Tape.Items[0]), Shown((DimensionalValue)Tape.Items[1]), Shown((DimensionalValue)Tape.Items[2]) }));
+			Tab(MainTabTypes.Estimator);
 			Tab(MainTabTypes.Tape);
+			Assert.False(((Control)TestApp.Field(M, "estimatorControl")).Visible);
 			Tape.SelectedIndex = 1;
 			Key(KeyCommands.KeyClearC);
 			Pad("tapeKeypad_KeypadKeyPressed", KeyCommands.KeyRecall);

@@ -472,7 +472,7 @@ namespace FenveVo
                         currentValue = siValue;
                         break;
                 }
-            } else if (double.IsInfinity(siValue) || double.IsPositiveInfinity(siValue)) {
+            } else if (double.IsPositiveInfinity(siValue)) {
                 if (unitDefinition.Factor < 0) {
                     currentValue = double.MaxValue;
                     siValue = currentValue * unitDefinition.Factor;
@@ -547,7 +547,7 @@ namespace FenveVo
             }
             //convert and reformat from gross metric to display output
 			string retVal = MathSpecial.ConvertDoubleToDisplayString(currentValue, symbol, quantityName, displayAsDecimal, true, ref fractionDenominator);
-            switch (unitDefinition.Symbol.ToLower()) {
+            switch (symbol.ToLower()) {
                 case "oct":
                     goto case "hex";
                 case "bin":
@@ -570,7 +570,7 @@ namespace FenveVo
                         if (strFrac == "0" || strFrac == "000" || strFrac == defaultFraction) {
                             //exact match, nice value...get rid of it
                             retVal = retVal.Substring(0, retVal.Length - (strFrac.Length + 1));
-                            if (!MathSpecial.NeedToUse16KeyMethod(editable, displayAsDecimal, unitDefinition.Symbol)) {
+                            if (!MathSpecial.NeedToUse16KeyMethod(editable, displayAsDecimal, symbol)) {
                                 if (pieces.Length > 2) {
                                     strFrac = pieces[pieces.Length - 2];
                                     if (strFrac == "0" || strFrac == "000") {
@@ -610,7 +610,7 @@ namespace FenveVo
 			}
             numberOfDigits = retVal.Length;
             currentValueEditString = retVal;
-            if (unitDefinition.Symbol.ToLower() != "hex") {
+            if (symbol.ToLower() != "hex") {
                 if (retVal.IndexOf("E") > 0 || retVal.IndexOf("X") > 0) {
                     this.numberOfDigits -= 1;
                     appendAfterExp = true;

@@ -733,9 +733,9 @@ namespace FenveVo.Forms
 							{
 								estimatorKeypad.Visible		= false;
 							}
-							if(estimatorKeypad != null	)
+							if(estimatorControl != null)
 							{
-								estimatorKeypad.Visible		= false;
+								estimatorControl.Visible	= false;
 							}
 							if(memoryKeypad != null)
 							{

@@ -442,7 +442,7 @@ namespace FenveVo.Controls
 				DrawValue.RenderDimensionalValue( xDV, xValueRectangle, graphics, false, false, true, App.Fonts.XNormal, App.Brushes.Black);
 			}
 
-			if( xDV.Remainder != null && !xDV.DisplayAsDecimal)
+			if( xDV != null && xDV.Remainder != null && !xDV.DisplayAsDecimal)
 			{
 				// draw remainder min units
 				DrawValue.RenderDimensionalValue( "REM: ", xDV.Remainder, remValueRectangle, graphics, false, true, false, App.Fonts.YNormal, App.Brushes.Red);
@@ -468,6 +468,10 @@ namespace FenveVo.Controls
 		/// <param name="graphics"></param>
 		private void DrawChecks( Graphics graphics)
 		{
+			if( xDV == null)
+			{
+				return;
+			}
 			if( lastRegionPressed != CalcImageDisplayRegions.FIS || lastRegionPressed != CalcImageDisplayRegions.DEC)
 			{
 				if( !xDV.DisplayAsDecimal)
