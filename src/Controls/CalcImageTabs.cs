@@ -125,9 +125,9 @@ namespace FenveVo.Controls
 		private int GetTabPressed(int x,int y)
 		{
 			if (horizontalLayout)
-				return (int)Math.Ceiling(Convert.ToDouble(x)/Convert.ToDouble(tabWidth)) - 1;			
+				return x / tabWidth;			
 			else
-				return (int)Math.Ceiling(Convert.ToDouble(y)/Convert.ToDouble(tabHeight)) - 1;			
+				return y / tabHeight;			
 		}
 		/// <summary>
 		/// Handle mouse down events.

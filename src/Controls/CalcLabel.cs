@@ -112,10 +112,12 @@ namespace FenveVo.Controls
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			if (this.selected)			
-				e.Graphics.FillRectangle(new SolidBrush(selectedBackColor),0,0,this.Width-1,this.Height-1);
+				using (SolidBrush b = new SolidBrush(selectedBackColor)) e.Graphics.FillRectangle(b,0,0,this.Width-1,this.Height-1);
 			else
-				e.Graphics.FillRectangle(new SolidBrush(this.BackColor),0,0,this.Width-1,this.Height-1);
+				using (SolidBrush b = new SolidBrush(this.BackColor)) e.Graphics.FillRectangle(b,0,0,this.Width-1,this.Height-1);
 
+			if (this.displayBrush != null)
+				this.displayBrush.Dispose();
 			this.displayBrush =new SolidBrush(this.ForeColor);
 
 			DimensionalValue dv;

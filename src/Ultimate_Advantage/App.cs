@@ -1186,6 +1186,7 @@ namespace FenveVo
                         }
                         catch
                         {
+                            SetMenuItemVisibleState(cm.MenuItems[1], false);
                         }
                     }
                     else

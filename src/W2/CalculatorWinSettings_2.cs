@@ -39,7 +39,8 @@ namespace FenveVo
 			try
 			{
 				Line = sr.ReadLine();
-				MainFormLeft = Convert.ToInt32(Line);
+				if (Line != null)
+					MainFormLeft = Convert.ToInt32(Line);
 			}
 			catch
 			{
@@ -49,7 +50,8 @@ namespace FenveVo
 			try
 			{
 				Line = sr.ReadLine();
-				MainFormTop = Convert.ToInt32(Line);
+				if (Line != null)
+					MainFormTop = Convert.ToInt32(Line);
 			}
 			catch
 			{
@@ -59,7 +61,8 @@ namespace FenveVo
 			try
 			{
 				Line = sr.ReadLine();
-				this.DiagramFormLeft = Convert.ToInt32(Line);
+				if (Line != null)
+					this.DiagramFormLeft = Convert.ToInt32(Line);
 			}
 			catch
 			{
@@ -69,7 +72,8 @@ namespace FenveVo
 			try
 			{
 				Line = sr.ReadLine();
-				this.DiagramFormTop = Convert.ToInt32(Line);
+				if (Line != null)
+					this.DiagramFormTop = Convert.ToInt32(Line);
 			}
 			catch
 			{

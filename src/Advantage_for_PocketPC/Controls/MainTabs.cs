@@ -269,6 +269,10 @@ namespace FenveVo.Controls
 		private void DrawTabImages()
 		{			
 			// Main Bitmaps
+			if(this.bitmap != null)
+				this.bitmap.Dispose();
+			if(this.bitmapSelected != null)
+				this.bitmapSelected.Dispose();
 			this.bitmap = new Bitmap(this.Width,this.Height);
 			Graphics g = Graphics.FromImage(this.bitmap);
 			this.bitmapSelected = new Bitmap(this.Width,this.Height);
@@ -309,6 +313,7 @@ namespace FenveVo.Controls
 				g.DrawLine(tempPen,visibleWidth - 9, 9, visibleWidth - 7, 9);
 				g.DrawLine(tempPen,visibleWidth - 10, 10, visibleWidth - 6, 10);
 				g.DrawLine(tempPen,visibleWidth - 11, 11, visibleWidth - 5, 11);
+				tempPen.Dispose();
 			}
 
 			tempBitmap.Dispose();
@@ -344,6 +349,7 @@ namespace FenveVo.Controls
 				sg.DrawLine(tempPen,visibleWidth - 9, 9, visibleWidth - 7, 9);
 				sg.DrawLine(tempPen,visibleWidth - 10, 10, visibleWidth - 6, 10);
 				sg.DrawLine(tempPen,visibleWidth - 11, 11, visibleWidth - 5, 11);
+				tempPen.Dispose();
 			}
 			tempBitmap.Dispose();
 

@@ -260,7 +260,7 @@ namespace FenveVo.Controls
 					#region Memory
 					
 					kp = new DrawListButtons(App.Settings.MemoryStackSize, 1.0d, ListButtonType.Memory, false);
-					for(int i=0; i<10; i++)
+					for(int i=0; i<App.Settings.MemoryStackSize; i++)
 						kp.DrawButton((i+1).ToString().Trim(), false, i);
 					
 					#endregion

@@ -1655,6 +1655,10 @@ namespace FenveVo.Controls
 
             if(drawKeypad != null)
             {
+                if(this.kpImage != null)
+                    this.kpImage.Dispose();
+                if(this.kpPressed != null)
+                    this.kpPressed.Dispose();
                 this.kpImage =drawKeypad.KeypadBitmap;
                 this.kpPressed = drawKeypad.KeypadPressedBitmap;
                 drawKeypad.Dispose();

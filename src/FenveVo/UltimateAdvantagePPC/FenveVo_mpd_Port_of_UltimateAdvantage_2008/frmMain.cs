@@ -2052,6 +2052,13 @@ namespace FenveVo.Forms
 				case FenveVo.Enums.KeyCommands.KeyStatisticsStore:
 					AppendXValueToStatisicData();
 					break;
+				case FenveVo.Enums.KeyCommands.KeyToggleKeypad:
+					ToggleMiniKeypad();
+					break;
+				case FenveVo.Enums.KeyCommands.KeyHelp:
+				case FenveVo.Enums.KeyCommands.KeySettings:
+					tabsKeypad_KeypadKeyPressed(null, new FenveVo.Controls.ImageKeypadEventArgs(kc, clickOwnerX, clickOwnerY));
+					break;
 					#endregion 
 			}
 
@@ -4871,7 +4878,7 @@ namespace FenveVo.Forms
 		{
 
 			estimatorKeypad				= new FenveVo.Controls.CalcImageKeypad(this,
-				FenveVo.Enums.KeypadIndex.Solver, GetTabsTop(), 0);
+				FenveVo.Enums.KeypadIndex.Estimator, GetTabsTop(), 0);
 			estimatorKeypad.Text		= "estimator";
 			estimatorKeypad.KeypadKeyPressed	+= new FenveVo.Controls.ImageKeypadEventHandler(this.HandleKeyToggleKeypadPressed);
 			estimatorKeypad.GotFocus += new System.EventHandler(GeneralGotFocus);
@@ -4899,7 +4906,9 @@ namespace FenveVo.Forms
 				FenveVo.Enums.Solvers.EstimatorStuds, 
 				FenveVo.Enums.Solvers.EstimatorWallPaper);
 			this.Controls.Add(estimatorControl);
-
+			// shown with their bounds when the Estimator tab opens
+			estimatorKeypad.Visible		= false;
+			estimatorControl.Visible	= false;
 		}
 
 		/// <summary>
