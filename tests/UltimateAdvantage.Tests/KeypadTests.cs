@@ -113,6 +113,15 @@ public class KeypadTests
 				K(KeyCommands.Key5, KeyCommands.Key11, KeyCommands.Key3, KeyCommands.KeyEqual);	// 5 ft 11 3/16 in
 				Assert.Equal("5' 11-3/16\"", XText);
 				Assert.Equal(5 + (11 + 3 / 16d) / 12, X.CurrentValue, 12);
+				K(KeyCommands.KeyClearC, KeyCommands.KeyUnits5, KeyCommands.Key5, KeyCommands.Key11, KeyCommands.Key3);
+			});
+			// the decimal delimiter entry chosen while 5 11 3 is being keyed in
+			TestApp.RunWithForm<frmOptionsEntry>(() => TestApp.Call(M, "ShowEntryOptionsDialog"),
+				f => ((RadioButton)TestApp.Field(f, "rdoDecimalDelimiter")).Checked = true);
+			TestApp.Run(() => {
+				Assert.Equal("5' 11-3/16\"", XText);
+				K(KeyCommands.KeyBackspace);
+				Assert.Equal(5 + 11 / 12d, X.CurrentValue, 12);
 			});
 		}
 		finally {

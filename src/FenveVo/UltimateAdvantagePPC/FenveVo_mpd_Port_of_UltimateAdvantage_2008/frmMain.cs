@@ -2818,6 +2818,11 @@ namespace FenveVo.Forms
 				miniTabs.UpdateMiniKeypad(true);
 				displayMain.InvalidateRegion(FenveVo.Enums.CalcImageDisplayRegions.XValue);
 			}
+			if(originalUseBaseKeys != App.Settings.Use16KeyEntryMode && displayMain.XValue.Editable)
+			{
+				// the value being keyed in goes on in the new entry form
+				displayMain.XValue.Editable	= true;
+			}
 
 			displayMain.Focus();
 		}
