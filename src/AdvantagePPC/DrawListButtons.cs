@@ -95,6 +95,11 @@ namespace FenveVo
 			if (corner2!=null) corner2.Dispose();
 			if (corner3!=null) corner3.Dispose();
 			if (corner4!=null) corner4.Dispose();
+			if (font!=null) font.Dispose();
+			if (fontSmall!=null) fontSmall.Dispose();
+			if (brushFG!=null && brushFG!=App.Brushes.Black) brushFG.Dispose();
+			if (brushBG!=null) brushBG.Dispose();
+			if (brushBGReadOnly!=null) brushBGReadOnly.Dispose();
 		}
 
 		#endregion
@@ -107,6 +112,10 @@ namespace FenveVo
 			else
 				style = FontStyle.Regular;		//member/financial buttonlists have 3 lines of text at 8 point
 
+			font.Dispose();
+			fontSmall.Dispose();
+			if (brushFG!=App.Brushes.Black) brushFG.Dispose();
+			brushBG.Dispose();
 			if (sf==1)
 			{
 				font = new Font("Tahoma", 8, style);
@@ -128,9 +137,16 @@ namespace FenveVo
 					brushFG = new SolidBrush(Color.FromArgb(39, 39, 103));	//navy blue
 					brushBG = new SolidBrush(Color.FromArgb(229, 229, 161));//cream
 					break;
+				case ListButtonType.Financial:
+					brushFG = new SolidBrush(Color.Black);		//black text
+					brushBG = new SolidBrush(Color.FromArgb(198, 179, 104));	//cream/mud color
+					if (brushBGReadOnly!=null) brushBGReadOnly.Dispose();
+					brushBGReadOnly = new SolidBrush(Color.FromArgb(218, 209, 173));	//pale cream/mud color
+					break;
 				default:
 					brushFG = new SolidBrush(Color.Yellow);
 					brushBG = new SolidBrush(Color.Blue);
+					if (brushBGReadOnly!=null) brushBGReadOnly.Dispose();
 					brushBGReadOnly = new SolidBrush(Color.FromArgb(140, 140, 255));
 					break;
 			}

@@ -63,7 +63,7 @@ namespace FenveVo
             {
                 Bitmap tabImage = tabImages[t];
                 int tabY = (height - tabImage.Height - 1) / 2;
-                int tabX = (int)(t * tabWidth + Math.Ceiling((float)((tabWidth - tabImage.Width) / 2)) + 1);
+                int tabX = (int)(t * tabWidth + Math.Ceiling((float)(tabWidth - tabImage.Width) / 2) + 1);
                 tabGraphics.DrawImage(tabImage, new Rectangle(tabX, tabY, tabImage.Width, tabImage.Height), 0, 0, tabImage.Width, tabImage.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
                 pressedGraphics.DrawImage(tabImage, new Rectangle(tabX, tabY, tabImage.Width, tabImage.Height), 0, 0, tabImage.Width, tabImage.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
             }

@@ -121,6 +121,7 @@ namespace FenveVo
 	
 				brushBG = new SolidBrush(background);
 				g.FillRectangle(brushBG,x+1,y+1,width-2,height-2);
+				brushBG.Dispose();
 				gp.FillRectangle(brushPressedBG, x + 1, y + 1, width - 2, height - 2);
 				
 				g.DrawImage(corner1, new Rectangle(x,y,5,5),0,0,5,5,GraphicsUnit.Pixel,App.ImageAttributes.Transparent);
@@ -153,6 +154,7 @@ namespace FenveVo
 				DrawText.DrawString(gp, caption, font, brushPressedFG, 
 				                    rectangle, Enums.ContentAlignment.MiddleCenter, false, true);
 			}
+			brushFG.Dispose();
 		}
 
 		public void DrawButton(Bitmap icon, Bitmap iconPressed, int x, int y, int width, int height, Color foreground, Color background){
@@ -173,6 +175,7 @@ namespace FenveVo
 	
 				brushBG = new SolidBrush(background);
 				g.FillRectangle(brushBG,x+1,y+1,width-2,height-2);
+				brushBG.Dispose();
 				gp.FillRectangle(brushPressedBG, x + 1, y + 1, width - 2, height - 2);
 				
 				g.DrawImage(corner1, new Rectangle(x,y,5,5),0,0,5,5,GraphicsUnit.Pixel,App.ImageAttributes.Transparent);
@@ -192,7 +195,7 @@ namespace FenveVo
 				gp.DrawImage(iconPressed, new Rectangle(x + (width - iconPressed.Width) / 2, 
 				                                y+ (height - iconPressed.Height) / 2, 
 				                                iconPressed.Width, iconPressed.Height), 0, 0, 
-				            icon.Width, icon.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+				            iconPressed.Width, iconPressed.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
 			}
 		}
 
@@ -234,6 +237,7 @@ namespace FenveVo
 	
 				brushBG = new SolidBrush(background);
 				g.FillRectangle(brushBG,x+1,y+1,width-2,height-2);
+				brushBG.Dispose();
 				gp.FillRectangle(brushPressedBG, x + 1, y + 1, width - 2, height - 2);
 				
 				g.DrawImage(corner1, new Rectangle(x,y,5,5),0,0,5,5,GraphicsUnit.Pixel,App.ImageAttributes.Transparent);

@@ -394,6 +394,7 @@ namespace FenveVo
 								Pen pen=new Pen(Color.Black);
 								int yy =  displayRect.Height / 2 + displayRect.Top ;
 								graphics.DrawLine(pen, (int)left, yy, (int)(left + xx), yy);
+								pen.Dispose();
 								left += xx;
 							}
 
@@ -401,7 +402,7 @@ namespace FenveVo
 							{
 								if(showUnits)
 								{
-									left += measure.Width + extraspace;
+									left += extraspace;
 									DrawValue.RenderUnits(units, displayRect, graphics, leftJustified, left, start, displayFont, brush);
 								}
 							} else
@@ -481,6 +482,7 @@ namespace FenveVo
 								Pen pen=new Pen(Color.Black);
 								int yy =  displayRect.Height / 2 + displayRect.Top -1;
 								graphics.DrawLine(pen, (int)right, yy, (int)(right + xx), yy);
+								pen.Dispose();
 							}
 
 							if (useMisses && editPos == 0)
@@ -514,7 +516,7 @@ namespace FenveVo
 							}
 							if (parts[2].Substring(0,1) == App.NegativeSign)
 							{
-								parts[2] = Convert.ToString(Math.Abs(Convert.ToInt32(parts[1])));
+								parts[2] = Convert.ToString(Math.Abs(Convert.ToInt32(parts[2])));
 								parts[0] = App.NegativeSign + "0";
 							}
 							float left = displayRect.Left;
@@ -545,6 +547,7 @@ namespace FenveVo
 							{
 								// show inches
 								showInches = true;
+								measure = graphics.MeasureString(parts[1], displayFont);
 								graphics.DrawString(parts[1], displayFont, brush, left, start);
 								left += measure.Width;
 							}
@@ -575,6 +578,7 @@ namespace FenveVo
 								Pen pen=new Pen(Color.Black);
 								int yy =  displayRect.Height / 2 + displayRect.Top ;
 								graphics.DrawLine(pen, (int)left, yy, (int)(left + xx), yy);
+								pen.Dispose();
 								left += xx;
 							}
 
@@ -611,7 +615,7 @@ namespace FenveVo
 								}
 								if (parts[2].Substring(0,1) == App.NegativeSign)
 								{
-									parts[2] = Convert.ToString(Math.Abs(Convert.ToInt32(parts[1])));
+									parts[2] = Convert.ToString(Math.Abs(Convert.ToInt32(parts[2])));
 									parts[0] = App.NegativeSign + "0";
 								}
 								measure = graphics.MeasureString(parts[2], smallFont);
@@ -650,6 +654,7 @@ namespace FenveVo
 								Pen pen=new Pen(Color.Black);
 								int yy =  displayRect.Height / 2 + displayRect.Top -1;
 								graphics.DrawLine(pen, (int)right, yy, (int)(right + xx), yy);
+								pen.Dispose();
 							}
 
 							if (showInches)

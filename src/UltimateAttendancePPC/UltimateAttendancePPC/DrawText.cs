@@ -344,7 +344,7 @@ namespace FenveVo
             else if (wordWrap) 
             {
 				ArrayList lines = DrawText.ParseTextLines(s, g, font, rect.Width);
-				totalHeight = ((TextLineSimple)lines[0]).Size.Height * lines.Count;
+				totalHeight = lines.Count == 0 ? 0 : ((TextLineSimple)lines[0]).Size.Height * lines.Count;
 				switch (align)
                 {
 					case ContentAlignment.BottomRight:
