@@ -368,6 +368,11 @@ public class FinancialEstimatorStatisticsTests
 			double[] r = Results(st);
 			for (int i = 0; i < expected.Length; i++)
 				Assert.Equal(expected[i], r[i], 9);
+
+			// a zero among the values makes the geometric mean zero
+			Stats();
+			Store("4", "0", "2");
+			Assert.Equal(0, Results(st)[6]);
 		});
 	}
 
@@ -415,8 +420,12 @@ public class FinancialEstimatorStatisticsTests
 			App.Settings.ConfirmClears = true;
 		});
 		Assert.Equal("Confirm Statistics Clear|", TestApp.RunAnswering(() => Press("statisticsKeypad", KeyCommands.KeyClear), 0));
+		Assert.Equal(new[] { 12d }, TestApp.Run(() => List(st, "lstData").Items.Cast<DimensionalValue>().Select(d => d.SIValue).ToArray()));
+		// the last item cleared takes its results with it
+		TestApp.RunAnswering(() => Press("statisticsKeypad", KeyCommands.KeyClear), 0);
 		TestApp.Run(() => {
-			Assert.Equal(new[] { 12d }, List(st, "lstData").Items.Cast<DimensionalValue>().Select(d => d.SIValue));
+			Assert.Empty(List(st, "lstData").Items);
+			Assert.Empty(List(st, "lstResults").Items);
 			App.Settings.ConfirmClears = false;
 			Press("statisticsKeypad", KeyCommands.KeyClear);
 			Assert.Empty(List(st, "lstData").Items);

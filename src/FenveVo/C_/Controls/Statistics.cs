@@ -110,7 +110,10 @@ namespace FenveVo.Controls
 				double count = lstData.Items.Count;
 			
 				if(count == 0)
+				{
+					lstResults.Items.Clear();
 					return;
+				}
 
 				DimensionalValue dvFirst = (DimensionalValue)lstData.Items[0];
 			
@@ -358,17 +361,14 @@ namespace FenveVo.Controls
 		}
 		private double GeometricMean()
 		{
-			double result = 0, prodserie = 0;
+			double result = 0, prodserie = 1;
 			double count = lstData.Items.Count;
 			
 			if (count>0)
 			{
 				foreach(DimensionalValue dv in lstData.Items)
 				{
-					if (prodserie != 0)
-						prodserie *= dv.SIValue;
-					else
-						prodserie = dv.SIValue;
+					prodserie *= dv.SIValue;
 				}
 				double exponent = 1/count;
 				result = Math.Pow(prodserie,exponent);
@@ -613,7 +613,7 @@ namespace FenveVo.Controls
 					lstResults.Refresh();
 
 				if(tabs.SelectedTab == 1)
-					DrawResultLabels(CreateGraphics());
+					using(Graphics g = CreateGraphics()) DrawResultLabels(g);
 			}
 			catch 
 			{
@@ -675,7 +675,7 @@ namespace FenveVo.Controls
 		}
 		private void lstResults_ScrollChanged(object sender, EventArgs e)
 		{
-			DrawResultLabels(CreateGraphics());
+			using(Graphics g = CreateGraphics()) DrawResultLabels(g);
 		}
 		public override void Refresh()
 		{
