@@ -126,6 +126,20 @@ public class ReferencesTests
 			Show(r, "cboConstantGroups", (int)ConstantGroups.Universal);
 			Tap(r, "recRecall");
 			AssertX(299792458, "m/s");
+
+			// with a comma for the decimal separator
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try {
+				((ReferenceValueListBox)TestApp.Field(r, "lstConstants")).SelectedIndex = 3;
+				Tap(r, "recRecall");
+				AssertX(376.730313668, "Ω");
+				Open(0);
+				Tap(r, "recRecall");
+				AssertX(1.008, "gram/mol");
+			} finally {
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
 		});
 	}
 

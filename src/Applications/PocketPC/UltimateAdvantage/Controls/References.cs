@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
+using System.Globalization;
 using FenveVo;
 using FenveVo.Forms;
 using FenveVo.Enums;
@@ -123,6 +124,7 @@ namespace FenveVo.Controls
 			string val = referenceItem.GetValue();
 			val = val.Replace("[", "");
 			val = val.Replace("]", "");
+			val = val.Replace(App.NumberDecimalSeparator, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);	// the constants carry the program's decimal separator: read them in the current one
 			dv.SetValueForCurrentUnits(Convert.ToDouble(val), false);
 
 			// Give the recalled constant to the app to put in the display and perform rounding and such
@@ -196,6 +198,8 @@ namespace FenveVo.Controls
 			frmReferenceDetails details = new frmReferenceDetails(this, referenceDetails, recallUp, recallDown);
 			details.ShowDialog();
 			details.Dispose();
+			recallUp.Dispose();
+			recallDown.Dispose();
 		}
 		private void UpdateTabs()
 		{
@@ -525,7 +529,7 @@ namespace FenveVo.Controls
 							cboConstantGroups.Visible = false;
 						}
 					}
-					else
+					else if (selectedTab == 0)
 					{
 						// Show the combo if it isn't visible
 						if (!cboElementGroups.Visible)
@@ -606,11 +610,14 @@ namespace FenveVo.Controls
 				g.DrawString(text, regular8, App.Brushes.Black, recDetails.X + (recDetails.Width - size.Width) / 2, (recDetails.Height - size.Height) / 2);
 
 				buttonImagePressed = new Bitmap(buttonImage);
+				g.Dispose();
 				g = Graphics.FromImage(buttonImagePressed);
 				
 				// Draw the frame of the button
 				temp.FillRectangle(App.Brushes.Black, 0, 0, recRecall.Width, recRecall.Height);
-				temp.FillRectangle(new SolidBrush(Color.FromArgb(250, 250, 230)), 1, 1, recRecall.Width - 2, recRecall.Height - 2);
+				SolidBrush pressedTab = new SolidBrush(Color.FromArgb(250, 250, 230));
+				temp.FillRectangle(pressedTab, 1, 1, recRecall.Width - 2, recRecall.Height - 2);
+				pressedTab.Dispose();
 
 				// Round the corners of the buttons
 				temp.DrawImage(cornerTopLeft, new Rectangle(0, 0, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
@@ -640,6 +647,7 @@ namespace FenveVo.Controls
 				g.Dispose();
 
 				forecolor.Dispose();
+				shadow.Dispose();
 				activeTab.Dispose();
 				selectedList.Dispose();
 			}
