@@ -169,7 +169,10 @@ namespace FenveVo.Controls
 					r = new Rectangle(x * colWidth + 1, y * rowHeight + 1,
 						colWidth - 1, rowHeight - 1);
 					if(brush.Color != Enums.Names.BackgroundColor(e.ElementGroup))
+					{
+						brush.Dispose();
 						brush = new SolidBrush(Enums.Names.BackgroundColor(e.ElementGroup));
+					}
 
 					g.FillRectangle(brush,r);
 
@@ -191,6 +194,7 @@ namespace FenveVo.Controls
 			{
 				brush = new SolidBrush(Enums.Names.BackgroundColor((Enums.ElementGroups) i));
 				g.FillRectangle(brush,left,top,10,10);
+				brush.Dispose();
 
 				g.DrawString(Enums.Names.GetName((Enums.ElementGroups) i),App.Fonts.Regular7,
 					App.Brushes.Black,left + 11,top);

@@ -63,7 +63,7 @@ namespace FenveVo.Forms
 			TabArray[selectedIndex] = TabArray[selectedIndex - 1];
 			TabArray[selectedIndex - 1] = current;
 			selectedIndex--;
-			DrawIcons(base.CreateGraphics());
+			using(Graphics g = base.CreateGraphics()) DrawIcons(g);
 			EnableButtons();
 		}
 
@@ -75,7 +75,7 @@ namespace FenveVo.Forms
 			TabArray[selectedIndex] = TabArray[selectedIndex + 1];
 			TabArray[selectedIndex + 1] = current;
 			selectedIndex++;
-			DrawIcons(base.CreateGraphics());
+			using(Graphics g = base.CreateGraphics()) DrawIcons(g);
 			EnableButtons();
 		}
 
@@ -110,7 +110,7 @@ namespace FenveVo.Forms
 				// Compute which item is being selected from its list position
 				selectedIndex = (int)Math.Floor((e.Y - itemBoxRec.Y) / (double)itemHeight);
 
-				DrawIcons(this.CreateGraphics());
+				using(Graphics g = this.CreateGraphics()) DrawIcons(g);
 				EnableButtons();
 			}
 			base.OnMouseDown(e);
@@ -126,7 +126,7 @@ namespace FenveVo.Forms
 			{
 				Rectangle recItem = new Rectangle(itemBoxRec.X, itemBoxRec.Y + (selectedIndex * itemHeight), itemBoxRec.Width - 1, itemHeight - 1);
 				g.FillRectangle(App.Brushes.SelectedItemBackground, recItem);
-				g.DrawRectangle(new Pen(Color.DarkKhaki), recItem);
+				using(Pen pen = new Pen(Color.DarkKhaki)) g.DrawRectangle(pen, recItem);
 			}
 							
 			Bitmap image;

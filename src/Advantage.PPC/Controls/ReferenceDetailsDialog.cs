@@ -212,8 +212,15 @@ namespace FenveVo.Forms
 
 		protected virtual void vScroll_ValueChanged(object sender, System.EventArgs e)
 		{
-			scrollOffsetY = (int)((vScroll.Value * (ClientSize.Height - pageHeight)) / 100);
+			scrollOffsetY = (int)((vScroll.Value * (ClientSize.Height - pageHeight)) / (vScroll.Maximum - vScroll.LargeChange + 1));
 			this.Invalidate();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if(disposing && pageBitmap != null)
+				pageBitmap.Dispose();
+			base.Dispose(disposing);
 		}
 
 		private void frmReferenceDetails_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)

@@ -101,7 +101,7 @@ namespace FenveVo.Forms
 		{
 			Image img = App.Images.GetImage("UnitsTab.gif");
 			e.Graphics.DrawImage(img, 0, 219);
-			e.Graphics.DrawLine(new Pen(Color.Black), 36, kpUnits.Top + 25, 36, kpUnits.Bottom - 2);
+			using(Pen pen = new Pen(Color.Black)) e.Graphics.DrawLine(pen, 36, kpUnits.Top + 25, 36, kpUnits.Bottom - 2);
 
 			SolidBrush sb = new SolidBrush(System.Drawing.Color.Black);
 			e.Graphics.DrawString("1. Select units that you want to", App.Fonts.MemberLabel, sb, 5, 0);

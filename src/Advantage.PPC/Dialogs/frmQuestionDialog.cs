@@ -167,7 +167,10 @@ namespace FenveVo.Forms
 			int y = btn.Bounds.Y - scrollOffsetY;
 			int yEnd = y + btn.Bounds.Height;
 			if(yEnd < 18)
+			{
+				g.Dispose();
 				return;
+			}
 
 			Rectangle dest = 
 				new Rectangle(btn.Bounds.X + 1, y, btn.Bounds.Width, btn.Bounds.Height);

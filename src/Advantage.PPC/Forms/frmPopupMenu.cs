@@ -80,14 +80,14 @@ namespace FenveVo.Forms
 						SelectedIndex = menuItems.Count - 1;
 					else
 						SelectedIndex--;
-					DrawMenu(CreateGraphics());
+					using(Graphics g = CreateGraphics()) DrawMenu(g);
 					break;
 				case Keys.Down:
 					if(SelectedIndex == menuItems.Count - 1)
 						SelectedIndex = 0;
 					else
 						SelectedIndex++;
-					DrawMenu(CreateGraphics());
+					using(Graphics g = CreateGraphics()) DrawMenu(g);
 					break;
 				case Keys.Right:
 					break;
@@ -126,7 +126,7 @@ namespace FenveVo.Forms
 				Rectangle r = new Rectangle(0, SelectedIndex * itemHeight, ClientRectangle.Width, itemHeight);
 				g.FillRectangle(App.Brushes.SelectedItemBackground, r);
 				r = new Rectangle(1, SelectedIndex * itemHeight, ClientRectangle.Width - 3, itemHeight);
-				g.DrawRectangle(new Pen(Color.DarkKhaki), r);
+				using(Pen pen = new Pen(Color.DarkKhaki)) g.DrawRectangle(pen, r);
 			}
 
 			MenuItem item;
@@ -146,7 +146,7 @@ namespace FenveVo.Forms
 				drawRect = new Rectangle(IconColWidth + 1, (i * itemHeight), Width - IconColWidth - 1, itemHeight);
 				DrawText.DrawString(g, item.Caption, App.Fonts.Regular8, App.Brushes.Black, drawRect, ContentAlignment.MiddleLeft, false, false);
 			}
-			g.DrawRectangle(new Pen(Color.Black), new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1));
+			using(Pen pen = new Pen(Color.Black)) g.DrawRectangle(pen, new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1));
 		}
 	}
 }

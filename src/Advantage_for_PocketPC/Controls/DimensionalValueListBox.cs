@@ -170,7 +170,7 @@ namespace FenveVo.Controls
 			{
 				// fill the list item background
 				if(e.Index != this.SelectedIndex || (e.State & DrawItemState.Selected)==0)																																													
-					e.Graphics.FillRectangle(new SolidBrush(this.BackColor), e.Bounds);																						
+					using(SolidBrush brush = new SolidBrush(this.BackColor)) e.Graphics.FillRectangle(brush, e.Bounds);																						
 				else
 					e.Graphics.FillRectangle(App.Brushes.SelectedItemBackground,e.Bounds);																											
 								
@@ -196,17 +196,17 @@ namespace FenveVo.Controls
 				{
 					Rectangle valueRec = new Rectangle(rightAlign+2,e.Bounds.Y,e.Bounds.Width-rightAlign,e.Bounds.Height);
 					if(!dv.Editable)
-						DrawValue.RenderDimensionalValue(dv,valueRec,e.Graphics,true,true,false,this.Font,new SolidBrush(dv.ReadOnlyForeColor));																					
+						using(SolidBrush brush = new SolidBrush(dv.ReadOnlyForeColor)) DrawValue.RenderDimensionalValue(dv,valueRec,e.Graphics,true,true,false,this.Font,brush);																					
 					else					
-						DrawValue.RenderDimensionalValue(dv,valueRec,e.Graphics,true,true,false,this.Font,new SolidBrush(this.ForeColor));																													
+						using(SolidBrush brush = new SolidBrush(this.ForeColor)) DrawValue.RenderDimensionalValue(dv,valueRec,e.Graphics,true,true,false,this.Font,brush);																													
 				}
 				else
 				{
 					Rectangle valueRec = new Rectangle(2,e.Bounds.Y,e.Bounds.Width,e.Bounds.Height);
 					if(!dv.Editable)
-						DrawValue.RenderDimensionalValue(dv,valueRec,e.Graphics,true,true,false,this.Font,new SolidBrush(dv.ReadOnlyForeColor));																					
+						using(SolidBrush brush = new SolidBrush(dv.ReadOnlyForeColor)) DrawValue.RenderDimensionalValue(dv,valueRec,e.Graphics,true,true,false,this.Font,brush);																					
 					else					
-						DrawValue.RenderDimensionalValue(dv,valueRec,e.Graphics,true,true,false,this.Font,new SolidBrush(this.ForeColor));																									
+						using(SolidBrush brush = new SolidBrush(this.ForeColor)) DrawValue.RenderDimensionalValue(dv,valueRec,e.Graphics,true,true,false,this.Font,brush);																									
 				}
 				
 				if(e.Index == this.SelectedIndex)
@@ -396,6 +396,8 @@ namespace FenveVo.Controls
 							foreach(DimensionalValue curVal in this.Items)
 							{
 								curVal.ResetValue(true);
+								curVal.Editable = false;
+								curVal.UnitDefinition = null;
 							}
 						}
 						if(this.ClearAllValues != null)

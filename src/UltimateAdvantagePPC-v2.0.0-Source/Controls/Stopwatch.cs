@@ -131,7 +131,7 @@ namespace FenveVo.Controls {
 			graphics.FillRectangle(App.Brushes.White, timeRectangle);
 			graphics.DrawString(
 				((int)displayTime.TotalHours).ToString() + ":" +
-				displayTime.Minutes.ToString() + ":" + displayTime.Seconds.ToString(),
+				displayTime.Minutes.ToString("00") + ":" + displayTime.Seconds.ToString("00"),
 				App.Fonts.Bold11, App.Brushes.Black, (RectangleF)timeRectangle);
 		}
 
@@ -150,13 +150,13 @@ namespace FenveVo.Controls {
 			if( timer == null ) {
 				e.Graphics.DrawString(
 					((int)elapsedTime.TotalHours).ToString() + ":" +
-					elapsedTime.Minutes.ToString() + ":" + elapsedTime.Seconds.ToString() + App.NumberDecimalSeparator +
+					elapsedTime.Minutes.ToString("00") + ":" + elapsedTime.Seconds.ToString("00") + App.NumberDecimalSeparator +
 					elapsedTime.Milliseconds.ToString("000"),
 					App.Fonts.Bold11, App.Brushes.Black, 4, 20);
 			} else {
 				e.Graphics.DrawString(
 					((int)displayTime.TotalHours).ToString() + ":" +
-					displayTime.Minutes.ToString() + ":" + displayTime.Seconds.ToString(),
+					displayTime.Minutes.ToString("00") + ":" + displayTime.Seconds.ToString("00"),
 					App.Fonts.Bold11, App.Brushes.Black, 4, 20);
 			}
 

@@ -37,7 +37,9 @@ namespace FenveVo.Controls
 		protected override void OnDrawItem(object sender, DrawItemEventArgs e) {
 			if( e.Index > -1 ) {
 				if( e.Index != SelectedIndex || (e.State & DrawItemState.Selected) == 0 ) {
-					e.Graphics.FillRectangle(new SolidBrush(BackColor), e.Bounds);
+					SolidBrush brush = new SolidBrush(BackColor);
+					e.Graphics.FillRectangle(brush, e.Bounds);
+					brush.Dispose();
 				} else {
 					e.Graphics.FillRectangle(App.Brushes.SelectedItemBackground, e.Bounds);
 				}

@@ -49,7 +49,9 @@ namespace FenveVo.Controls
 					}
 					else
 					{
-						e.Graphics.FillRectangle(new SolidBrush(BackColor), e.Bounds);
+						SolidBrush brush = new SolidBrush(BackColor);
+						e.Graphics.FillRectangle(brush, e.Bounds);
+						brush.Dispose();
 					}
 
 					// Get the item we are drawing and draw it
