@@ -127,7 +127,7 @@ namespace FenveVo.Controls {
 			graphics.FillRectangle(App.Brushes.White, timeRectangle);
 			graphics.DrawString(
 				((int)displayTime.TotalHours).ToString() + ":" +
-				displayTime.Minutes.ToString() + ":" + displayTime.Seconds.ToString(),
+				displayTime.Minutes.ToString("00") + ":" + displayTime.Seconds.ToString("00"),
 				App.Fonts.Bold11, App.Brushes.Black, (RectangleF)timeRectangle);
 		}
 
@@ -144,13 +144,13 @@ namespace FenveVo.Controls {
 			if( timer == null ) {
 				e.Graphics.DrawString(
 					((int)remainingTime.TotalHours).ToString() + ":" +
-					remainingTime.Minutes.ToString() + ":" + remainingTime.Seconds.ToString() + App.NumberDecimalSeparator +
+					remainingTime.Minutes.ToString("00") + ":" + remainingTime.Seconds.ToString("00") + App.NumberDecimalSeparator +
 					remainingTime.Milliseconds.ToString("000"),
 					App.Fonts.Bold11, App.Brushes.Black, 4, 20);
 			} else {
 				e.Graphics.DrawString(
 					((int)displayTime.TotalHours).ToString() + ":" +
-					displayTime.Minutes.ToString() + ":" + displayTime.Seconds.ToString(),
+					displayTime.Minutes.ToString("00") + ":" + displayTime.Seconds.ToString("00"),
 					App.Fonts.Bold11, App.Brushes.Black, 4, 20);
 			}
 

@@ -90,6 +90,8 @@ namespace FenveVo.Solvers
 					//make sure at least one value, else return
 					if (dbCount == 0)
 					{
+						this.ClearUnspecifiedFields();
+						this.lstData.Refresh();
 						return;
 					}
 

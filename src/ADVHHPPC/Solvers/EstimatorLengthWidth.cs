@@ -149,7 +149,11 @@ namespace FenveVo.Solvers
 				{
 					sumMeasure = lstMeasurements.Items.Count;
 					if (sumMeasure == 0.0)
+					{
+						ClearUnspecifiedFields();
+						UpdateLengthWidthArea();
 						return;
+					}
 
 					foreach(DimensionalValue dv in lstMeasurements.Items)
 					{

@@ -80,7 +80,11 @@ namespace FenveVo.Solvers
 				{
 					sumMeasure = lstMeasurements.Items.Count;
 					if (sumMeasure == 0.0)
+					{
+						ClearUnspecifiedFields();
+						lstData.Refresh();
 						return;
+					}
 
 					foreach(DimensionalValue dv in lstMeasurements.Items)
 					{
