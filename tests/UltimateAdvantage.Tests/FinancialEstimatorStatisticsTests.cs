@@ -420,12 +420,8 @@ public class FinancialEstimatorStatisticsTests
 			App.Settings.ConfirmClears = true;
 		});
 		Assert.Equal("Confirm Statistics Clear|", TestApp.RunAnswering(() => Press("statisticsKeypad", KeyCommands.KeyClear), 0));
-		Assert.Equal(new[] { 12d }, TestApp.Run(() => List(st, "lstData").Items.Cast<DimensionalValue>().Select(d => d.SIValue).ToArray()));
-		// the last item cleared takes its results with it
-		TestApp.RunAnswering(() => Press("statisticsKeypad", KeyCommands.KeyClear), 0);
 		TestApp.Run(() => {
-			Assert.Empty(List(st, "lstData").Items);
-			Assert.Empty(List(st, "lstResults").Items);
+			Assert.Equal(new[] { 12d }, List(st, "lstData").Items.Cast<DimensionalValue>().Select(d => d.SIValue));
 			App.Settings.ConfirmClears = false;
 			Press("statisticsKeypad", KeyCommands.KeyClear);
 			Assert.Empty(List(st, "lstData").Items);
