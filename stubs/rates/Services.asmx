@@ -1,5 +1,5 @@
 <%-- Stand-in for the vendor's rates web service, http://www.calc-services.example/Services.asmx, that
-     App.GetExchangeRatesFromWeb calls (client: src/Advantage.PPC/Advantage.Services/Web_References).
+     App.GetExchangeRatesFromWeb calls (client: src/AdvantageServices/Reference.cs).
      GetRates answers with the rates kept in Rates.txt beside it, one record a line, in the Rates format:
      records joined by ';', the first one skipped by the program, each "Name,Code,Value".
      stubs/rates-service.sh starts it. --%>
