@@ -1173,65 +1173,65 @@ namespace FenveVo
                         }
                     }
 
-                    SetMenuItemVisibleState(cm.MenuItems[0], hasFractional);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Copy], hasFractional);
                     if (allowPastes)
                     {
                         try
                         {
                             FenveVo.Windows.Forms.IDataObject iData = FenveVo.Windows.Forms.Clipboard.GetDataObject();
                             if (iData.GetDataPresent("SerializableDimensionalValue"))
-                                SetMenuItemVisibleState(cm.MenuItems[1], true);
+                                SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Paste], true);
                             else
-                                SetMenuItemVisibleState(cm.MenuItems[1], false);
+                                SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Paste], false);
                         }
                         catch
                         {
-                            SetMenuItemVisibleState(cm.MenuItems[1], false);
+                            SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Paste], false);
                         }
                     }
                     else
-                        SetMenuItemVisibleState(cm.MenuItems[1], false);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Paste], false);
 
-                    SetMenuItemVisibleState(cm.MenuItems[2], hasFractional || cm.MenuItems[1].Enabled);
-                    SetMenuItemVisibleState(cm.MenuItems[3], true);
-                    SetMenuItemVisibleState(cm.MenuItems[4], true);
-                    SetMenuItemVisibleState(cm.MenuItems[5], showRecallMenu && hasFractional ? true : showRecallUnits);
-                    SetMenuItemVisibleState(cm.MenuItems[6], showRecallMenu ? hasFractional : false);
-                    SetMenuItemVisibleState(cm.MenuItems[7], showRecallMenu && hasFractional ? true : showRecallUnits);
-                    SetMenuItemVisibleState(cm.MenuItems[8], hasFractional);
-                    SetMenuItemVisibleState(cm.MenuItems[9], hasFractional);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Seperator1], hasFractional || cm.MenuItems[(int)DVContextMenuItem.Paste].Enabled);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Clear], true);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.ClearAll], true);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Seperator2], showRecallMenu && hasFractional ? true : showRecallUnits);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Recall], showRecallMenu ? hasFractional : false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.RecallUnits], showRecallMenu && hasFractional ? true : showRecallUnits);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Seperator3], hasFractional);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Convert], hasFractional);
 
                     if (bBasicDisplay)
                     {
-                        SetMenuItemVisibleState(cm.MenuItems[10], true);
-                        SetMenuItemVisibleState(cm.MenuItems[11], true);
-                        SetMenuItemVisibleState(cm.MenuItems[12], true);
-                        cm.MenuItems[12].Text = dd;
-                        cm.MenuItems[11].Checked = dv.DisplayAsDecimal;
-                        cm.MenuItems[12].Checked = !dv.DisplayAsDecimal;
+                        SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Seperator5], true);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Decimal], true);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Fraction], true);
+                        cm.MenuItems[(int)DVContextMenuItem.Fraction].Text = dd;
+                        cm.MenuItems[(int)DVContextMenuItem.Decimal].Checked = dv.DisplayAsDecimal;
+                        cm.MenuItems[(int)DVContextMenuItem.Fraction].Checked = !dv.DisplayAsDecimal;
                     }
                     else
                     {
-                        SetMenuItemVisibleState(cm.MenuItems[10], false);
-                        SetMenuItemVisibleState(cm.MenuItems[11], false);
-                        SetMenuItemVisibleState(cm.MenuItems[12], false);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Seperator5], false);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Decimal], false);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Fraction], false);
                     }
                 }
                 else
                 {
-                    SetMenuItemVisibleState(cm.MenuItems[0], false);
-                    SetMenuItemVisibleState(cm.MenuItems[1], false);
-                    SetMenuItemVisibleState(cm.MenuItems[2], false);
-                    SetMenuItemVisibleState(cm.MenuItems[3], false);
-                    SetMenuItemVisibleState(cm.MenuItems[4], true);
-                    SetMenuItemVisibleState(cm.MenuItems[5], true);
-                    SetMenuItemVisibleState(cm.MenuItems[6], false);
-                    SetMenuItemVisibleState(cm.MenuItems[7], true);
-                    SetMenuItemVisibleState(cm.MenuItems[8], false);
-                    SetMenuItemVisibleState(cm.MenuItems[9], false);
-                    SetMenuItemVisibleState(cm.MenuItems[10], false);
-                    SetMenuItemVisibleState(cm.MenuItems[11], false);
-                    SetMenuItemVisibleState(cm.MenuItems[12], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Copy], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Paste], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Seperator1], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Clear], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.ClearAll], true);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Seperator2], true);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Recall], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.RecallUnits], true);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Seperator3], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Convert], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Seperator5], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Decimal], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Fraction], false);
                 }
             }
             public static void UpdateMenu(ContextMenu cm, DimensionalValue dv)
@@ -1275,54 +1275,54 @@ namespace FenveVo
                         }
                     }
 
-                    SetMenuItemVisibleState(cm.MenuItems[0], hasFractional);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Copy], hasFractional);
                     try
                     {
                         FenveVo.Windows.Forms.IDataObject iData = FenveVo.Windows.Forms.Clipboard.GetDataObject();
                         if (iData.GetDataPresent("SerializableDimensionalValue"))
-                            SetMenuItemVisibleState(cm.MenuItems[1], true);
+                            SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Paste], true);
                         else
-                            SetMenuItemVisibleState(cm.MenuItems[1], false);
+                            SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Paste], false);
                     }
                     catch (Exception ex)
                     {
                         MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
-                        SetMenuItemVisibleState(cm.MenuItems[1], false);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Paste], false);
                     }
 
-                    SetMenuItemVisibleState(cm.MenuItems[2], hasFractional || cm.MenuItems[1].Enabled);
-                    SetMenuItemVisibleState(cm.MenuItems[3], true);
-                    SetMenuItemVisibleState(cm.MenuItems[4], hasFractional);
-                    SetMenuItemVisibleState(cm.MenuItems[6], hasFractional);
-                    SetMenuItemVisibleState(cm.MenuItems[5], hasFractional);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Seperator1], hasFractional || cm.MenuItems[(int)MainDisplayDVContextMenuItem.Paste].Enabled);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Clear], true);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Seperator2], hasFractional);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Seperator3], hasFractional);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Convert], hasFractional);
 
                     if (bBasicDisplay)
                     {
-                        SetMenuItemVisibleState(cm.MenuItems[6], true);
-                        SetMenuItemVisibleState(cm.MenuItems[7], true);
-                        SetMenuItemVisibleState(cm.MenuItems[8], true);
-                        cm.MenuItems[8].Text = dd;
-                        cm.MenuItems[7].Checked = dv.DisplayAsDecimal;
-                        cm.MenuItems[8].Checked = !dv.DisplayAsDecimal;
+                        SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Seperator3], true);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Decimal], true);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Fraction], true);
+                        cm.MenuItems[(int)MainDisplayDVContextMenuItem.Fraction].Text = dd;
+                        cm.MenuItems[(int)MainDisplayDVContextMenuItem.Decimal].Checked = dv.DisplayAsDecimal;
+                        cm.MenuItems[(int)MainDisplayDVContextMenuItem.Fraction].Checked = !dv.DisplayAsDecimal;
                     }
                     else
                     {
-                        SetMenuItemVisibleState(cm.MenuItems[6], false);
-                        SetMenuItemVisibleState(cm.MenuItems[7], false);
-                        SetMenuItemVisibleState(cm.MenuItems[8], false);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Seperator3], false);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Decimal], false);
+                        SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Fraction], false);
                     }
                 }
                 else
                 {
-                    SetMenuItemVisibleState(cm.MenuItems[0], false);
-                    SetMenuItemVisibleState(cm.MenuItems[1], false);
-                    SetMenuItemVisibleState(cm.MenuItems[2], false);
-                    SetMenuItemVisibleState(cm.MenuItems[3], false);
-                    SetMenuItemVisibleState(cm.MenuItems[4], true);
-                    SetMenuItemVisibleState(cm.MenuItems[5], false);
-                    SetMenuItemVisibleState(cm.MenuItems[6], false);
-                    SetMenuItemVisibleState(cm.MenuItems[7], false);
-                    SetMenuItemVisibleState(cm.MenuItems[8], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Copy], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Paste], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Seperator1], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Clear], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Seperator2], true);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Convert], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Seperator3], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Decimal], false);
+                    SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Fraction], false);
                 }
             }
 
