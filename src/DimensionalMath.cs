@@ -185,7 +185,7 @@ namespace FenveVo {
       result.SIValue = 1 / a.SIValue;
 
       for (int i=0; i<10; i++) {
-        result.Dimensions[i] = a.Dimensions[i] * ((float)-1);
+        result.Dimensions[i] = a.Dimensions[i] * -1;
       }
 
       result.UnitDefinition = App.Settings.GetDefaultUnit(GetQuantityTypeByDimensions(result.Dimensions));
