@@ -3,10 +3,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
+using FenveVo.Controls;
 using FenveVo.Enums;
 
 namespace FenveVo.Forms
 {
+	public class dummySchematic{}
+
 	/// <summary>
 	/// frmSchmeatic displays one or more pre-defined graphic file contain schematics or diagrams. The caption and a list
 	/// of file names (in order of display) is passed in by the ModulesForm.

@@ -1,6 +1,11 @@
+using FenveVo.Enums;
+
 namespace FenveVo.Solvers
 {
 	using System;
+
+	// Event delegates
+	public delegate void SolverFieldValueSet(object sender, SolverFieldEventArgs e);
 
 	public class SolverFieldEventArgs:EventArgs
 	{

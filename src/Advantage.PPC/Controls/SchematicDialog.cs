@@ -1,8 +1,0 @@
-using FenveVo.Controls;
-using System.Windows.Forms;
-using FenveVo.Enums;
-
-namespace FenveVo.Forms
-{
-	public class dummySchematic{}
-}
