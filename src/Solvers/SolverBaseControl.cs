@@ -30,9 +30,9 @@ namespace FenveVo.Solvers
 		/// Initializes the Member arrays. Use this version for controls that
 		/// need to resize their arrays.
 		/// </summary>
-		protected void InitFields(int fc, int extraForMembers)
+		protected void InitFields(int fc, int totalFieldCount)
 		{
-			SolverField[] tempFields = new SolverField[extraForMembers];
+			SolverField[] tempFields = new SolverField[totalFieldCount];
 			
 			for (int i = 0; i < Fields.Length; ++i)
 			{
@@ -244,9 +244,6 @@ namespace FenveVo.Solvers
 						)
 				{
 					ActiveField.SetFieldValue(App.MainDisplay.XValue);
-					int sfIndex = ActiveField.SolverIndex;
-					object invalObject = lstData.Items[sfIndex];
-					DimensionalValue sfValue = ActiveField.DimensionalValue;
 					App.MainDisplay.XValue.Editable = false;
 					App.MainDisplay.InvalidateRegion(FenveVo.Enums.CalcImageDisplayRegions.XValue);
 					App.MainDisplay.InvalidateRegion(FenveVo.Enums.CalcImageDisplayRegions.UnitType);

@@ -582,7 +582,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_R_and_Segment(R, Segment, ap);
-			double fam = Function_for_a_From_R_and_Segment(R, Segment, ab);
 
 			double am;
 			double fm;
@@ -616,7 +615,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_C_and_A(C, A, ap);
-			double fam = Function_for_a_From_C_and_A(C, A, ab);
 
 			double am;
 			double fm;
@@ -649,7 +647,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_C_and_M(C, M, ap);
-			double fam = Function_for_a_From_C_and_M(C, M, ab);
 
 			double am;
 			double fm;
@@ -682,7 +679,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_C_and_Sector(C, Sector, ap);
-			double fam = Function_for_a_From_C_and_Sector(C, Sector, ab);
 
 			double am;
 			double fm;
@@ -715,7 +711,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_C_and_Segment(C, Segment, ap);
-			double fam = Function_for_a_From_C_and_Segment(C, Segment, ab);
 
 			double am;
 			double fm;
@@ -748,7 +743,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_A_and_M(A, M, ap);
-			double fam = Function_for_a_From_A_and_M(A, M, ab);
 
 			double am;
 			double fm;
@@ -781,7 +775,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_A_and_I(A, I, ap);
-			double fam = Function_for_a_From_A_and_I(A, I, ab);
 
 			double am;
 			double fm;
@@ -814,7 +807,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_A_and_Segment(A, Segment, ap);
-			double fam = Function_for_a_From_A_and_Segment(A, Segment, ab);
 
 			double am;
 			double fm;
@@ -848,7 +840,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_M_and_Sector(M, Sector, ap);
-			double fam = Function_for_a_From_M_and_Sector(M, Sector, ab);
 
 			double am;
 			double fm;
@@ -881,7 +872,6 @@ namespace FenveVo.Solvers
 			double ap = 0.0001;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_M_and_Segment(M, Segment, ap);
-			double fam = Function_for_a_From_M_and_Segment(M, Segment, ab);
 
 			double am;
 			double fm;
@@ -914,7 +904,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_I_and_Sector(I, Sector, ap);
-			double fam = Function_for_a_From_I_and_Sector(I, Sector, ab);
 
 			double am;
 			double fm;
@@ -947,7 +936,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_I_and_Segment(I, Segment, ap);
-			double fam = Function_for_a_From_I_and_Segment(I, Segment, ab);
 
 			double am;
 			double fm;
@@ -980,7 +968,6 @@ namespace FenveVo.Solvers
 			double ap = 1.0E-10;
 			double ab = Math.PI;
 			double fap = Function_for_a_From_Sector_and_Segment(Sector, Segment, ap);
-			double fam = Function_for_a_From_Sector_and_Segment(Sector, Segment, ab);
 
 			double am;
 			double fm;

@@ -56,29 +56,29 @@ namespace FenveVo.Solvers
 				return UserMemberFieldValueIsValid(member,field,newVal);
 			if (!ValidateFieldBound(field,newVal,0,(solverIndex==fiMembers)?CheckOperator.GE:CheckOperator.GT)) 
 				return false;
-			bool ok = false;
+			bool incompatible = false;
 			switch ( solverIndex )
 			{
 				case fiR:
 					switch ( other )
 					{
-						case fiM:	ok = Fields[fiM].DimensionalValue.SIValue >= newVal.SIValue;	break;
-						case fiI:	ok = Fields[fiI].DimensionalValue.SIValue >= newVal.SIValue;	break;
-						case fiA:	ok = Fields[fiA].DimensionalValue.SIValue > newVal.SIValue;	break;
+						case fiM:	incompatible = Fields[fiM].DimensionalValue.SIValue >= newVal.SIValue;	break;
+						case fiI:	incompatible = Fields[fiI].DimensionalValue.SIValue >= newVal.SIValue;	break;
+						case fiA:	incompatible = Fields[fiA].DimensionalValue.SIValue > newVal.SIValue;	break;
 					}
 					break;
 				case fiM:
 					switch ( other )
 					{
-						case fiR:	ok = Fields[fiR].DimensionalValue.SIValue < newVal.SIValue;		break;
-						case fiA:	ok = Fields[fiA].DimensionalValue.SIValue < newVal.SIValue;		break;
+						case fiR:	incompatible = Fields[fiR].DimensionalValue.SIValue < newVal.SIValue;		break;
+						case fiA:	incompatible = Fields[fiA].DimensionalValue.SIValue < newVal.SIValue;		break;
 					}
 					break;
 				case fiI:
 					switch ( other )
 					{
-						case fiR:	ok = Fields[fiR].DimensionalValue.SIValue <= newVal.SIValue;	break;
-						case fiA:	ok = Fields[fiA].DimensionalValue.SIValue < newVal.SIValue;		break;
+						case fiR:	incompatible = Fields[fiR].DimensionalValue.SIValue <= newVal.SIValue;	break;
+						case fiA:	incompatible = Fields[fiA].DimensionalValue.SIValue < newVal.SIValue;		break;
 					}
 					break;
 				case fiA:
@@ -86,7 +86,7 @@ namespace FenveVo.Solvers
 					{
 						case fiM:									break;
 						case fiI:									break;
-						case fiR:	ok = Fields[fiR].DimensionalValue.SIValue < newVal.SIValue;		break;
+						case fiR:	incompatible = Fields[fiR].DimensionalValue.SIValue < newVal.SIValue;		break;
 					}
 					break;
 				case fiMembers:
@@ -94,7 +94,7 @@ namespace FenveVo.Solvers
 						return false;
 					break;
 			}
-			if (ok && !PromptToClearIncompatibleField(field,Fields[other]))
+			if (incompatible && !PromptToClearIncompatibleField(field,Fields[other]))
 				return false;		
 			return true;
 		}
@@ -362,7 +362,6 @@ namespace FenveVo.Solvers
 			double x0 = 1e-10;    // this is the minimum possible value of 'x'
 			double x1 = Math.PI;  // this is the maximum possible value of 'x'
 			double fx0 = Function_for_a_From_C_and_M(C, M, x0);
-			Function_for_a_From_C_and_M(C, M, x1);
 			do
 			{
 				double x = (x0+x1)/2d;    // this is the next point to be tested

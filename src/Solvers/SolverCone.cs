@@ -295,10 +295,9 @@ namespace FenveVo.Solvers
 		{
 			//Solves equation ConeArea = PI*H^2*Tan(a) / Cos(a)
 			const double tol = 1e-12;
-			double a1 = 1e-10, a2 = Math.PI, result1, result2;
+			double a1 = 1e-10, a2 = Math.PI, result1;
 
 			result1 = Function_for_a_From_ConeArea_and_H(ConeArea, H, a1);
-			result2 = Function_for_a_From_ConeArea_and_H(ConeArea, H, a2);
 			do
 			{
 				double aMid = (a1 + a2)/2.0;
@@ -318,8 +317,7 @@ namespace FenveVo.Solvers
 		private double Function_for_a_From_ConeArea_and_H(double ConeArea, double H, double a)
 		{
 			// From equation: ConeArea = PI*H^2*Tan(a) / Cos(a)
-			double result = ConeArea - Math.PI*Math.Pow(H, 2)*Math.Tan(a)/Math.Cos(a);
-			return result;
+			return ConeArea - Math.PI*Math.Pow(H, 2)*Math.Tan(a)/Math.Cos(a);
 		}
 
 		private double Find_a_From_Volume_and_L(double Volume, double L)
@@ -327,10 +325,9 @@ namespace FenveVo.Solvers
 			//Solves equation Volume = PI*(L*Sin(a))^3 / (3*Tan(a))
 			//the volume grows with a up to the largest cone of side L, at Tan(a) = Sqrt(2): search below it
 			const double tol = 1e-12;
-			double a1 = 1e-10, a2 = Math.Atan(Math.Sqrt(2)), result1, result2;
+			double a1 = 1e-10, a2 = Math.Atan(Math.Sqrt(2)), result1;
 
 			result1 = Function_for_a_From_Volume_and_L(Volume, L, a1);
-			result2 = Function_for_a_From_Volume_and_L(Volume, L, a2);
 			do
 			{
 				double aMid = (a1 + a2)/2.0;
@@ -350,8 +347,7 @@ namespace FenveVo.Solvers
 		private double Function_for_a_From_Volume_and_L(double Volume, double L, double a)
 		{
 			// From equation: Volume = PI*(L*Sin(a))^3 / (3*Tan(a))
-			double result = Volume - Math.PI*Math.Pow(L*Math.Sin(a), 3)/(3.0*Math.Tan(a));
-			return result;
+			return Volume - Math.PI*Math.Pow(L*Math.Sin(a), 3)/(3.0*Math.Tan(a));
 		}
 	}
 }

@@ -48,9 +48,9 @@ namespace FenveVo.Solvers
 			SpecifiedFields = new int[] { -1, -1 };
 
 			InitFields(22);
-			QuantityType qtLength = (QuantityType)App.QuantityTypes["Length"];
-			QuantityType qtAngle = (QuantityType)App.QuantityTypes["Angle"];
-			QuantityType qtNumber = (QuantityType)App.QuantityTypes["Number"];
+			QuantityType qtLength = App.QuantityTypes["Length"];
+			QuantityType qtAngle = App.QuantityTypes["Angle"];
+			QuantityType qtNumber = App.QuantityTypes["Number"];
 
 			InitField(fiP,	 "Pitch",						"P",	qtLength, false);
 			InitField(fia,	 "Angle to Horizontal",			"a",	qtAngle, false);
@@ -277,7 +277,7 @@ namespace FenveVo.Solvers
 
 		private void RecalculateMembers() {
 			if (SpecifiedFields[0] != -1 && SpecifiedFields[1] != -1 && Fields[fib].UserSet) {
-				double TanA = Math.Sqrt(Math.Pow(Fields[fiT].DimensionalValue.SIValue, 2) + Math.Pow(Fields[fiTR].DimensionalValue.SIValue, 2));
+				double totalLength = Math.Sqrt(Math.Pow(Fields[fiT].DimensionalValue.SIValue, 2) + Math.Pow(Fields[fiTR].DimensionalValue.SIValue, 2));
 				double HR;
 				if (OverhangSpecifiedField != -1) {
 					HR = Fields[fiB].DimensionalValue.SIValue + Fields[fiO].DimensionalValue.SIValue / Math.Tan(Fields[fib].DimensionalValue.SIValue);
@@ -298,15 +298,15 @@ namespace FenveVo.Solvers
 					if (memb.Fields[fiJS].UserSet) {
 						if (lastRunVal != double.MaxValue) {
 							memb.Fields[fiJX].SetCalculatedValue(lastRunVal + memb.Fields[fiJS].DimensionalValue.SIValue);
-							memb.Fields[fiJL].SetCalculatedValue((1 - memb.Fields[fiJX].DimensionalValue.SIValue / HR) * TanA);
+							memb.Fields[fiJL].SetCalculatedValue((1 - memb.Fields[fiJX].DimensionalValue.SIValue / HR) * totalLength);
 						}
 					} else if (memb.Fields[fiJX].UserSet) {
 						if (lastRunVal != double.MaxValue) {
 							memb.Fields[fiJS].SetCalculatedValue(memb.Fields[fiJX].DimensionalValue.SIValue - lastRunVal);
 						}
-						memb.Fields[fiJL].SetCalculatedValue((1 - memb.Fields[fiJX].DimensionalValue.SIValue / HR) * TanA);
+						memb.Fields[fiJL].SetCalculatedValue((1 - memb.Fields[fiJX].DimensionalValue.SIValue / HR) * totalLength);
 					} else if (memb.Fields[fiJL].UserSet) {
-						memb.Fields[fiJX].SetCalculatedValue(HR * (1 - memb.Fields[fiJL].DimensionalValue.SIValue / TanA));
+						memb.Fields[fiJX].SetCalculatedValue(HR * (1 - memb.Fields[fiJL].DimensionalValue.SIValue / totalLength));
 						if (lastRunVal != double.MaxValue) {
 							memb.Fields[fiJS].SetCalculatedValue(memb.Fields[fiJX].DimensionalValue.SIValue - lastRunVal);
 						}

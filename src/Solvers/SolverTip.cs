@@ -49,8 +49,6 @@ namespace FenveVo.Solvers
 		
 		protected override void UserSetFieldValue(object sender, SolverFieldEventArgs e)
 		{
-			int index = e.SolverField.SolverIndex;
-			
 			ClearUnspecifiedFields();
 			
 			double bill = Fields[fiBill].DimensionalValue.SIValue;

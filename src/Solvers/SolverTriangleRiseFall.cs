@@ -373,9 +373,9 @@ namespace FenveVo.Solvers
                 int j = 9 + (i * 4);
                 member = (RiseFallMember)members[i];
                 InitField(j, "Member " + (i + 1), "Member " + (i + 1), lengthType, true);
-                Fields[j + 1] = member.Fields[0];
-                Fields[j + 2] = member.Fields[1];
-                Fields[j + 3] = member.Fields[2];
+                Fields[j + 1] = member.Fields[fiMS];
+                Fields[j + 2] = member.Fields[fiMX];
+                Fields[j + 3] = member.Fields[fiMH];
             }
 
             while (lstData.Items.Count < total)
