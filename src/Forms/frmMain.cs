@@ -1589,10 +1589,10 @@ namespace FenveVo.Forms
 
 			if(App.stackValues.Count > 0)
 			{
-				dvXOld					= (DimensionalValue)App.stackValues[App.stackValues.Count-1];
+				dvXOld					= App.stackValues[App.stackValues.Count-1];
 				if(App.stackValues.Count > 1)
 				{
-					dvYOld				= (DimensionalValue)App.stackValues[App.stackValues.Count-2];
+					dvYOld				= App.stackValues[App.stackValues.Count-2];
 				}
 			}
 
@@ -2076,10 +2076,10 @@ namespace FenveVo.Forms
 
 			if(App.stackValues.Count > 0)
 			{
-				displayMain.XValue						= (DimensionalValue)App.stackValues[App.stackValues.Count-1];
+				displayMain.XValue						= App.stackValues[App.stackValues.Count-1];
 				if(App.stackValues.Count > 1)
 				{
-					displayMain.YValue					= (DimensionalValue)App.stackValues[App.stackValues.Count-2];
+					displayMain.YValue					= App.stackValues[App.stackValues.Count-2];
 				}
 				else
 				{
@@ -2734,11 +2734,11 @@ namespace FenveVo.Forms
 						// clear possible registration special settings
 						try
 						{	// absorb errors
-							if(((System.Windows.Forms.MenuItem)helpMenu.MenuItems[0]).Text == "Register...")
+							if(helpMenu.MenuItems[0].Text == "Register...")
 							{
 								helpMenu.MenuItems.RemoveAt(0);
 							}
-							if(((System.Windows.Forms.MenuItem)helpMenu.MenuItems[0]).Text == "-")
+							if(helpMenu.MenuItems[0].Text == "-")
 							{
 								helpMenu.MenuItems.RemoveAt(0);
 							}
@@ -3205,10 +3205,10 @@ namespace FenveVo.Forms
 			cmnuStack						= new System.Windows.Forms.ContextMenu();
 			for(int c=0; c <= App.stackValues.Count-1; c++)
 			{
-				string text					= DrawValue.CleanupDisplayText((DimensionalValue)App.stackValues[c]);
-				if(((DimensionalValue)App.stackValues[c]).Editable)
+				string text					= DrawValue.CleanupDisplayText(App.stackValues[c]);
+				if(App.stackValues[c].Editable)
 				{
-					text					= ((DimensionalValue)App.stackValues[c]).CurrentValueFormattedString;
+					text					= App.stackValues[c].CurrentValueFormattedString;
 				}
 				FenveVo.Controls.CalcMenuItem cmi	= new FenveVo.Controls.CalcMenuItem(text, c);
 				cmnuStack.MenuItems.Add(cmi);
@@ -3901,7 +3901,7 @@ namespace FenveVo.Forms
 									if(parse.Length > 4)
 									{
 										// new way
-										dv.UnitDefinition				= (UnitDefinition)
+										dv.UnitDefinition				=
 											App.QuantityTypes[qtName].UnitDefinitions[udString];
 										dv.fractionDenominator				= Convert.ToInt32(parse[4]);
 										dv.DisplayAsDecimal					= Convert.ToBoolean(parse[5]);
@@ -3910,7 +3910,7 @@ namespace FenveVo.Forms
 									else
 									{
 										// old way
-										dv.UnitDefinition	= (UnitDefinition)
+										dv.UnitDefinition	=
 										App.QuantityTypes[qtName].UnitDefinitions[udString];
 										dv.SetValueForCurrentUnits(siValue, true);
 									}
@@ -4020,7 +4020,7 @@ namespace FenveVo.Forms
 									if(parse.Length > 4)
 									{
 										// new way
-										dv	= new DimensionalValue(siValue,(UnitDefinition)
+										dv	= new DimensionalValue(siValue,
 											App.QuantityTypes[qtName].UnitDefinitions[udString], false, 
 											Convert.ToInt32(parse[4]), Convert.ToBoolean(parse[5])
 											);
@@ -4028,7 +4028,7 @@ namespace FenveVo.Forms
 									else
 									{
 										// old way
-										dv	= new DimensionalValue(siValue, (UnitDefinition)
+										dv	= new DimensionalValue(siValue,
 											App.QuantityTypes[qtName].UnitDefinitions[udString], false);
 										dv.SetValueForCurrentUnits(siValue, true);
 									}
@@ -4135,7 +4135,7 @@ namespace FenveVo.Forms
 									if(parse.Length > 4)
 									{
 										// new way
-										dv	= new DimensionalValue(siValue,(UnitDefinition)
+										dv	= new DimensionalValue(siValue,
 											App.QuantityTypes[qtName].UnitDefinitions[udString], false, 
 											Convert.ToInt32(parse[4]), Convert.ToBoolean(parse[5])
 											);
@@ -4143,7 +4143,7 @@ namespace FenveVo.Forms
 									else
 									{
 										// old way
-										dv	= new DimensionalValue(siValue, (UnitDefinition)
+										dv	= new DimensionalValue(siValue,
 											App.QuantityTypes[qtName].UnitDefinitions[udString], false);
 										dv.SetValueForCurrentUnits(siValue, true);
 									}
@@ -4167,10 +4167,10 @@ namespace FenveVo.Forms
 				{
 					App.AddValue(new DimensionalValue());
 				}
-				displayMain.XValue				= (DimensionalValue)App.stackValues[App.stackValues.Count-1];
+				displayMain.XValue				= App.stackValues[App.stackValues.Count-1];
 				if(App.stackValues.Count > 1)
 				{
-					displayMain.YValue			= (DimensionalValue)App.stackValues[App.stackValues.Count-2];
+					displayMain.YValue			= App.stackValues[App.stackValues.Count-2];
 				}
 				else
 				{
@@ -4198,7 +4198,7 @@ namespace FenveVo.Forms
 				{
 					if(c <= App.maxCalcStackSize)
 					{
-						DimensionalValue dvX	= (DimensionalValue)App.stackValues[c-1];
+						DimensionalValue dvX	= App.stackValues[c-1];
 						if(dvX != null)
 						{
 							if(dvX.UnitDefinition != null)
@@ -4854,13 +4854,11 @@ namespace FenveVo.Forms
 			{
 				foreach(FenveVo.Solvers.SolverBaseControl sc in this.estimatorControl.Solvers)
 				{
-					FenveVo.Solvers.EstimatorBaseControl ebc		=
-						(FenveVo.Solvers.EstimatorBaseControl)sc;
-					if(ebc != null)
+					if(sc != null)
 					{
 						try
 						{
-							ebc.SaveValues();
+							sc.SaveValues();
 						}
 						catch{}
 					}
