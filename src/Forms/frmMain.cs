@@ -3016,10 +3016,8 @@ namespace FenveVo.Forms
 				loadingUnitsLists					= true;
 				quantityTypeForUnitMenu				= App.QuantityTypes[quantitiesListBox.SelectedItem.ToString()];
 				unitsListBox.Items.Clear();
-				UnitDefinition ud;
-				foreach(UnitDefinition tud in quantityTypeForUnitMenu.UnitDefinitions)
+				foreach(UnitDefinition ud in quantityTypeForUnitMenu.UnitDefinitions)
 				{
-					ud								= tud;
 					unitsListBox.Items.Add(ud.Symbol);
 				}
 				unitsListBox.SelectedIndex			= -1;
@@ -3109,10 +3107,8 @@ namespace FenveVo.Forms
 				if(rebuildUnitsList)
 				{
 					unitsListBox.Items.Clear();
-					UnitDefinition ud;
-					foreach(UnitDefinition tud in quantityTypeForUnitMenu.UnitDefinitions)
+					foreach(UnitDefinition ud in quantityTypeForUnitMenu.UnitDefinitions)
 					{
-						ud						= tud;
 						unitsListBox.Items.Add(ud.Symbol);
 						// set index if we are at the proper spot
 						if(selectedUnitDefinition.Symbol == ud.Symbol)
@@ -3252,7 +3248,6 @@ namespace FenveVo.Forms
 		/// </summary>
 		public void GeneralLostFocus(object sender, System.EventArgs e)
 		{
-			System.Windows.Forms.Control control		= (System.Windows.Forms.Control)sender;
 		}
 
 		/// <summary>
