@@ -3034,7 +3034,7 @@ namespace FenveVo.Forms
 		{
 			loadingUnitsLists					= true;
 			int index							= 0;
-			int tapeItemCount					= 0;
+			int itemCount					= 0;
 			bool rebuildUnitsList				= false;
 			selectedUnitDefinition				= oldUnitDefinition;
 			if(selectedUnitDefinition.QuantityType != quantityTypeForUnitMenu)
@@ -3061,9 +3061,9 @@ namespace FenveVo.Forms
 							// set index if we are at the proper spot
 							if(quantityTypeForUnitMenu.Name == qt.Name)
 							{
-								index					= tapeItemCount;
+								index					= itemCount;
 							}
-							tapeItemCount++;
+							itemCount++;
 						}
 					}
 					break;
@@ -3103,7 +3103,7 @@ namespace FenveVo.Forms
 			// rebuild unitsDefinitions if QT changed or no items in unitsListBox.
 			{
 				index								= 0;
-				tapeItemCount						= 0;
+				itemCount						= 0;
 				if(rebuildUnitsList)
 				{
 					unitsListBox.Items.Clear();
@@ -3113,21 +3113,21 @@ namespace FenveVo.Forms
 						// set index if we are at the proper spot
 						if(selectedUnitDefinition.Symbol == ud.Symbol)
 						{
-							index				= tapeItemCount;
+							index				= itemCount;
 						}
-						tapeItemCount++;
+						itemCount++;
 					}
 				}
 				else
 				{	// just find matching string
-					foreach(string qtName in unitsListBox.Items)
+					foreach(string symbol in unitsListBox.Items)
 					{
-						if(selectedUnitDefinition.Symbol == qtName)
+						if(selectedUnitDefinition.Symbol == symbol)
 						{
-							index				= tapeItemCount;
+							index				= itemCount;
 							break;
 						}
-						tapeItemCount++;
+						itemCount++;
 					}
 				}
 				try
