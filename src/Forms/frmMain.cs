@@ -1589,10 +1589,10 @@ namespace FenveVo.Forms
 
 			if(App.stackValues.Count > 0)
 			{
-				dvXOld					= (DimensionalValue)App.stackValues[App.stackValues.Count-1];
+				dvXOld					= App.stackValues[App.stackValues.Count-1];
 				if(App.stackValues.Count > 1)
 				{
-					dvYOld				= (DimensionalValue)App.stackValues[App.stackValues.Count-2];
+					dvYOld				= App.stackValues[App.stackValues.Count-2];
 				}
 			}
 
@@ -2076,10 +2076,10 @@ namespace FenveVo.Forms
 
 			if(App.stackValues.Count > 0)
 			{
-				displayMain.XValue						= (DimensionalValue)App.stackValues[App.stackValues.Count-1];
+				displayMain.XValue						= App.stackValues[App.stackValues.Count-1];
 				if(App.stackValues.Count > 1)
 				{
-					displayMain.YValue					= (DimensionalValue)App.stackValues[App.stackValues.Count-2];
+					displayMain.YValue					= App.stackValues[App.stackValues.Count-2];
 				}
 				else
 				{
@@ -2734,11 +2734,11 @@ namespace FenveVo.Forms
 						// clear possible registration special settings
 						try
 						{	// absorb errors
-							if(((System.Windows.Forms.MenuItem)helpMenu.MenuItems[0]).Text == "Register...")
+							if(helpMenu.MenuItems[0].Text == "Register...")
 							{
 								helpMenu.MenuItems.RemoveAt(0);
 							}
-							if(((System.Windows.Forms.MenuItem)helpMenu.MenuItems[0]).Text == "-")
+							if(helpMenu.MenuItems[0].Text == "-")
 							{
 								helpMenu.MenuItems.RemoveAt(0);
 							}
@@ -3016,10 +3016,8 @@ namespace FenveVo.Forms
 				loadingUnitsLists					= true;
 				quantityTypeForUnitMenu				= App.QuantityTypes[quantitiesListBox.SelectedItem.ToString()];
 				unitsListBox.Items.Clear();
-				UnitDefinition ud;
-				foreach(UnitDefinition tud in quantityTypeForUnitMenu.UnitDefinitions)
+				foreach(UnitDefinition ud in quantityTypeForUnitMenu.UnitDefinitions)
 				{
-					ud								= tud;
 					unitsListBox.Items.Add(ud.Symbol);
 				}
 				unitsListBox.SelectedIndex			= -1;
@@ -3036,7 +3034,7 @@ namespace FenveVo.Forms
 		{
 			loadingUnitsLists					= true;
 			int index							= 0;
-			int tapeItemCount					= 0;
+			int itemCount					= 0;
 			bool rebuildUnitsList				= false;
 			selectedUnitDefinition				= oldUnitDefinition;
 			if(selectedUnitDefinition.QuantityType != quantityTypeForUnitMenu)
@@ -3063,9 +3061,9 @@ namespace FenveVo.Forms
 							// set index if we are at the proper spot
 							if(quantityTypeForUnitMenu.Name == qt.Name)
 							{
-								index					= tapeItemCount;
+								index					= itemCount;
 							}
-							tapeItemCount++;
+							itemCount++;
 						}
 					}
 					break;
@@ -3105,33 +3103,31 @@ namespace FenveVo.Forms
 			// rebuild unitsDefinitions if QT changed or no items in unitsListBox.
 			{
 				index								= 0;
-				tapeItemCount						= 0;
+				itemCount						= 0;
 				if(rebuildUnitsList)
 				{
 					unitsListBox.Items.Clear();
-					UnitDefinition ud;
-					foreach(UnitDefinition tud in quantityTypeForUnitMenu.UnitDefinitions)
+					foreach(UnitDefinition ud in quantityTypeForUnitMenu.UnitDefinitions)
 					{
-						ud						= tud;
 						unitsListBox.Items.Add(ud.Symbol);
 						// set index if we are at the proper spot
 						if(selectedUnitDefinition.Symbol == ud.Symbol)
 						{
-							index				= tapeItemCount;
+							index				= itemCount;
 						}
-						tapeItemCount++;
+						itemCount++;
 					}
 				}
 				else
 				{	// just find matching string
-					foreach(string qtName in unitsListBox.Items)
+					foreach(string symbol in unitsListBox.Items)
 					{
-						if(selectedUnitDefinition.Symbol == qtName)
+						if(selectedUnitDefinition.Symbol == symbol)
 						{
-							index				= tapeItemCount;
+							index				= itemCount;
 							break;
 						}
-						tapeItemCount++;
+						itemCount++;
 					}
 				}
 				try
@@ -3205,10 +3201,10 @@ namespace FenveVo.Forms
 			cmnuStack						= new System.Windows.Forms.ContextMenu();
 			for(int c=0; c <= App.stackValues.Count-1; c++)
 			{
-				string text					= DrawValue.CleanupDisplayText((DimensionalValue)App.stackValues[c]);
-				if(((DimensionalValue)App.stackValues[c]).Editable)
+				string text					= DrawValue.CleanupDisplayText(App.stackValues[c]);
+				if(App.stackValues[c].Editable)
 				{
-					text					= ((DimensionalValue)App.stackValues[c]).CurrentValueFormattedString;
+					text					= App.stackValues[c].CurrentValueFormattedString;
 				}
 				FenveVo.Controls.CalcMenuItem cmi	= new FenveVo.Controls.CalcMenuItem(text, c);
 				cmnuStack.MenuItems.Add(cmi);
@@ -3252,7 +3248,6 @@ namespace FenveVo.Forms
 		/// </summary>
 		public void GeneralLostFocus(object sender, System.EventArgs e)
 		{
-			System.Windows.Forms.Control control		= (System.Windows.Forms.Control)sender;
 		}
 
 		/// <summary>
@@ -3901,7 +3896,7 @@ namespace FenveVo.Forms
 									if(parse.Length > 4)
 									{
 										// new way
-										dv.UnitDefinition				= (UnitDefinition)
+										dv.UnitDefinition				=
 											App.QuantityTypes[qtName].UnitDefinitions[udString];
 										dv.fractionDenominator				= Convert.ToInt32(parse[4]);
 										dv.DisplayAsDecimal					= Convert.ToBoolean(parse[5]);
@@ -3910,7 +3905,7 @@ namespace FenveVo.Forms
 									else
 									{
 										// old way
-										dv.UnitDefinition	= (UnitDefinition)
+										dv.UnitDefinition	=
 										App.QuantityTypes[qtName].UnitDefinitions[udString];
 										dv.SetValueForCurrentUnits(siValue, true);
 									}
@@ -4020,7 +4015,7 @@ namespace FenveVo.Forms
 									if(parse.Length > 4)
 									{
 										// new way
-										dv	= new DimensionalValue(siValue,(UnitDefinition)
+										dv	= new DimensionalValue(siValue,
 											App.QuantityTypes[qtName].UnitDefinitions[udString], false, 
 											Convert.ToInt32(parse[4]), Convert.ToBoolean(parse[5])
 											);
@@ -4028,7 +4023,7 @@ namespace FenveVo.Forms
 									else
 									{
 										// old way
-										dv	= new DimensionalValue(siValue, (UnitDefinition)
+										dv	= new DimensionalValue(siValue,
 											App.QuantityTypes[qtName].UnitDefinitions[udString], false);
 										dv.SetValueForCurrentUnits(siValue, true);
 									}
@@ -4135,7 +4130,7 @@ namespace FenveVo.Forms
 									if(parse.Length > 4)
 									{
 										// new way
-										dv	= new DimensionalValue(siValue,(UnitDefinition)
+										dv	= new DimensionalValue(siValue,
 											App.QuantityTypes[qtName].UnitDefinitions[udString], false, 
 											Convert.ToInt32(parse[4]), Convert.ToBoolean(parse[5])
 											);
@@ -4143,7 +4138,7 @@ namespace FenveVo.Forms
 									else
 									{
 										// old way
-										dv	= new DimensionalValue(siValue, (UnitDefinition)
+										dv	= new DimensionalValue(siValue,
 											App.QuantityTypes[qtName].UnitDefinitions[udString], false);
 										dv.SetValueForCurrentUnits(siValue, true);
 									}
@@ -4167,10 +4162,10 @@ namespace FenveVo.Forms
 				{
 					App.AddValue(new DimensionalValue());
 				}
-				displayMain.XValue				= (DimensionalValue)App.stackValues[App.stackValues.Count-1];
+				displayMain.XValue				= App.stackValues[App.stackValues.Count-1];
 				if(App.stackValues.Count > 1)
 				{
-					displayMain.YValue			= (DimensionalValue)App.stackValues[App.stackValues.Count-2];
+					displayMain.YValue			= App.stackValues[App.stackValues.Count-2];
 				}
 				else
 				{
@@ -4198,7 +4193,7 @@ namespace FenveVo.Forms
 				{
 					if(c <= App.maxCalcStackSize)
 					{
-						DimensionalValue dvX	= (DimensionalValue)App.stackValues[c-1];
+						DimensionalValue dvX	= App.stackValues[c-1];
 						if(dvX != null)
 						{
 							if(dvX.UnitDefinition != null)
@@ -4854,13 +4849,11 @@ namespace FenveVo.Forms
 			{
 				foreach(FenveVo.Solvers.SolverBaseControl sc in this.estimatorControl.Solvers)
 				{
-					FenveVo.Solvers.EstimatorBaseControl ebc		=
-						(FenveVo.Solvers.EstimatorBaseControl)sc;
-					if(ebc != null)
+					if(sc != null)
 					{
 						try
 						{
-							ebc.SaveValues();
+							sc.SaveValues();
 						}
 						catch{}
 					}
