@@ -1,5 +1,7 @@
 using System;
+using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using FenveVo.Enums;
 
 namespace FenveVo.Controls
 {
@@ -22,4 +24,6 @@ namespace FenveVo.Controls
 
 		}
 	}
+
+	public delegate void ListImagePadEventHandler(object sender, ListImagePadEventArgs e);
 }

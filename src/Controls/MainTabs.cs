@@ -371,11 +371,4 @@ namespace FenveVo.Controls
 		}
 		#endregion
 	}
-
-	public class dumbyMiniTabs
-	{
-		public dumbyMiniTabs()
-		{
-		}
-	}
 }

@@ -6,6 +6,12 @@ using System.Windows.Forms;
 
 namespace FenveVo.Controls
 {
+	public class dumbyMiniTabs
+	{
+		public dumbyMiniTabs()
+		{
+		}
+	}
 	public class MiniTabs : Panel
 	{
 		CalcImageTabs tabs;
