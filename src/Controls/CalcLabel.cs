@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using FenveVo.Solvers;
-using Advantage = FenveVo;
 
 namespace FenveVo.Controls
 {
@@ -147,7 +146,7 @@ namespace FenveVo.Controls
 						            NormalFont,
 						            displayBrush,
 						            r,
-									Advantage.Enums.ContentAlignment.MiddleLeft,
+									FenveVo.Enums.ContentAlignment.MiddleLeft,
 						            false,
 						            false);
 			}

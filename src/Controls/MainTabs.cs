@@ -112,7 +112,7 @@ namespace FenveVo.Controls
 			}
 			else
 			{
-				this.visibleTabCount = (byte)maxVisibleTabs;
+				this.visibleTabCount = maxVisibleTabs;
 				this.visibleWidth = (short)(this.visibleTabCount * tabWidth + popWidth);
 			}
 		}
@@ -187,7 +187,7 @@ namespace FenveVo.Controls
 
 			Rectangle tabRec;
 			if(this.selectedTabIndex == (this.visibleTabCount - 1))
-				tabRec = new Rectangle(this.selectedTabIndex * tabWidth,0,43,21);
+				tabRec = new Rectangle(this.selectedTabIndex * tabWidth,0,43,tabHeight);
 			else
 				tabRec = new Rectangle(this.selectedTabIndex * tabWidth,0,tabWidth,tabHeight);
 			e.Graphics.DrawImage(this.bitmapSelected,tabRec,tabRec,GraphicsUnit.Pixel);
@@ -199,7 +199,7 @@ namespace FenveVo.Controls
 			if(e.X > this.visibleWidth)
 				return;
 
-			byte xIndex = (byte)Math.Floor((double)e.X/29);
+			byte xIndex = (byte)Math.Floor((double)e.X/tabWidth);
 			if(xIndex == this.visibleTabCount)
 			{
 				// Popup Menu
@@ -213,7 +213,7 @@ namespace FenveVo.Controls
 				this.popupMenuForm.Init(29,85);
 				
 				Rectangle screenLocation = this.Parent.RectangleToScreen(this.Bounds);
-				this.popupMenuForm.Location = new Point(screenLocation.Left + (this.visibleTabCount - 1) * 29 + 1, screenLocation.Top - this.popupMenuForm.Height);
+				this.popupMenuForm.Location = new Point(screenLocation.Left + (this.visibleTabCount - 1) * tabWidth + 1, screenLocation.Top - this.popupMenuForm.Height);
 
 				// Show Popup Menu
 				this.popupMenuForm.Show();
@@ -279,7 +279,7 @@ namespace FenveVo.Controls
 			Graphics sg = Graphics.FromImage(this.bitmapSelected);
 
 			// Draw Tabs
-			Bitmap tempBitmap =  DrawTabs.DrawSingleTab(29,21,TabAlignment.Bottom ,App.Brushes.White,false);			
+			Bitmap tempBitmap =  DrawTabs.DrawSingleTab(tabWidth,tabHeight,TabAlignment.Bottom ,App.Brushes.White,false);			
 			g.FillRectangle(App.Brushes.White,0,0,this.Width,this.Height);
 			Rectangle source = new Rectangle(0,1,tabWidth,tabHeight-1);
 			Rectangle destination;			
@@ -317,8 +317,8 @@ namespace FenveVo.Controls
 			}
 
 			tempBitmap.Dispose();
-			tempBitmap =  DrawTabs.DrawSingleTab(29,21,TabAlignment.Bottom,App.Brushes.White,true);			
-			sg.FillRectangle(App.Brushes.White,0,0,visibleWidth,21);
+			tempBitmap =  DrawTabs.DrawSingleTab(tabWidth,tabHeight,TabAlignment.Bottom,App.Brushes.White,true);			
+			sg.FillRectangle(App.Brushes.White,0,0,visibleWidth,tabHeight);
 			sg.FillRectangle(App.Brushes.Black,0,0,visibleWidth,1);
 								
 			source = new Rectangle(0,0,tabWidth,tabHeight);
@@ -359,7 +359,7 @@ namespace FenveVo.Controls
 			for(int j = 0; j < this.visibleTabCount; j++)
 			{
 				tempIcon = Names.GetMainTabBitmap(this.tabTypes[j]);
-				iconTop_inc = (int)(21 - tempIcon.Height -1) / 2;
+				iconTop_inc = (tabHeight - tempIcon.Height -1) / 2;
 				iconLeft_inc = (int)(j * tabWidth + Math.Ceiling((double)((tabWidth - tempIcon.Width) / 2)) + 1);
 				g.DrawImage(tempIcon,new Rectangle(iconLeft_inc,iconTop_inc,tempIcon.Width,tempIcon.Height),0,0,tempIcon.Width,tempIcon.Height,GraphicsUnit.Pixel,App.ImageAttributes.Transparent);
 				sg.DrawImage(tempIcon,new Rectangle(iconLeft_inc,iconTop_inc,tempIcon.Width,tempIcon.Height),0,0,tempIcon.Width,tempIcon.Height,GraphicsUnit.Pixel,App.ImageAttributes.Transparent);
