@@ -8,6 +8,13 @@ using ContentAlignment = FenveVo.Enums.ContentAlignment;
 
 namespace FenveVo.Forms
 {
+	internal class DummyPopupMenuClass
+	{
+		public DummyPopupMenuClass()
+		{
+		}
+	}
+
 	internal class frmPopupMenu : System.Windows.Forms.Form
 	{
 		private const int itemHeight = 20;
