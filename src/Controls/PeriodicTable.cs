@@ -32,9 +32,9 @@ namespace FenveVo.Controls
 		{
 			this.elements = elements;
 
-			cells = new byte[rows,colWidthLeft];
+			cells = new byte[rows,cols];
 			for(byte y = 0; y < rows; y++)
-			for(byte x = 0; x < colWidthLeft; x++)
+			for(byte x = 0; x < cols; x++)
 				cells[y,x] = 0xff;
 
 			for(byte i = 0; i < elements.Length; i++)
@@ -161,7 +161,7 @@ namespace FenveVo.Controls
 			byte x,y;
 
 			for(y = 0; y < rows; y++)
-			for(x = 0; x < colWidthLeft; x++)
+			for(x = 0; x < cols; x++)
 			{
 				if(cells[y,x] < 0xff) // non-empty
 				{
