@@ -101,7 +101,7 @@ namespace FenveVo.Controls
 				case 0:
 					if (selectedElementGroup == Enums.ElementGroups.PeriodicTable)
 					{
-						Recall((IReferenceItem)periodicTable.SelectedElement, true);
+						Recall(periodicTable.SelectedElement, true);
 					}
 					else if (lstElements.SelectedIndex >= 0)
 					{
@@ -161,7 +161,7 @@ namespace FenveVo.Controls
 				case 0:
 					if (selectedElementGroup == Enums.ElementGroups.PeriodicTable)
 					{
-						Details((IReferenceItem)periodicTable.SelectedElement);
+						Details(periodicTable.SelectedElement);
 					}
 					else if (lstElements.SelectedIndex >= 0)
 					{
@@ -317,7 +317,7 @@ namespace FenveVo.Controls
 
 						// Start at one (array item 0 is null)
 						for (int i = 1; i < elements.Length; i++)
-							elementNumericList[elements[i].AtomicNumber] = checked((byte)i);
+							elementNumericList[elements[i].AtomicNumber] = (byte)i;
 					}
 
 					// Add the items to the list box in the numeric order (number 0 is the null elements)
@@ -429,12 +429,9 @@ namespace FenveVo.Controls
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			// Refresh the dropdown label
-			checked
-			{
-				Rectangle destRec = new Rectangle(0, recDropdown.Top, buttonImage.Width, buttonImage.Height);
-				Rectangle srcRec = new Rectangle(0, 0, buttonImage.Width, buttonImage.Height);
-				e.Graphics.DrawImage(buttonImage, destRec, srcRec, GraphicsUnit.Pixel);
-			}
+			Rectangle destRec = new Rectangle(0, recDropdown.Top, buttonImage.Width, buttonImage.Height);
+			Rectangle srcRec = new Rectangle(0, 0, buttonImage.Width, buttonImage.Height);
+			e.Graphics.DrawImage(buttonImage, destRec, srcRec, GraphicsUnit.Pixel);
 
 			RepaintRegion(MouseRegions.Dropdown, false);
 
@@ -483,20 +480,17 @@ namespace FenveVo.Controls
 		}
 		MouseRegions GetMouseRegion(int x, int y)
 		{
-			checked
+			if (recDropdown.X <= x && recDropdown.X + recDropdown.Width >= x && recDropdown.Y <= y && recDropdown.Y + recDropdown.Height >= y)
 			{
-				if (recDropdown.X <= x && recDropdown.X + recDropdown.Width >= x && recDropdown.Y <= y && recDropdown.Y + recDropdown.Height >= y)
-				{
-					return MouseRegions.Dropdown;
-				}
-				else if (recDetails.X <= x && recDetails.X + recDetails.Width >= x && recDetails.Y <= y && recDetails.Y + recDetails.Height >= y)
-				{
-					return MouseRegions.Details;
-				}
-				else if (recRecall.X <= x && recRecall.X + recRecall.Width >= x && recRecall.Y <= y && recRecall.Y + recRecall.Height >= y)
-				{
-					return MouseRegions.Recall;
-				}
+				return MouseRegions.Dropdown;
+			}
+			else if (recDetails.X <= x && recDetails.X + recDetails.Width >= x && recDetails.Y <= y && recDetails.Y + recDetails.Height >= y)
+			{
+				return MouseRegions.Details;
+			}
+			else if (recRecall.X <= x && recRecall.X + recRecall.Width >= x && recRecall.Y <= y && recRecall.Y + recRecall.Height >= y)
+			{
+				return MouseRegions.Recall;
 			}
 
 			return MouseRegions.None;
@@ -515,10 +509,7 @@ namespace FenveVo.Controls
 						// Show the combo if it isn't visible
 						if (!cboConstantGroups.Visible)
 						{
-							checked
-							{
-								cboConstantGroups.Bounds = new Rectangle(recDropdown.X, recDropdown.Bottom, recDropdown.Width + 2, Height - recDropdown.Bottom);
-							}
+							cboConstantGroups.Bounds = new Rectangle(recDropdown.X, recDropdown.Bottom, recDropdown.Width + 2, Height - recDropdown.Bottom);
 							
 							cboConstantGroups.BringToFront();
 							cboConstantGroups.Visible = true;
@@ -534,10 +525,7 @@ namespace FenveVo.Controls
 						// Show the combo if it isn't visible
 						if (!cboElementGroups.Visible)
 						{
-							checked
-							{
-								cboElementGroups.Bounds = new Rectangle(recDropdown.X, recDropdown.Bottom, recDropdown.Width + 2, Height - recDropdown.Bottom);
-							}
+							cboElementGroups.Bounds = new Rectangle(recDropdown.X, recDropdown.Bottom, recDropdown.Width + 2, Height - recDropdown.Bottom);
 
 							cboElementGroups.BringToFront();
 							cboElementGroups.Visible = true;
@@ -559,98 +547,95 @@ namespace FenveVo.Controls
 		}
 		void DrawImages()
 		{
-			checked
-			{
-				// Create the button image
-				int width = 240;
-				int height = recDropdown.Height;
-				buttonImage = new Bitmap(width, height);
-				Graphics g = Graphics.FromImage(buttonImage);
+			// Create the button image
+			int width = 240;
+			int height = recDropdown.Height;
+			buttonImage = new Bitmap(width, height);
+			Graphics g = Graphics.FromImage(buttonImage);
 
-				SolidBrush forecolor = new SolidBrush(Color.FromArgb(159, 159, 159));
-				SolidBrush shadow = new SolidBrush(Color.FromArgb(193, 193, 193));
-				SolidBrush activeTab = new SolidBrush(Color.FromArgb(235, 185, 130));
-				SolidBrush selectedList = new SolidBrush(Color.FromArgb(246, 248, 255));
+			SolidBrush forecolor = new SolidBrush(Color.FromArgb(159, 159, 159));
+			SolidBrush shadow = new SolidBrush(Color.FromArgb(193, 193, 193));
+			SolidBrush activeTab = new SolidBrush(Color.FromArgb(235, 185, 130));
+			SolidBrush selectedList = new SolidBrush(Color.FromArgb(246, 248, 255));
 
-				g.FillRectangle(App.Brushes.White, 0, 0, width, height);
+			g.FillRectangle(App.Brushes.White, 0, 0, width, height);
 
-				// Draw the dropdown button
-				g.FillRectangle(shadow, recDropdown.X, 0, recDropdown.Width, recDropdown.Height);
-				g.FillRectangle(selectedList, recDropdown.X + 1, 1, recDropdown.Width - 12, recDropdown.Height - 2);
-				g.FillRectangle(selectedList, recDropdown.X + recDropdown.Width - 10, 1, 9, recDropdown.Height - 2);
-				Bitmap ddb = App.Images.ArrowDDBlack;
-				g.DrawImage(ddb, new Rectangle(recDropdown.X + recDropdown.Width - 8, (recDropdown.Height - ddb.Height) / 2 + 1, ddb.Width, ddb.Height), 0, 0, ddb.Width, ddb.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			// Draw the dropdown button
+			g.FillRectangle(shadow, recDropdown.X, 0, recDropdown.Width, recDropdown.Height);
+			g.FillRectangle(selectedList, recDropdown.X + 1, 1, recDropdown.Width - 12, recDropdown.Height - 2);
+			g.FillRectangle(selectedList, recDropdown.X + recDropdown.Width - 10, 1, 9, recDropdown.Height - 2);
+			Bitmap ddb = App.Images.ArrowDDBlack;
+			g.DrawImage(ddb, new Rectangle(recDropdown.X + recDropdown.Width - 8, (recDropdown.Height - ddb.Height) / 2 + 1, ddb.Width, ddb.Height), 0, 0, ddb.Width, ddb.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
 
-				// Create the detail-recall buttons
-				Bitmap buttonPiece = new Bitmap(recRecall.Width, recRecall.Height);
-				Graphics temp = Graphics.FromImage(buttonPiece);
+			// Create the detail-recall buttons
+			Bitmap buttonPiece = new Bitmap(recRecall.Width, recRecall.Height);
+			Graphics temp = Graphics.FromImage(buttonPiece);
 			
-				// Draw the frame of the button
-				temp.FillRectangle(App.Brushes.Black, 0, 0, recRecall.Width, recRecall.Height);
-				temp.FillRectangle(activeTab, 1, 1, recRecall.Width - 2, recRecall.Height - 2);
+			// Draw the frame of the button
+			temp.FillRectangle(App.Brushes.Black, 0, 0, recRecall.Width, recRecall.Height);
+			temp.FillRectangle(activeTab, 1, 1, recRecall.Width - 2, recRecall.Height - 2);
 
-				// Round the corners of the buttons
-				Bitmap cornerTopLeft, cornerTopRight, cornerBottomRight, cornerBottomLeft;
-				App.DrawUtilities.GetButtonCorners(out cornerTopLeft, out cornerTopRight, out cornerBottomRight, out cornerBottomLeft, App.Brushes.White, false);
-				temp.DrawImage(cornerTopLeft, new Rectangle(0, 0, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				temp.DrawImage(cornerTopRight, new Rectangle(recRecall.Width - 5, 0, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				temp.DrawImage(cornerBottomRight, new Rectangle(recRecall.Width - 5, recRecall.Height - 5, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				temp.DrawImage(cornerBottomLeft, new Rectangle(0, recRecall.Height - 5, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			// Round the corners of the buttons
+			Bitmap cornerTopLeft, cornerTopRight, cornerBottomRight, cornerBottomLeft;
+			App.DrawUtilities.GetButtonCorners(out cornerTopLeft, out cornerTopRight, out cornerBottomRight, out cornerBottomLeft, App.Brushes.White, false);
+			temp.DrawImage(cornerTopLeft, new Rectangle(0, 0, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			temp.DrawImage(cornerTopRight, new Rectangle(recRecall.Width - 5, 0, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			temp.DrawImage(cornerBottomRight, new Rectangle(recRecall.Width - 5, recRecall.Height - 5, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			temp.DrawImage(cornerBottomLeft, new Rectangle(0, recRecall.Height - 5, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
 
-				// Draw the part onto the appropriate button onto the button holders
-				g.DrawImage(buttonPiece, new Rectangle(recDetails.X, 0, recDetails.Width, recDetails.Height), 0, 0, buttonPiece.Width, buttonPiece.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				g.DrawImage(buttonPiece, new Rectangle(recRecall.X, 0, recRecall.Width, recRecall.Height), 0, 0, buttonPiece.Width, buttonPiece.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				Font regular8 = App.Fonts.Regular8;
-				string	text	= "Recall";
-				SizeF size	= g.MeasureString(text, regular8);
-				g.DrawString(text, regular8, App.Brushes.Black, recRecall.X + (recRecall.Width - size.Width) / 2, (recRecall.Height - size.Height) / 2);
+			// Draw the part onto the appropriate button onto the button holders
+			g.DrawImage(buttonPiece, new Rectangle(recDetails.X, 0, recDetails.Width, recDetails.Height), 0, 0, buttonPiece.Width, buttonPiece.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			g.DrawImage(buttonPiece, new Rectangle(recRecall.X, 0, recRecall.Width, recRecall.Height), 0, 0, buttonPiece.Width, buttonPiece.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			Font regular8 = App.Fonts.Regular8;
+			string	text	= "Recall";
+			SizeF size	= g.MeasureString(text, regular8);
+			g.DrawString(text, regular8, App.Brushes.Black, recRecall.X + (recRecall.Width - size.Width) / 2, (recRecall.Height - size.Height) / 2);
 
-				text	= "Details";
-				size	= g.MeasureString(text, regular8);
-				g.DrawString(text, regular8, App.Brushes.Black, recDetails.X + (recDetails.Width - size.Width) / 2, (recDetails.Height - size.Height) / 2);
+			text	= "Details";
+			size	= g.MeasureString(text, regular8);
+			g.DrawString(text, regular8, App.Brushes.Black, recDetails.X + (recDetails.Width - size.Width) / 2, (recDetails.Height - size.Height) / 2);
 
-				buttonImagePressed = new Bitmap(buttonImage);
-				g.Dispose();
-				g = Graphics.FromImage(buttonImagePressed);
-				
-				// Draw the frame of the button
-				temp.FillRectangle(App.Brushes.Black, 0, 0, recRecall.Width, recRecall.Height);
-				SolidBrush pressedTab = new SolidBrush(Color.FromArgb(250, 250, 230));
-				temp.FillRectangle(pressedTab, 1, 1, recRecall.Width - 2, recRecall.Height - 2);
-				pressedTab.Dispose();
+			buttonImagePressed = new Bitmap(buttonImage);
+			g.Dispose();
+			g = Graphics.FromImage(buttonImagePressed);
+			
+			// Draw the frame of the button
+			temp.FillRectangle(App.Brushes.Black, 0, 0, recRecall.Width, recRecall.Height);
+			SolidBrush pressedTab = new SolidBrush(Color.FromArgb(250, 250, 230));
+			temp.FillRectangle(pressedTab, 1, 1, recRecall.Width - 2, recRecall.Height - 2);
+			pressedTab.Dispose();
 
-				// Round the corners of the buttons
-				temp.DrawImage(cornerTopLeft, new Rectangle(0, 0, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				temp.DrawImage(cornerTopRight, new Rectangle(recRecall.Width - 5, 0, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				temp.DrawImage(cornerBottomRight, new Rectangle(recRecall.Width - 5, recRecall.Height - 5, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				temp.DrawImage(cornerBottomLeft, new Rectangle(0, recRecall.Height - 5, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				temp.Dispose();
+			// Round the corners of the buttons
+			temp.DrawImage(cornerTopLeft, new Rectangle(0, 0, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			temp.DrawImage(cornerTopRight, new Rectangle(recRecall.Width - 5, 0, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			temp.DrawImage(cornerBottomRight, new Rectangle(recRecall.Width - 5, recRecall.Height - 5, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			temp.DrawImage(cornerBottomLeft, new Rectangle(0, recRecall.Height - 5, 5, 5), 0, 0, 5, 5, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			temp.Dispose();
 
-				// Draw the part onto the appropriate button onto the button holders
-				g.DrawImage(buttonPiece, new Rectangle(recDetails.X, 0, recDetails.Width, recDetails.Height), 0, 0, buttonPiece.Width, buttonPiece.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				g.DrawImage(buttonPiece, new Rectangle(recRecall.X, 0, recRecall.Width, recRecall.Height), 0, 0, buttonPiece.Width, buttonPiece.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-				buttonPiece.Dispose();
-				
-				// Redraw the dropdown background 
-				g.FillRectangle(App.Brushes.Black, recDropdown.X + recDropdown.Width - 10, 1, 9, recDropdown.Height - 2);		
-				Bitmap ddbPressed = App.Images.ArrowDDWhite;
-				g.DrawImage(ddbPressed, new Rectangle(recDropdown.X + recDropdown.Width - 8, (recDropdown.Height - ddbPressed.Height) / 2 + 1, ddbPressed.Width, ddbPressed.Height), 0, 0, ddbPressed.Width, ddbPressed.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			// Draw the part onto the appropriate button onto the button holders
+			g.DrawImage(buttonPiece, new Rectangle(recDetails.X, 0, recDetails.Width, recDetails.Height), 0, 0, buttonPiece.Width, buttonPiece.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			g.DrawImage(buttonPiece, new Rectangle(recRecall.X, 0, recRecall.Width, recRecall.Height), 0, 0, buttonPiece.Width, buttonPiece.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			buttonPiece.Dispose();
+			
+			// Redraw the dropdown background 
+			g.FillRectangle(App.Brushes.Black, recDropdown.X + recDropdown.Width - 10, 1, 9, recDropdown.Height - 2);		
+			Bitmap ddbPressed = App.Images.ArrowDDWhite;
+			g.DrawImage(ddbPressed, new Rectangle(recDropdown.X + recDropdown.Width - 8, (recDropdown.Height - ddbPressed.Height) / 2 + 1, ddbPressed.Width, ddbPressed.Height), 0, 0, ddbPressed.Width, ddbPressed.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
 
-				text	= "Recall";
-				size	= g.MeasureString(text, regular8);
-				g.DrawString(text, regular8, forecolor, recRecall.X + (recRecall.Width - size.Width) / 2, (recRecall.Height - size.Height) / 2);
+			text	= "Recall";
+			size	= g.MeasureString(text, regular8);
+			g.DrawString(text, regular8, forecolor, recRecall.X + (recRecall.Width - size.Width) / 2, (recRecall.Height - size.Height) / 2);
 
-				text	= "Details";
-				size	= g.MeasureString(text, regular8);
-				g.DrawString(text, regular8, forecolor, recDetails.X + (recDetails.Width - size.Width) / 2, (recDetails.Height - size.Height) / 2);
-				
-				g.Dispose();
+			text	= "Details";
+			size	= g.MeasureString(text, regular8);
+			g.DrawString(text, regular8, forecolor, recDetails.X + (recDetails.Width - size.Width) / 2, (recDetails.Height - size.Height) / 2);
+			
+			g.Dispose();
 
-				forecolor.Dispose();
-				shadow.Dispose();
-				activeTab.Dispose();
-				selectedList.Dispose();
-			}
+			forecolor.Dispose();
+			shadow.Dispose();
+			activeTab.Dispose();
+			selectedList.Dispose();
 		}
 		void RepaintRegion(MouseRegions mouseRegion, bool pressed)
 		{
@@ -719,11 +704,8 @@ namespace FenveVo.Controls
 			if (selectedtext.Length > 0)
 			{
 				// Draw the currently selected constant group
-				checked
-				{
-					SizeF size = g.MeasureString(selectedtext, App.Fonts.Regular8);
-					g.DrawString(selectedtext, App.Fonts.Regular8, App.Brushes.Black, recDropdown.X + 2, recDropdown.Y + ((recDropdown.Height - size.Height) / 2));
-				}
+				SizeF size = g.MeasureString(selectedtext, App.Fonts.Regular8);
+				g.DrawString(selectedtext, App.Fonts.Regular8, App.Brushes.Black, recDropdown.X + 2, recDropdown.Y + ((recDropdown.Height - size.Height) / 2));
 			}
 		}
 		public void FormatAndSave(StreamWriter sw)

@@ -212,7 +212,7 @@ namespace FenveVo.Forms
 
 		protected virtual void vScroll_ValueChanged(object sender, System.EventArgs e)
 		{
-			scrollOffsetY = (int)((vScroll.Value * (ClientSize.Height - pageHeight)) / (vScroll.Maximum - vScroll.LargeChange + 1));
+			scrollOffsetY = (vScroll.Value * (ClientSize.Height - pageHeight)) / (vScroll.Maximum - vScroll.LargeChange + 1);
 			this.Invalidate();
 		}
 
