@@ -130,7 +130,7 @@ namespace FenveVo.Forms
 		{
 			if(e.Y < 18)
 				return;
-			lastButtonIndex = GetRecallButton(e.X, e.Y);
+			lastButtonIndex = GetButton(e.X, e.Y);
 			if(lastButtonIndex != -1)
 				RepaintButton(lastButtonIndex, true);
 			base.OnMouseDown (e);
@@ -140,7 +140,7 @@ namespace FenveVo.Forms
 		{
 			if(lastButtonIndex != -1)
 			{
-				if(lastButtonIndex == GetRecallButton(e.X, e.Y))
+				if(lastButtonIndex == GetButton(e.X, e.Y))
 				{
 					ButtonIndex = lastButtonIndex;
 					Close();
@@ -151,7 +151,7 @@ namespace FenveVo.Forms
 			base.OnMouseUp (e);
 		}
 
-		private int GetRecallButton(int x, int y)
+		private int GetButton(int x, int y)
 		{
 			y += scrollOffsetY;
 			for(int i = 0; i < dialogButtons.Length; i++)
