@@ -7,6 +7,9 @@ using FenveVo.Enums;
 
 namespace FenveVo.Controls
 {
+    public class dummyStatistics
+    { }
+
 	public class Statistics : Control
 	{
 		#region Events
@@ -832,4 +835,16 @@ namespace FenveVo.Controls
 
 		#endregion
 	}
+
+    public class ModeValue
+    {
+        public double si;
+        public int cnt;
+
+        public ModeValue(double siValue)
+        {
+            si = siValue;
+            cnt = 1;
+        }
+    }
 }

@@ -5,6 +5,11 @@ using System.Windows.Forms;
 
 namespace FenveVo.Forms
 {
+	public class DummyDefaultDecimalDisplayClass
+	{
+		public DummyDefaultDecimalDisplayClass() { }
+	}
+
 	public class frmDefaultDecimalDisplay : System.Windows.Forms.Form
 	{
         private System.Windows.Forms.RadioButton rbFeetDecimal;

@@ -1,7 +1,0 @@
-namespace FenveVo.Forms
-{
-	public class DummyDefaultDecimalDisplayClass
-	{
-		public DummyDefaultDecimalDisplayClass() { }
-	}
-}
