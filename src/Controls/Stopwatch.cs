@@ -16,8 +16,8 @@ namespace FenveVo.Controls {
 		private TimeSpan	elapsedTime;
 		private TimeSpan 	displayTime;
 
-		private event EventHandler dg;
-		public event EventHandler ConvertValue { add { dg += value; } remove { dg -= value; } }
+		private event EventHandler convertValue;
+		public event EventHandler ConvertValue { add { convertValue += value; } remove { convertValue -= value; } }
 		
 		CalcImageKeypad keyPad;
 		DimensionalValueListBox lstLaps;
@@ -132,7 +132,7 @@ namespace FenveVo.Controls {
 			graphics.DrawString(
 				((int)displayTime.TotalHours).ToString() + ":" +
 				displayTime.Minutes.ToString("00") + ":" + displayTime.Seconds.ToString("00"),
-				App.Fonts.Bold11, App.Brushes.Black, (RectangleF)timeRectangle);
+				App.Fonts.Bold11, App.Brushes.Black, timeRectangle);
 		}
 
 		//--------------------------------------------------------------------------------
@@ -180,8 +180,8 @@ namespace FenveVo.Controls {
 		// lstLaps_ConvertValue
 		//--------------------------------------------------------------------------------
 		private void lstLaps_ConvertValue(object sender, EventArgs e) {
-			if( dg != null ) {
-				dg(sender, e);
+			if( convertValue != null ) {
+				convertValue(sender, e);
 			}
 		}
 

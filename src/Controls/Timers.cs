@@ -21,8 +21,8 @@ namespace FenveVo.Controls
 		int selectedTab = (int)TimersTabs.Stopwatch;
 		DimensionalValue dvSelected;
 
-		private event EventHandler dh;
-		public event EventHandler ConvertValue { add { dh += value; } remove { dh -= value; } }
+		private event EventHandler convertValue;
+		public event EventHandler ConvertValue { add { convertValue += value; } remove { convertValue -= value; } }
 
 		Stopwatch stopwatch1;
 		Stopwatch stopwatch2;
@@ -171,9 +171,9 @@ namespace FenveVo.Controls
 		}
 
 		private void stopwatch_ConvertValue(object sender, EventArgs e) {
-			if( dh != null ) {
+			if( convertValue != null ) {
 				dvSelected = (DimensionalValue)sender;
-				dh(sender, e);
+				convertValue(sender, e);
 			}
 		}
 
