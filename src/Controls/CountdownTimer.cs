@@ -128,7 +128,7 @@ namespace FenveVo.Controls {
 			graphics.DrawString(
 				((int)displayTime.TotalHours).ToString() + ":" +
 				displayTime.Minutes.ToString("00") + ":" + displayTime.Seconds.ToString("00"),
-				App.Fonts.Bold11, App.Brushes.Black, (RectangleF)timeRectangle);
+				App.Fonts.Bold11, App.Brushes.Black, timeRectangle);
 		}
 
 		//--------------------------------------------------------------------------------

@@ -212,7 +212,7 @@ namespace FenveVo.Forms
 			foreach (int val in cboDenominator.Items)
 			{
 				if (val == i)
-					cboDenominator.SelectedItem = (int)val;
+					cboDenominator.SelectedItem = val;
 			}
 
 			// Populate Other Denominator typical options.
@@ -240,7 +240,7 @@ namespace FenveVo.Forms
 			foreach (int val in cboOtherDenominator.Items)
 			{
 				if (val == i)
-					cboOtherDenominator.SelectedItem = (int)val;
+					cboOtherDenominator.SelectedItem = val;
 			}
 
 			if(App.Settings.UnitSystem == FenveVo.Enums.UnitSystems.English)

@@ -304,7 +304,7 @@ namespace FenveVo.Forms
 					(Advantage.Enums.DisplayPrecisionMethods)precisionMethodCmb.SelectedIndex;
 			}
 
-			if ((int)App.Settings.PrecisionMethod == 0) 
+			if (App.Settings.PrecisionMethod == Advantage.Enums.DisplayPrecisionMethods.DecimalPlaces) 
 			{
 				decimalPanel.Visible = true;
 				figuresPanel.Visible = false;
