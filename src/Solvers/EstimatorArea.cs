@@ -200,12 +200,12 @@ namespace FenveVo.Solvers
 
 		public override void ResetDefaults()
 		{
-			this.Fields[1].SetFieldValue(new DimensionalValue(32.516064, App.UnitDefinitions["ft^2^"], false));
-			this.Fields[2].SetFieldValue(new DimensionalValue(0.003785411784, App.UnitDefinitions["gal US"], false));
-			this.Fields[3].SetFieldValue(new DimensionalValue(25, App.QuantityTypes["Currency"].DefaultSIUnitDefinition, false));
-			this.Fields[4].SetFieldValue(new DimensionalValue(5.44310844, App.UnitDefinitions["lb"], false));
+			this.Fields[fiUnitArea].SetFieldValue(new DimensionalValue(32.516064, App.UnitDefinitions["ft^2^"], false));
+			this.Fields[fiUnitVolume].SetFieldValue(new DimensionalValue(0.003785411784, App.UnitDefinitions["gal US"], false));
+			this.Fields[fiUnitCost].SetFieldValue(new DimensionalValue(25, App.QuantityTypes["Currency"].DefaultSIUnitDefinition, false));
+			this.Fields[fiUnitMass].SetFieldValue(new DimensionalValue(5.44310844, App.UnitDefinitions["lb"], false));
 
-            this.Fields[2].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
+            this.Fields[fiUnitVolume].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
             this.Refresh();
         }
     }
@@ -233,7 +233,7 @@ namespace FenveVo.Solvers
 	        this.Fields[fiUnitCost].SetFieldValue(new DimensionalValue(25, App.QuantityTypes["Currency"].DefaultSIUnitDefinition, false));
 	        this.Fields[fiUnitMass].SetFieldValue(new DimensionalValue(5.44310844, App.UnitDefinitions["lb"], false));
 
-            this.Fields[2].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
+            this.Fields[fiUnitVolume].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
             this.Refresh();
 	    }
 	}
@@ -261,7 +261,7 @@ namespace FenveVo.Solvers
             this.Fields[fiUnitCost].SetFieldValue(new DimensionalValue(25, App.QuantityTypes["Currency"].DefaultSIUnitDefinition, false));
             this.Fields[fiUnitMass].SetFieldValue(new DimensionalValue(5.44310844, App.UnitDefinitions["lb"], false));
 
-            this.Fields[2].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
+            this.Fields[fiUnitVolume].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
             this.Refresh();
         }
     }
@@ -289,7 +289,7 @@ namespace FenveVo.Solvers
             this.Fields[fiUnitCost].SetFieldValue(new DimensionalValue(25, App.QuantityTypes["Currency"].DefaultSIUnitDefinition, false));
             this.Fields[fiUnitMass].SetFieldValue(new DimensionalValue(5.44310844, App.UnitDefinitions["lb"], false));
 
-            this.Fields[2].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
+            this.Fields[fiUnitVolume].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
             this.Refresh();
         }
     }
@@ -305,7 +305,7 @@ namespace FenveVo.Solvers
 
 			//override some settings names
 			this.Fields[fiUnitArea].Name = "Single Block Area";
-			this.Fields[5].Name = "Total Blocks";
+			this.Fields[fiTotalUnits].Name = "Total Blocks";
 
 			this.InitControls();
 			if (!this.Fields[fiUnitArea].UserSet && !this.Fields[fiUnitCost].UserSet && !this.Fields[fiUnitMass].UserSet)

@@ -166,8 +166,8 @@ namespace FenveVo.Solvers
 							dblMin = dv.SIValue;
 					}
 					Fields[fiTotalArea].SetCalculatedValue(dblSX);
-					if (Fields[0].LastUnitDefinition != null)
-						Fields[0].DimensionalValue.UnitDefinition = Fields[0].LastUnitDefinition;
+					if (Fields[fiTotalArea].LastUnitDefinition != null)
+						Fields[fiTotalArea].DimensionalValue.UnitDefinition = Fields[fiTotalArea].LastUnitDefinition;
 				}
 				else
 				{

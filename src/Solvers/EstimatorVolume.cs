@@ -76,7 +76,7 @@ namespace FenveVo.Solvers
 				double dblMin = double.MaxValue;
 				double averageX = 0.0;
 				double numberyValues = 0.0;
-				if (!Fields[0].UserSet)
+				if (!Fields[fiTotalVolume].UserSet)
 				{
 					sumMeasure = lstMeasurements.Items.Count;
 					if (sumMeasure == 0.0)
@@ -96,13 +96,13 @@ namespace FenveVo.Solvers
 						if (dv.SIValue < dblMin)
 							dblMin = dv.SIValue;
 					}
-					Fields[0].SetCalculatedValue(dblSX);
-					if (Fields[0].LastUnitDefinition != null)
-						Fields[0].DimensionalValue.UnitDefinition = Fields[0].LastUnitDefinition;
+					Fields[fiTotalVolume].SetCalculatedValue(dblSX);
+					if (Fields[fiTotalVolume].LastUnitDefinition != null)
+						Fields[fiTotalVolume].DimensionalValue.UnitDefinition = Fields[fiTotalVolume].LastUnitDefinition;
 				}
 				else
 				{
-					dblSX = Fields[0].DimensionalValue.SIValue;
+					dblSX = Fields[fiTotalVolume].DimensionalValue.SIValue;
 					dblMin = dblSX;
 					dblMax = dblSX;
 					sumMeasure = 1;
