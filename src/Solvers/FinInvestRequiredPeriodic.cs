@@ -22,12 +22,12 @@ namespace FenveVo.Solvers
 
 			InitFields(4);
 
-			QuantityType qtCurrencyOrForce = App.QuantityTypes["Currency"];
+			QuantityType qtCurrency = App.QuantityTypes["Currency"];
 
-			InitField(fiFuture, "Desired Future Value", "", qtCurrencyOrForce, false);
+			InitField(fiFuture, "Desired Future Value", "", qtCurrency, false);
 			InitField(fiInterest, "Interest Rate (per period)", "", App.QuantityTypes["Number"], false);
 			InitField(fiPeriods, "Periods", "", App.QuantityTypes["Number"], false);
-			InitField(fiPeriodic, "Required Periodic Investment", "", qtCurrencyOrForce, true);
+			InitField(fiPeriodic, "Required Periodic Investment", "", qtCurrency, true);
 
 			InitControls();
 		}

@@ -23,14 +23,14 @@ namespace FenveVo.Solvers
 
 			InitFields(6);
 
-			QuantityType qtCurrencyOrForce = App.QuantityTypes["Currency"];
+			QuantityType qtCurrency = App.QuantityTypes["Currency"];
 
-			InitField(fiLoan, "Loan Amount", "", qtCurrencyOrForce, false);
+			InitField(fiLoan, "Loan Amount", "", qtCurrency, false);
 			InitField(fiInterest, "Interest Rate (per period)", "", App.QuantityTypes["Number"], false);
 			InitField(fiPeriods, "Periods", "", App.QuantityTypes["Number"], false);
-			InitField(fiPayment, "Payment Amount", "", qtCurrencyOrForce, false);
-			InitField(fiTotalPayments, "Total Payments", "", qtCurrencyOrForce, true);
-			InitField(fiTotalInterest, "Total Interest", "", qtCurrencyOrForce, true);
+			InitField(fiPayment, "Payment Amount", "", qtCurrency, false);
+			InitField(fiTotalPayments, "Total Payments", "", qtCurrency, true);
+			InitField(fiTotalInterest, "Total Interest", "", qtCurrency, true);
 
 			InitControls();
 		}

@@ -21,15 +21,15 @@ namespace FenveVo.Solvers
 
 			InitFields(7);
 
-			QuantityType qtCurrencyOrForce = App.QuantityTypes["Currency"];
+			QuantityType qtCurrency = App.QuantityTypes["Currency"];
 
-			InitField(fiLoan, "Loan Amount", "", qtCurrencyOrForce, false);
+			InitField(fiLoan, "Loan Amount", "", qtCurrency, false);
 			InitField(fiInterest, "Interest Rate (annual)", "", App.QuantityTypes["Number"], false);
 			InitField(fiTerm, "Term", "", App.QuantityTypes["Time"], false);
 			InitField(fiPeriods, "No. of Payments", "", App.QuantityTypes["Number"], false);
-			InitField(fiPayment, "Monthly Payment", "", qtCurrencyOrForce, false);
-			InitField(fiTotalPayments, "Total Payments", "", qtCurrencyOrForce, true);
-			InitField(fiTotalInterest, "Total Interest", "", qtCurrencyOrForce, true);
+			InitField(fiPayment, "Monthly Payment", "", qtCurrency, false);
+			InitField(fiTotalPayments, "Total Payments", "", qtCurrency, true);
+			InitField(fiTotalInterest, "Total Interest", "", qtCurrency, true);
 
 			InitControls();
 		}
