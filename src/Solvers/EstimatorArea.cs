@@ -83,7 +83,6 @@ namespace FenveVo.Solvers
                 double dbMaxMeasurement = double.MinValue;
                 double dbMinMeasurement = double.MaxValue;
                 double dbAveMeasurement = 0;
-                double dbTemp         = 0;
 
 				if (!this.Fields[fiTotalArea].UserSet)
 				{
@@ -100,8 +99,6 @@ namespace FenveVo.Solvers
 
 					foreach (DimensionalValue dvTemp in lstMeasurements.Items)
 					{
-					    dbTemp = dbTemp + 1;
-
 					    dbTotalMeasurementValue += dvTemp.SIValue;
 					    if (dvTemp.SIValue > dbMaxMeasurement)
 						{

@@ -80,7 +80,6 @@ namespace FenveVo.Solvers
                 double dbMaxMeasurement = double.MinValue;
                 double dbMinMeasurement = double.MaxValue;
                 double dbAveMeasurement = 0;
-                double dbTemp = 0;
 
 				if (!this.Fields[fiTotalLength].UserSet)
 				{
@@ -97,8 +96,6 @@ namespace FenveVo.Solvers
 
 					foreach (DimensionalValue dvTemp in lstMeasurements.Items)
 					{
-					    dbTemp += 1;
-
 					    dbTotalMeasurementValue += dvTemp.SIValue;
 					    if (dvTemp.SIValue > dbMaxMeasurement)
 					    {

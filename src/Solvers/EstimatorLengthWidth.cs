@@ -144,7 +144,6 @@ namespace FenveVo.Solvers
 				double dblMax = Double.MinValue;
 				double dblMin = double.MaxValue;
 				double averageX = 0.0;
-				double numberyValues = 0.0;
 				if (!Fields[fiTotalArea].UserSet)
 				{
 					sumMeasure = lstMeasurements.Items.Count;
@@ -157,7 +156,6 @@ namespace FenveVo.Solvers
 
 					foreach(DimensionalValue dv in lstMeasurements.Items)
 					{
-						numberyValues += 1.0;
 						dblSX += dv.SIValue;
 						// max/min
 						if (dv.SIValue > dblMax)

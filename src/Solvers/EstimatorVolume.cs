@@ -75,7 +75,6 @@ namespace FenveVo.Solvers
 				double dblMax = Double.MinValue;
 				double dblMin = double.MaxValue;
 				double averageX = 0.0;
-				double numberyValues = 0.0;
 				if (!Fields[fiTotalVolume].UserSet)
 				{
 					sumMeasure = lstMeasurements.Items.Count;
@@ -88,7 +87,6 @@ namespace FenveVo.Solvers
 
 					foreach(DimensionalValue dv in lstMeasurements.Items)
 					{
-						numberyValues += 1.0;
 						dblSX += dv.SIValue;
 						// max/min
 						if (dv.SIValue > dblMax)
