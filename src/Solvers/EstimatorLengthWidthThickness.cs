@@ -141,15 +141,15 @@ namespace FenveVo.Solvers
 			try
 			{
 				UpdateLengthWidthArea();
-				double sumMeasure = 1.0;
+				double cntMeasurements = 1.0;
 				double dblSX = 0.0;
 				double dblMax = Double.MinValue;
 				double dblMin = double.MaxValue;
 				double averageX = 0.0;
 				if (!Fields[fiTotalArea].UserSet)
 				{
-					sumMeasure = lstMeasurements.Items.Count;
-					if (sumMeasure == 0.0)
+					cntMeasurements = lstMeasurements.Items.Count;
+					if (cntMeasurements == 0.0)
 					{
 						ClearUnspecifiedFields();
 						UpdateLengthWidthArea();
@@ -174,14 +174,14 @@ namespace FenveVo.Solvers
 					dblSX = Fields[fiTotalArea].DimensionalValue.SIValue;
 					dblMin = dblSX;
 					dblMax = dblSX;
-					sumMeasure = 1;
+					cntMeasurements = 1;
 				}
 
-				Fields[fiNumberOfValues].SetCalculatedValue(sumMeasure);
+				Fields[fiNumberOfValues].SetCalculatedValue(cntMeasurements);
 				Fields[fiMax].SetCalculatedValue(dblMax);
 				Fields[fiMin].SetCalculatedValue(dblMin);
 				Fields[fiRange].SetCalculatedValue(dblMax - dblMin);
-				averageX = dblSX / sumMeasure;
+				averageX = dblSX / cntMeasurements;
 				Fields[fiAverage].SetCalculatedValue(averageX);
 				// recalculate the values based on the various settings
 				if (Fields[fiUnitArea].DimensionalValue != null)
