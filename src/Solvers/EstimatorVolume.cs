@@ -70,16 +70,15 @@ namespace FenveVo.Solvers
 			// perform calculations using the calculated values
 			try
 			{
-				double sumMeasure = 1.0;
+				double cntMeasurements = 1.0;
 				double dblSX = 0.0;
 				double dblMax = Double.MinValue;
 				double dblMin = double.MaxValue;
 				double averageX = 0.0;
-				double numberyValues = 0.0;
-				if (!Fields[0].UserSet)
+				if (!Fields[fiTotalVolume].UserSet)
 				{
-					sumMeasure = lstMeasurements.Items.Count;
-					if (sumMeasure == 0.0)
+					cntMeasurements = lstMeasurements.Items.Count;
+					if (cntMeasurements == 0.0)
 					{
 						ClearUnspecifiedFields();
 						lstData.Refresh();
@@ -88,7 +87,6 @@ namespace FenveVo.Solvers
 
 					foreach(DimensionalValue dv in lstMeasurements.Items)
 					{
-						numberyValues += 1.0;
 						dblSX += dv.SIValue;
 						// max/min
 						if (dv.SIValue > dblMax)
@@ -96,23 +94,23 @@ namespace FenveVo.Solvers
 						if (dv.SIValue < dblMin)
 							dblMin = dv.SIValue;
 					}
-					Fields[0].SetCalculatedValue(dblSX);
-					if (Fields[0].LastUnitDefinition != null)
-						Fields[0].DimensionalValue.UnitDefinition = Fields[0].LastUnitDefinition;
+					Fields[fiTotalVolume].SetCalculatedValue(dblSX);
+					if (Fields[fiTotalVolume].LastUnitDefinition != null)
+						Fields[fiTotalVolume].DimensionalValue.UnitDefinition = Fields[fiTotalVolume].LastUnitDefinition;
 				}
 				else
 				{
-					dblSX = Fields[0].DimensionalValue.SIValue;
+					dblSX = Fields[fiTotalVolume].DimensionalValue.SIValue;
 					dblMin = dblSX;
 					dblMax = dblSX;
-					sumMeasure = 1;
+					cntMeasurements = 1;
 				}
 
-				Fields[fiNumberOfValues].SetCalculatedValue(sumMeasure);
+				Fields[fiNumberOfValues].SetCalculatedValue(cntMeasurements);
 				Fields[fiMax].SetCalculatedValue(dblMax);
 				Fields[fiMin].SetCalculatedValue(dblMin);
 				Fields[fiRange].SetCalculatedValue(dblMax - dblMin);
-				averageX = dblSX / sumMeasure;
+				averageX = dblSX / cntMeasurements;
 				Fields[fiAverage].SetCalculatedValue(averageX);
 				// recalculate the values based on the various settings
 				if (Fields[fiUnitVolume].UserSet)

@@ -83,7 +83,6 @@ namespace FenveVo.Solvers
                 double dbMaxMeasurement = double.MinValue;
                 double dbMinMeasurement = double.MaxValue;
                 double dbAveMeasurement = 0;
-                double dbTemp         = 0;
 
 				if (!this.Fields[fiTotalArea].UserSet)
 				{
@@ -100,8 +99,6 @@ namespace FenveVo.Solvers
 
 					foreach (DimensionalValue dvTemp in lstMeasurements.Items)
 					{
-					    dbTemp = dbTemp + 1;
-
 					    dbTotalMeasurementValue += dvTemp.SIValue;
 					    if (dvTemp.SIValue > dbMaxMeasurement)
 						{
@@ -200,12 +197,12 @@ namespace FenveVo.Solvers
 
 		public override void ResetDefaults()
 		{
-			this.Fields[1].SetFieldValue(new DimensionalValue(32.516064, App.UnitDefinitions["ft^2^"], false));
-			this.Fields[2].SetFieldValue(new DimensionalValue(0.003785411784, App.UnitDefinitions["gal US"], false));
-			this.Fields[3].SetFieldValue(new DimensionalValue(25, App.QuantityTypes["Currency"].DefaultSIUnitDefinition, false));
-			this.Fields[4].SetFieldValue(new DimensionalValue(5.44310844, App.UnitDefinitions["lb"], false));
+			this.Fields[fiUnitArea].SetFieldValue(new DimensionalValue(32.516064, App.UnitDefinitions["ft^2^"], false));
+			this.Fields[fiUnitVolume].SetFieldValue(new DimensionalValue(0.003785411784, App.UnitDefinitions["gal US"], false));
+			this.Fields[fiUnitCost].SetFieldValue(new DimensionalValue(25, App.QuantityTypes["Currency"].DefaultSIUnitDefinition, false));
+			this.Fields[fiUnitMass].SetFieldValue(new DimensionalValue(5.44310844, App.UnitDefinitions["lb"], false));
 
-            this.Fields[2].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
+            this.Fields[fiUnitVolume].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
             this.Refresh();
         }
     }
@@ -233,7 +230,7 @@ namespace FenveVo.Solvers
 	        this.Fields[fiUnitCost].SetFieldValue(new DimensionalValue(25, App.QuantityTypes["Currency"].DefaultSIUnitDefinition, false));
 	        this.Fields[fiUnitMass].SetFieldValue(new DimensionalValue(5.44310844, App.UnitDefinitions["lb"], false));
 
-            this.Fields[2].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
+            this.Fields[fiUnitVolume].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
             this.Refresh();
 	    }
 	}
@@ -261,7 +258,7 @@ namespace FenveVo.Solvers
             this.Fields[fiUnitCost].SetFieldValue(new DimensionalValue(25, App.QuantityTypes["Currency"].DefaultSIUnitDefinition, false));
             this.Fields[fiUnitMass].SetFieldValue(new DimensionalValue(5.44310844, App.UnitDefinitions["lb"], false));
 
-            this.Fields[2].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
+            this.Fields[fiUnitVolume].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
             this.Refresh();
         }
     }
@@ -289,7 +286,7 @@ namespace FenveVo.Solvers
             this.Fields[fiUnitCost].SetFieldValue(new DimensionalValue(25, App.QuantityTypes["Currency"].DefaultSIUnitDefinition, false));
             this.Fields[fiUnitMass].SetFieldValue(new DimensionalValue(5.44310844, App.UnitDefinitions["lb"], false));
 
-            this.Fields[2].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
+            this.Fields[fiUnitVolume].LastUnitDefinition = this.qtVolume.UnitDefinitions["gal US"];
             this.Refresh();
         }
     }
@@ -305,7 +302,7 @@ namespace FenveVo.Solvers
 
 			//override some settings names
 			this.Fields[fiUnitArea].Name = "Single Block Area";
-			this.Fields[5].Name = "Total Blocks";
+			this.Fields[fiTotalUnits].Name = "Total Blocks";
 
 			this.InitControls();
 			if (!this.Fields[fiUnitArea].UserSet && !this.Fields[fiUnitCost].UserSet && !this.Fields[fiUnitMass].UserSet)

@@ -3,9 +3,9 @@ using System;
 namespace FenveVo.Solvers
 {
 	/// <summary>
-	/// Summary description for EstimatorLengthWidthThickness.
+	/// Summary description for EstimatorLengthWidth.
 	/// </summary>
-	public class EstimatorLengthWidthThickness:EstimatorBaseControl
+	public class EstimatorLengthWidth:EstimatorBaseControl
 	{
 		public QuantityType qtLength = App.QuantityTypes["Length"];
 		public QuantityType qtArea = App.QuantityTypes["Area"];
@@ -16,29 +16,27 @@ namespace FenveVo.Solvers
 		const int fiTotalArea = 0;
 		public const int fiUnitLength = 1;
 		public const int fiUnitWidth = 2;
-		public const int fiUnitThickness = 3;
-		public const int fiUnitArea = 4;
-		public const int fiUnitCost = 5;
-		public const int fiUnitMass = 6;
-		const int fiTotalUnits = 7;
-		const int fiTotalCost = 8;
-		const int fiTotalMass = 9;
-		const int fiNumberOfValues = 10;
-		const int fiMin = 11;
-		const int fiMax = 12;
-		const int fiRange = 13;
-		const int fiAverage = 14;
-		public EstimatorLengthWidthThickness(string unitName, string unitNamePlural):base()
+		public const int fiUnitArea= 3;
+		public const int fiUnitCost = 4;
+		public const int fiUnitMass = 5;
+		const int fiTotalUnits = 6;
+		const int fiTotalCost = 7;
+		const int fiTotalMass = 8;
+		const int fiNumberOfValues = 9;
+		const int fiMin = 10;
+		const int fiMax = 11;
+		const int fiRange = 12;
+		const int fiAverage = 13;
+		public EstimatorLengthWidth(string unitName, string unitNamePlural):base()
 		{
 			SchematicFiles = new String[1];
 			SchematicFiles[0] = "Estimator" + unitName;
 			SpecifiedFields = new int[2] {-1,-1};
-			InitFields(15);
-			cntSettingFields = 6;
+			InitFields(14);
+			cntSettingFields = 5;
 			InitField(fiTotalArea, "Total Area", "", qtArea, false);
 			InitField(fiUnitLength, unitName + " Length", "", qtLength, false);
 			InitField(fiUnitWidth, unitName + " Width", "", qtLength, false);
-			InitField(fiUnitThickness, unitName + " Thickness", "", qtLength, false);
 			InitField(fiUnitArea, "Coverage Area", "", qtArea, false);
 			InitField(fiUnitCost, unitName + " Cost", "", qtCost, false);
 			InitField(fiUnitMass, unitName + " Mass (weight)", "", qtMass, false);
@@ -141,16 +139,15 @@ namespace FenveVo.Solvers
 			try
 			{
 				UpdateLengthWidthArea();
-				double sumMeasure = 1.0;
+				double cntMeasurements = 1.0;
 				double dblSX = 0.0;
 				double dblMax = Double.MinValue;
 				double dblMin = double.MaxValue;
 				double averageX = 0.0;
-				double numberyValues = 0.0;
 				if (!Fields[fiTotalArea].UserSet)
 				{
-					sumMeasure = lstMeasurements.Items.Count;
-					if (sumMeasure == 0.0)
+					cntMeasurements = lstMeasurements.Items.Count;
+					if (cntMeasurements == 0.0)
 					{
 						ClearUnspecifiedFields();
 						UpdateLengthWidthArea();
@@ -159,7 +156,6 @@ namespace FenveVo.Solvers
 
 					foreach(DimensionalValue dv in lstMeasurements.Items)
 					{
-						numberyValues += 1.0;
 						dblSX += dv.SIValue;
 						// max/min
 						if (dv.SIValue > dblMax)
@@ -168,22 +164,22 @@ namespace FenveVo.Solvers
 							dblMin = dv.SIValue;
 					}
 					Fields[fiTotalArea].SetCalculatedValue(dblSX);
-					if (Fields[0].LastUnitDefinition != null)
-						Fields[0].DimensionalValue.UnitDefinition = Fields[0].LastUnitDefinition;
+					if (Fields[fiTotalArea].LastUnitDefinition != null)
+						Fields[fiTotalArea].DimensionalValue.UnitDefinition = Fields[fiTotalArea].LastUnitDefinition;
 				}
 				else
 				{
 					dblSX = Fields[fiTotalArea].DimensionalValue.SIValue;
 					dblMin = dblSX;
 					dblMax = dblSX;
-					sumMeasure = 1;
+					cntMeasurements = 1;
 				}
 
-				Fields[fiNumberOfValues].SetCalculatedValue(sumMeasure);
+				Fields[fiNumberOfValues].SetCalculatedValue(cntMeasurements);
 				Fields[fiMax].SetCalculatedValue(dblMax);
 				Fields[fiMin].SetCalculatedValue(dblMin);
 				Fields[fiRange].SetCalculatedValue(dblMax - dblMin);
-				averageX = dblSX / sumMeasure;
+				averageX = dblSX / cntMeasurements;
 				Fields[fiAverage].SetCalculatedValue(averageX);
 				// recalculate the values based on the various settings
 				if (Fields[fiUnitArea].DimensionalValue != null)
