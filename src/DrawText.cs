@@ -306,7 +306,7 @@ namespace FenveVo
 								case StringPosition.Normal:
 									try 
                                     {
-										g.DrawString(textWordPart.Text, font, (Brush)brush, rect.X + hOffset, rect.Y + vOffset);
+										g.DrawString(textWordPart.Text, font, brush, rect.X + hOffset, rect.Y + vOffset);
 									} 
                                     catch 
                                     {} 
@@ -317,7 +317,7 @@ namespace FenveVo
 										n = (rect.Y + vOffset);
 										if (offsetScripts) 
 											n -= 1;
-										g.DrawString(textWordPart.Text, smallFont, (Brush)brush, rect.X + hOffset, n);
+										g.DrawString(textWordPart.Text, smallFont, brush, rect.X + hOffset, n);
 									} 
                                     catch 
                                     {} 
@@ -328,7 +328,7 @@ namespace FenveVo
 										n = (rect.Y + vOffset) + lineHeight - textWordPart.Size.Height;
 										if (offsetScripts) 
 											n += 1;
-										g.DrawString(textWordPart.Text, smallFont, (Brush)brush, rect.X + hOffset, n);
+										g.DrawString(textWordPart.Text, smallFont, brush, rect.X + hOffset, n);
 									} 
                                     catch 
                                     {} 
@@ -381,7 +381,7 @@ namespace FenveVo
 							hOffset = rect.Width - line.Size.Width;
 							break;
 					}
-					g.DrawString(line.Text, font, (Brush)brush, rect.X + hOffset, rect.Y + vOffset);
+					g.DrawString(line.Text, font, brush, rect.X + hOffset, rect.Y + vOffset);
 					vOffset += line.Size.Height;
 				}
 			} 
@@ -417,7 +417,7 @@ namespace FenveVo
 						break;
 				}
                 
-                g.DrawString(s, font, (Brush)brush, rect.X + hOffset, rect.Y + vOffset);
+                g.DrawString(s, font, brush, rect.X + hOffset, rect.Y + vOffset);
 			}
 
 			return totalHeight;
