@@ -37,11 +37,11 @@ namespace FenveVo
         
             //Background and spaces
             tabGraphics.FillRectangle(App.Brushes.White, 0, 0, width, height);
-            Rectangle destRectangle = new Rectangle(0, 1, tabWidth, height - 1);
+            Rectangle sourceRectangle = new Rectangle(0, 1, tabWidth, height - 1);
             for (int t = 0; t < count; t++)
             {
-                Rectangle sourceRectangle = new Rectangle(t * tabWidth, 1, tabWidth, height - 1);
-                tabGraphics.DrawImage(tabBorder, sourceRectangle, destRectangle, GraphicsUnit.Pixel);
+                Rectangle destRectangle = new Rectangle(t * tabWidth, 1, tabWidth, height - 1);
+                tabGraphics.DrawImage(tabBorder, destRectangle, sourceRectangle, GraphicsUnit.Pixel);
             }
             tabGraphics.FillRectangle(App.Brushes.Black, 0, 0, width, 1);
             tabBorder.Dispose();
@@ -51,11 +51,11 @@ namespace FenveVo
             //Background and spaces
             pressedGraphics.FillRectangle(App.Brushes.White, 0, 0, width, height);
             pressedGraphics.FillRectangle(App.Brushes.Black, 0, 0, width, 1);
-            destRectangle = new Rectangle(0, 0, tabWidth, height);
+            sourceRectangle = new Rectangle(0, 0, tabWidth, height);
             for (int t = 0; t < count; t++)
             {
-                Rectangle sourceRectangle = new Rectangle(t * tabWidth, 0, tabWidth, height);
-                pressedGraphics.DrawImage(tabBorder, sourceRectangle, destRectangle, GraphicsUnit.Pixel);
+                Rectangle destRectangle = new Rectangle(t * tabWidth, 0, tabWidth, height);
+                pressedGraphics.DrawImage(tabBorder, destRectangle, sourceRectangle, GraphicsUnit.Pixel);
             }
             tabBorder.Dispose();
 
@@ -87,11 +87,11 @@ namespace FenveVo
 
             //Background and spaces
             tabGraphics.FillRectangle(App.Brushes.White, 0, 0, width, height);
-            Rectangle destRectangle = new Rectangle(0, 0, width, tabHeight);
+            Rectangle sourceRectangle = new Rectangle(0, 0, width, tabHeight);
             for (int t = 0; t < count; t++)
             {
-                Rectangle sourceRectangle = new Rectangle(0, t * tabHeight, width, tabHeight);
-                tabGraphics.DrawImage(tabBorder, sourceRectangle, destRectangle, GraphicsUnit.Pixel);
+                Rectangle destRectangle = new Rectangle(0, t * tabHeight, width, tabHeight);
+                tabGraphics.DrawImage(tabBorder, destRectangle, sourceRectangle, GraphicsUnit.Pixel);
             }
             tabGraphics.FillRectangle(App.Brushes.Black, width - 1, 0, 1, height - 1);
             tabBorder.Dispose();
@@ -101,18 +101,18 @@ namespace FenveVo
             //Background and spaces
             pressedGraphics.FillRectangle(App.Brushes.White, 0, 0, width, height);
             pressedGraphics.FillRectangle(App.Brushes.Black, width - 1, 0, 1, height - 1);
-            destRectangle = new Rectangle(0, 0, width, tabHeight - 1);
+            sourceRectangle = new Rectangle(0, 0, width, tabHeight - 1);
             for (int t = 0; t < count; t++)
             {
-                Rectangle sourceRectangle = new Rectangle(0, t * tabHeight, width, tabHeight - 1);
-                pressedGraphics.DrawImage(tabBorder, sourceRectangle, destRectangle, GraphicsUnit.Pixel);
+                Rectangle destRectangle = new Rectangle(0, t * tabHeight, width, tabHeight - 1);
+                pressedGraphics.DrawImage(tabBorder, destRectangle, sourceRectangle, GraphicsUnit.Pixel);
             }
             tabBorder.Dispose();
 
             for (int t = 0; t < count; t++)
             {
                 SizeF stringSize = tabGraphics.MeasureString(tabNames[t], App.Fonts.Bold7);
-                int tabY = (int)(t * tabHeight + Math.Ceiling((float)(tabHeight - stringSize.Height) / 2));
+                int tabY = (int)(t * tabHeight + Math.Ceiling((tabHeight - stringSize.Height) / 2));
                 int tabX = (int)((width - stringSize.Width) / 2) + 1;
                 Brush brush = App.Brushes.Black;
                 tabGraphics.DrawString(tabNames[t], App.Fonts.Bold7, brush, tabX, tabY);
@@ -126,7 +126,7 @@ namespace FenveVo
         {
             int count = 2;
             int width = 60;
-            int height = 240;
+            int stripWidth = 240;
             int tabHeight = 16;
 
             string[] tabNames = null;
@@ -161,33 +161,33 @@ namespace FenveVo
                     break;
             }
 
-            tabs = new Bitmap(height, tabHeight);
+            tabs = new Bitmap(stripWidth, tabHeight);
             Graphics tabGraphics = Graphics.FromImage(tabs);
-            tabsPressed = new Bitmap(height, tabHeight);
+            tabsPressed = new Bitmap(stripWidth, tabHeight);
             Graphics pressedGraphics = Graphics.FromImage(tabsPressed);
             Bitmap tabBorder = DrawSingleTab(width, tabHeight, TabAlignment.Top, App.Brushes.White, false);
 
             //Background and spaces
-            tabGraphics.FillRectangle(App.Brushes.White, 0, 0, height, tabHeight);
-            Rectangle destRectangle = new Rectangle(0, 0, width, tabHeight - 1);
+            tabGraphics.FillRectangle(App.Brushes.White, 0, 0, stripWidth, tabHeight);
+            Rectangle sourceRectangle = new Rectangle(0, 0, width, tabHeight - 1);
             for (int t = 0; t < count; t++)
             {
-                Rectangle sourceRectangle = new Rectangle(t * width, 0, width, tabHeight - 1);
-                tabGraphics.DrawImage(tabBorder, sourceRectangle, destRectangle, GraphicsUnit.Pixel);
+                Rectangle destRectangle = new Rectangle(t * width, 0, width, tabHeight - 1);
+                tabGraphics.DrawImage(tabBorder, destRectangle, sourceRectangle, GraphicsUnit.Pixel);
             }
-            tabGraphics.FillRectangle(App.Brushes.Black, 0, tabHeight - 1, height, 1);
+            tabGraphics.FillRectangle(App.Brushes.Black, 0, tabHeight - 1, stripWidth, 1);
             tabBorder.Dispose();
 
             tabBorder = DrawSingleTab(width, tabHeight, TabAlignment.Top, App.Brushes.White, true);
 
             //Background and spaces
-            pressedGraphics.FillRectangle(App.Brushes.White, 0, 0, height, tabHeight);
-            pressedGraphics.FillRectangle(App.Brushes.Black, 0, tabHeight - 1, height, 1);
-            destRectangle = new Rectangle(0, 0, width, tabHeight);
+            pressedGraphics.FillRectangle(App.Brushes.White, 0, 0, stripWidth, tabHeight);
+            pressedGraphics.FillRectangle(App.Brushes.Black, 0, tabHeight - 1, stripWidth, 1);
+            sourceRectangle = new Rectangle(0, 0, width, tabHeight);
             for (int t = 0; t < count; t++)
             {
-                Rectangle sourceRectangle = new Rectangle(t * width, 0, width, tabHeight);
-                pressedGraphics.DrawImage(tabBorder, sourceRectangle, destRectangle, GraphicsUnit.Pixel);
+                Rectangle destRectangle = new Rectangle(t * width, 0, width, tabHeight);
+                pressedGraphics.DrawImage(tabBorder, destRectangle, sourceRectangle, GraphicsUnit.Pixel);
             }
             tabBorder.Dispose();
 
@@ -195,7 +195,7 @@ namespace FenveVo
             {
                 SizeF stringSize = tabGraphics.MeasureString(tabNames[t], App.Fonts.Bold7);
                 int tabY = (int)(2 + (tabHeight - stringSize.Height) / 2);
-                int tabX = (int)(t * width + Math.Ceiling((float)(width - stringSize.Width) / 2) + 1);
+                int tabX = (int)(t * width + Math.Ceiling((width - stringSize.Width) / 2) + 1);
                 Brush brush = App.Brushes.Black;
                 tabGraphics.DrawString(tabNames[t], App.Fonts.Bold7, brush, tabX, tabY);
                 pressedGraphics.DrawString(tabNames[t], App.Fonts.Bold7, brush, tabX, tabY);
