@@ -162,7 +162,7 @@ namespace FenveVo
 				if (useEditColor)
 					brush = App.Brushes.Blue;
 
-				bool useMisses = false;
+				bool highlightEditPosition = false;
 
 				// number bases are shown as they are
 				bool numberBase = (lunits == "bin" || lunits == "oct" || lunits == "hex");
@@ -187,7 +187,7 @@ namespace FenveVo
 					} else
 					{
 						// show as units of measure
-						useMisses = useEditColor;
+						highlightEditPosition = useEditColor;
 						switch(lunits)
 						{
 							case "deg":
@@ -260,8 +260,7 @@ namespace FenveVo
 				}
 
 				float extraspace = 3;
-				SizeF measure = new SizeF();
-				measure = graphics.MeasureString("9",displayFont);
+				SizeF measure = graphics.MeasureString("9",displayFont);
 				float textHeight = measure.Height;
 
 				float top = (displayRect.Height - textHeight) / 2;
@@ -314,8 +313,7 @@ namespace FenveVo
 							float right = displayRect.Right;
 
 							measure = graphics.MeasureString(unitsOut, displayFont);
-							float measureHeight = measure.Height;
-							float start = displayRect.Bottom - measureHeight - top;
+							float start = displayRect.Bottom - measure.Height - top;
 							if(drawUnits)
 							{
 								if(showUnits && units.Length > 0)
@@ -416,8 +414,7 @@ namespace FenveVo
 						{
 							float right = displayRect.Right;
 							measure = graphics.MeasureString(unitsOut, displayFont);
-							float measureHeight = measure.Height;
-							float start =  displayRect.Bottom - measureHeight - top;
+							float start =  displayRect.Bottom - measure.Height - top;
 							if (drawUnits && renderMode == 2)
 							{
 								if(showUnits)
@@ -460,22 +457,22 @@ namespace FenveVo
 									xx = m2;
 
                                 float offset = right - xx + (xx / 2 - m1 / 2);
-                                if (useMisses && editPos == 1)
+                                if (highlightEditPosition && editPos == 1)
  									brush = App.Brushes.Red;
 
 								graphics.DrawString(parts[1], smallFont, brush, offset, start - 2  );
 
-								if (useMisses && editPos == 1)
+								if (highlightEditPosition && editPos == 1)
 									brush = foreColor;
 
 								offset = right - xx + (xx / 2 - m2 / 2);
 
-								if (useMisses && editPos == 2)
+								if (highlightEditPosition && editPos == 2)
 									brush = App.Brushes.Red;
 
 								graphics.DrawString(parts[2], smallFont, brush, offset, displayRect.Bottom - (measure.Height - 2));
 
-								if (useMisses && editPos == 2)
+								if (highlightEditPosition && editPos == 2)
 									brush = foreColor;
 
 								right -= xx;
@@ -485,7 +482,7 @@ namespace FenveVo
 								pen.Dispose();
 							}
 
-							if (useMisses && editPos == 0)
+							if (highlightEditPosition && editPos == 0)
 								brush = App.Brushes.Red;
 
 							measure = graphics.MeasureString(parts[0], displayFont);
@@ -588,8 +585,7 @@ namespace FenveVo
 						{
 							float right = displayRect.Right;
 							measure = graphics.MeasureString(unitsOut, displayFont);
-							float measureHeight = measure.Height;
-							float start =  displayRect.Bottom - measureHeight - top;
+							float start =  displayRect.Bottom - measure.Height - top;
 
 							if (parts[1] != "0" || parts[2] != "0" || useEditColor || !App.Settings.RemoveZeroInches)
 							{
@@ -629,16 +625,16 @@ namespace FenveVo
 									xx = m2 + 2;
 
 								float offset = right - xx + (xx/2 - m1/2);
-								if (useMisses && editPos == 2)
+								if (highlightEditPosition && editPos == 2)
 									brush = App.Brushes.Red;
 
 								graphics.DrawString(parts[2], smallFont, brush, offset, start - 2  );
 								
-								if (useMisses && editPos == 2)
+								if (highlightEditPosition && editPos == 2)
 									brush = foreColor;
 
 								offset = right - xx + (xx/2 - m2/2);
-								if (useMisses && editPos == 3)
+								if (highlightEditPosition && editPos == 3)
 									brush = App.Brushes.Red;
 
 								if (App.Settings.Use16KeyEntryMode && dv.EditingFraction && (dv.FractionString.Length > 0))
@@ -647,7 +643,7 @@ namespace FenveVo
 								}
 								graphics.DrawString(parts[3], smallFont, brush, offset, displayRect.Bottom - (measure.Height - 2));
 
-								if (useMisses && editPos == 3)
+								if (highlightEditPosition && editPos == 3)
 									brush = foreColor;
 
 								right -= xx;
@@ -662,17 +658,17 @@ namespace FenveVo
 								measure = graphics.MeasureString(parts[1], displayFont);
 								right -= measure.Width;
 							}
-							if (useMisses && editPos == 1)
+							if (highlightEditPosition && editPos == 1)
 								brush = App.Brushes.Red;
 							if (useEditColor || !App.Settings.RemoveZeroInches)
 								graphics.DrawString(parts[1], displayFont, brush, right, start);
 							else if (parts[1] != "0")
 								graphics.DrawString(parts[1], displayFont, brush, right, start);
 
-							if (useMisses && editPos == 1)
+							if (highlightEditPosition && editPos == 1)
 								brush = foreColor;
 
-							if (useMisses && editPos == 0)
+							if (highlightEditPosition && editPos == 0)
 								brush = App.Brushes.Red;
 
 							measure = graphics.MeasureString(parts[0] + "' ", displayFont);
@@ -714,8 +710,7 @@ namespace FenveVo
 						{
 							measure = graphics.MeasureString(renderString, displayFont);
 							float measureWidth = measure.Width;
-							float measureHeight = measure.Height;
-							float start =  displayRect.Bottom - measureHeight - top;
+							float start =  displayRect.Bottom - measure.Height - top;
 							if(leftJustified)
 							{
 								float left = displayRect.Left;
@@ -741,7 +736,7 @@ namespace FenveVo
 								}
 								right -= measureWidth;
 
-								if (!useMisses)
+								if (!highlightEditPosition)
 									graphics.DrawString(renderString, displayFont, brush, right, start);
 								else
 									RenderActivePart(graphics, editPos, renderString, displayFont, brush, right, start);
@@ -816,10 +811,9 @@ namespace FenveVo
 				left += measure.Width;
 			}
 
-			SolidBrush solidBrush = App.Brushes.Red;
 			string activeString = renderString.Substring(startCheck, localActive - startCheck + 1);
 			SizeF measure2 = graphics.MeasureString(activeString, displayFont);
-			graphics.DrawString(activeString, displayFont, solidBrush, left, top);
+			graphics.DrawString(activeString, displayFont, App.Brushes.Red, left, top);
 			left += measure2.Width;
 
 			if(localActive < renderString.Length-1)
