@@ -1142,7 +1142,7 @@ namespace FenveVo
 
                     bool bBasicDisplay = hasFractional;
 
-                    string dd = "Fraction";
+                    string fractionItemText = "Fraction";
                     if (hasFractional)
                     {
                         switch (dv.UnitDefinition.Symbol.ToLower())
@@ -1153,22 +1153,22 @@ namespace FenveVo
                                 bBasicDisplay = false;
                                 break;
                             case "deg":
-                                dd = "D.M.S";
+                                fractionItemText = "D.M.S";
                                 break;
                             case "hr":
-                                dd = "H:M:S";
+                                fractionItemText = "H:M:S";
                                 break;
                             case "min":
-                                dd = "M:S";
+                                fractionItemText = "M:S";
                                 break;
                             case "s":
-                                dd = "S";
+                                fractionItemText = "S";
                                 break;
                             case "ft":
-                                dd = "F I F";
+                                fractionItemText = "F I F";
                                 break;
                             case "in":
-                                dd = "I F";
+                                fractionItemText = "I F";
                                 break;
                         }
                     }
@@ -1206,7 +1206,7 @@ namespace FenveVo
                         SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Seperator5], true);
                         SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Decimal], true);
                         SetMenuItemVisibleState(cm.MenuItems[(int)DVContextMenuItem.Fraction], true);
-                        cm.MenuItems[(int)DVContextMenuItem.Fraction].Text = dd;
+                        cm.MenuItems[(int)DVContextMenuItem.Fraction].Text = fractionItemText;
                         cm.MenuItems[(int)DVContextMenuItem.Decimal].Checked = dv.DisplayAsDecimal;
                         cm.MenuItems[(int)DVContextMenuItem.Fraction].Checked = !dv.DisplayAsDecimal;
                     }
@@ -1244,7 +1244,7 @@ namespace FenveVo
 
                     bool bBasicDisplay = hasFractional;
 
-                    string dd = "Fraction";
+                    string fractionItemText = "Fraction";
                     if (hasFractional)
                     {
                         switch (dv.UnitDefinition.Symbol.ToLower())
@@ -1255,22 +1255,22 @@ namespace FenveVo
                                 bBasicDisplay = false;
                                 break;
                             case "deg":
-                                dd = "D.M.S";
+                                fractionItemText = "D.M.S";
                                 break;
                             case "hr":
-                                dd = "H:M:S";
+                                fractionItemText = "H:M:S";
                                 break;
                             case "min":
-                                dd = "M:S";
+                                fractionItemText = "M:S";
                                 break;
                             case "s":
-                                dd = "S";
+                                fractionItemText = "S";
                                 break;
                             case "ft":
-                                dd = "F I F";
+                                fractionItemText = "F I F";
                                 break;
                             case "in":
-                                dd = "I F";
+                                fractionItemText = "I F";
                                 break;
                         }
                     }
@@ -1301,7 +1301,7 @@ namespace FenveVo
                         SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Seperator3], true);
                         SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Decimal], true);
                         SetMenuItemVisibleState(cm.MenuItems[(int)MainDisplayDVContextMenuItem.Fraction], true);
-                        cm.MenuItems[(int)MainDisplayDVContextMenuItem.Fraction].Text = dd;
+                        cm.MenuItems[(int)MainDisplayDVContextMenuItem.Fraction].Text = fractionItemText;
                         cm.MenuItems[(int)MainDisplayDVContextMenuItem.Decimal].Checked = dv.DisplayAsDecimal;
                         cm.MenuItems[(int)MainDisplayDVContextMenuItem.Fraction].Checked = !dv.DisplayAsDecimal;
                     }

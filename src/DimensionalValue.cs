@@ -147,7 +147,7 @@ namespace FenveVo
 
 
         //Events
-		private EventHandler dl;
+		private EventHandler valueChanged;
 
 		public event EventHandler ValueChanged
 		{
@@ -155,7 +155,7 @@ namespace FenveVo
 			{
 				lock (this)
 				{
-					dl += value;
+					valueChanged += value;
 				}
 			}
 
@@ -163,7 +163,7 @@ namespace FenveVo
 			{
 				lock (this)
 				{
-					dl -= value;
+					valueChanged -= value;
 				}
 			}
 		}
@@ -171,8 +171,8 @@ namespace FenveVo
 		protected virtual void OnChange(EventArgs e )
 		{ 
 			//Invocation list will be different per object instance
-			if( dl != null )
-				dl(this,e);
+			if( valueChanged != null )
+				valueChanged(this,e);
 		}
 
         bool resetFractionDisplay = true;
