@@ -142,11 +142,4 @@ namespace FenveVo.Forms
 
 		}
 	}
-
-    public class dummyMain
-    {
-        public dummyMain()
-        {
-        }
-    }
 }

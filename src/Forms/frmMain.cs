@@ -2,6 +2,13 @@ using System;
 
 namespace FenveVo.Forms
 {
+    public class dummyMain
+    {
+        public dummyMain()
+        {
+        }
+    }
+
 	/// <summary>
 	/// Main form.
 	/// </summary>
